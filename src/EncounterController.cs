@@ -1,0 +1,102 @@
+using UnityEngine;
+using CalviNor;
+
+/// <summary>
+/// Drives the UFO and fortune encounters from the timer and finishes its queue step right after
+/// setting them up.
+/// </summary>
+public class EncounterController : QueueObject, TimerCallback {
+
+	[SerializeField]
+	private UFO	ufo;
+
+	[SerializeField]
+	private Fortune fortune;
+	
+	public static EncounterController Instance;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+	
+	void OnEnable()
+	{			
+		Timer.Instance.UpdateFunction += OnTimerUpdate;		
+		Timer.Instance.LowFrequencyUpdateFunction += OnLowFrequencyTimerUpdate;
+	}
+	
+	void OnDisable()
+	{
+		Timer.Instance.UpdateFunction -= OnTimerUpdate;		
+		Timer.Instance.LowFrequencyUpdateFunction -= OnLowFrequencyTimerUpdate;
+	}	
+	
+	public override void QueueStart()
+	{
+		Status = QueueStatus.Executing;
+		InitEncounter();
+		ResumeEncounter();
+		QueueCompleted();		
+	}
+	
+	public override void QueueCompleted()
+	{
+		Status = QueueStatus.Completed;
+	}
+	
+	public void	OnTimerUpdate()
+	{
+		// Encounters that are finishing get a new effect, and so begin a new cycle.
+		if (ufo.EncounterStatus == EncounterStatus.EndProcessing){
+			ufo.SetEncounter(-1);
+		}
+
+		if (fortune.EncounterStatus == EncounterStatus.EndProcessing){
+			fortune.SetEncounter(-1);
+		}
+
+		// Both countdowns run every tick, even while showing an encounter is blocked.
+		bool cond1 = ufo.CountDown();		
+		bool cond2 = fortune.CountDown();
+		
+		// Nothing appears during a tap boost, sleeping mode, the tutorial or a boss battle.
+		if (!BonusEffectController.IsTapEffectCounting && !Timer.Instance.IsSleepingMode && !GameSave.IsTutorial && !SceneInstance<BossFightController>.Instance.IsBattleStarted){
+			if (cond1){
+				ufo.Play();
+			}
+			
+			if(cond2){
+				fortune.Play();
+			}
+		}		
+	}
+		
+	public void	OnLowFrequencyTimerUpdate()
+	{
+		
+
+	}
+	
+	public void InitEncounter()
+	{
+		ufo.InitEncounter(EncounterType.UFO);
+		// Falls back to the Fortune component on the PopupManager object when none is assigned.
+		if (fortune == null)
+			fortune = PopupManager.Instance.gameObject.GetComponent<Fortune>();	
+		fortune.InitEncounter(EncounterType.Events);
+	}
+	
+	public void ResumeEncounter()
+	{
+		Debug.Log("Resume Encounter");
+	}
+
+	public void EndUFO() {
+		ufo.EndUFO();
+	}
+
+	public void DismissFortune() {
+		fortune.SkipFortune();
+	}
+}
