@@ -124,6 +124,7 @@ public abstract class BasicEncounter : CalviNor.QueueObject
 
     public virtual void End()
     {
-        encounterStatus = EncunterStatus.Idle;
+        // EncounterController starts the next cycle on its next tick.
+        encounterStatus = EncunterStatus.EndProcessing;
     }
 }

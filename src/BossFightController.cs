@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DalriTra;
+using PGMusic;
 using CalviNor;
 using CalviNor.EasyTouch;
 using UnityEngine;

@@ -4,6 +4,7 @@ using UnityEngine.Events;
 using CalviNor.UIAnimation;
 using CalviNor;
 using UnityEngine.UI;
+using PGMusic;
 
 public class BossFightEffectController : SceneInstance<BossFightEffectController>
 {

@@ -57,7 +57,7 @@ public class BossFightTutorialEntry : CalviNor.SimpleTutorialEntry
         GameSave.IsBossFightUnlocked = true;
         MenuController.Instance.UpdateBossFightReadyGroup();
 
-        DalriTra.MusicPlayerNew.Instance.SongsCoolDown.Clear();
+        PGMusic.MusicPlayerNew.Instance.SongsCoolDown.Clear();
 
         // The level-1 boss health is kept so step 16 can tell when the boss first takes damage.
         bossHP = BossFightController.Instance.CalculateHP(1);
@@ -76,9 +76,9 @@ public class BossFightTutorialEntry : CalviNor.SimpleTutorialEntry
             // Each press fakes a centre-screen beat tap plus a tap on column 0. The step advances
             // only when the combo is exactly 10.
             case 3:
-                DalriTra.TapWithBeat.instance.OnScreenClicked(Screen.width * 0.5f, Screen.height * 0.5f);
+                PGMusic.TapWithBeat.instance.OnScreenClicked(Screen.width * 0.5f, Screen.height * 0.5f);
                 ActionController.Instance.TapIncreasePerTap(ActionSource.Tap, 0);
-                if (DalriTra.TapWithBeat.instance.Combo == 10)
+                if (PGMusic.TapWithBeat.instance.Combo == 10)
                     base.ButtonOnClick();
                 break;
             case 16:
@@ -86,7 +86,7 @@ public class BossFightTutorialEntry : CalviNor.SimpleTutorialEntry
                 // untouched. Any change in health moves the tutorial on.
                 if (BossFightController.Instance.Boss.Health == bossHP)
                 {
-                    DalriTra.TapWithBeat.instance.OnScreenClicked(Screen.width * 0.5f, Screen.height * 0.5f);
+                    PGMusic.TapWithBeat.instance.OnScreenClicked(Screen.width * 0.5f, Screen.height * 0.5f);
                     ActionController.Instance.TapIncreasePerTap(ActionSource.Tap, 0);
                 }
                 else base.ButtonOnClick();
@@ -150,7 +150,7 @@ public class BossFightTutorialEntry : CalviNor.SimpleTutorialEntry
     {
         // One finger every four note lengths. The loop never ends on its own; tutorialDidHide
         // stops it at step 16.
-        float interval = DalriTra.TapWithBeat.NoteLength * 4;
+        float interval = PGMusic.TapWithBeat.NoteLength * 4;
         while (true)
         {
             ShowGuideFinger();

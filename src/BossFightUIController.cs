@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using CalviNor;
+using CalviNor.UIAnimation;
 
 public class BossFightUIController : SceneInstance<BossFightUIController>
 { 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
 using System;
-using MiniJSONForDRAVOLIA;
 
 public class DataCenter : global::CalviNor.QueueObject
 {

@@ -48,11 +48,11 @@ public class EncounterController : QueueObject, TimerCallback {
 	public void	OnTimerUpdate()
 	{
 		// Encounters that are finishing get a new effect, and so begin a new cycle.
-		if (ufo.EncounterStatus == EncounterStatus.EndProcessing){
+		if (ufo.EncounterStatus == EncunterStatus.EndProcessing){
 			ufo.SetEncounter(-1);
 		}
 
-		if (fortune.EncounterStatus == EncounterStatus.EndProcessing){
+		if (fortune.EncounterStatus == EncunterStatus.EndProcessing){
 			fortune.SetEncounter(-1);
 		}
 
@@ -90,6 +90,9 @@ public class EncounterController : QueueObject, TimerCallback {
 	public void ResumeEncounter()
 	{
 		Debug.Log("Resume Encounter");
+		// Both encounters start counting to their first appearance.
+		ufo.SetEncounter(-1);
+		fortune.SetEncounter(-1);
 	}
 
 	public void EndUFO() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CalviNor;
-using Task;
 
 /// <summary>
 /// Every 60 seconds, starting 60 seconds after Start, posts all leaderboards and retries pending

@@ -36,7 +36,7 @@ public class GameServiceMenu : MonoBehaviour
 				//login
 				if (AppDataManager.IsNetworkReachable)
 				{
-					GPGSController.Instance.LoginInWithAction(GPGSController.NextActionOnAuthentication.GOTOLEADERBOARD);	
+					GPGSController.Instance.LoginInWithAction(GPGSAction.Leaderboard);	
 				}
 				else
 				{
@@ -46,7 +46,7 @@ public class GameServiceMenu : MonoBehaviour
 			case 1: //achiemenet
 				if (AppDataManager.IsNetworkReachable)
 				{
-					GPGSController.Instance.LoginInWithAction(GPGSController.NextActionOnAuthentication.GOTOACHIEVEMENT);	
+					GPGSController.Instance.LoginInWithAction(GPGSAction.Achievement);	
 				}
 				else
 				{
@@ -63,7 +63,7 @@ public class GameServiceMenu : MonoBehaviour
 					}
 					else
 					{
-						GPGSController.Instance.LoginInWithAction(GPGSController.NextActionOnAuthentication.WUT);
+						GPGSController.Instance.LoginInWithAction(GPGSAction.SignIn);
 					}					
 				}
 				else

@@ -1,5 +1,6 @@
 using UnityEngine;
 using CalviNor;
+using CalviNor.UIAnimation;
 
 /// <summary>
 /// Runs the start-up flow: picks a tutorial, resumes a pending boss result or bonus effect, and

@@ -16,13 +16,14 @@ public class GetCountryCodeBridge : Singleton<GetCountryCodeBridge>
     GetCountryCodeBridge() { }
 
     /// <summary>
-    /// This build only logs and closes the loading popup.
+    /// Off iOS there is no native lookup: the device locale's code (countryCode) is used at once and
+    /// callback runs.
     /// </summary>
     public void GetCountryCode(MethodVoid callback)
     {
         Debug.Log("get country code");
-        Debug.Log("[GetCountryCodeBridge]  Only support on iOS");
-        PopupManager.Instance.closeLoadingPopup(true);
+        CountryCodeReceivedCallback = callback;
+        GetDeivceLocale(countryCode);
     }
 
     private void GetDeivceLocale(string code)

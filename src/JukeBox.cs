@@ -426,7 +426,7 @@ public class JukeBox : SimplePopup
         // The effect ID must be present in EffectDictionary, or this lookup throws.
         BasicEffect  bonus = DataCenter.Instance.EffectDictionary[chooseID];
 
-        if(bonus.EffectType!=EffectType.BonusEffect)
+        if((EffectType)bonus.EffectType!=EffectType.BonusEffect)
         {
             // Non-bonus rewards are collected and applied when the popup closes. Bonus effects are
             // executed immediately instead.

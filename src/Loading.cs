@@ -91,7 +91,7 @@ public class Loading : MonoBehaviour {
     private void Preload() {
         /* Preload the base building and the first tier, then every tier the player has invested in.
          */
-        PreloadedObjects.Add(Resources.Load("Buildings/Tier_0_" + GameSave.BaseBuildingLevel + 1));
+        PreloadedObjects.Add(Resources.Load("Buildings/Tier_0_" + (GameSave.BaseBuildingLevel + 1)));
         PreloadedObjects.Add(Resources.Load("Buildings/Tier_1"));
 
         // Starts at 2 because tiers 0 and 1 are loaded above. Later tiers load only if the player

@@ -66,7 +66,7 @@ public class MenuController : MonoBehaviour
 
     public Image BossfightMenuButtonImage;
     public Text BossfightMenuButtonComboLeft;
-    public UIAnimation.UITweenScale BossfightMenuButtonExclumationMark;
+    public CalviNor.UIAnimation.UITweenScale BossfightMenuButtonExclumationMark;
 
     public virtual void SwitchMenu(int menuIndex)
     {
@@ -147,8 +147,8 @@ public class MenuController : MonoBehaviour
                 BossfightMenuButtonExclumationMark.gameObject.SetActive(false);
                 // The fill shows progress toward unlocking. For example, a combo of 30 out of 120
                 // gives a fill of 0.25. ComboUnlockBossFight must be nonzero.
-                BossfightMenuButtonImage.fillAmount = (float)DalriTra.TapWithBeat.instance.Combo / SceneInstance<BossFightController>.Instance.ComboUnlockBossFight;
-                BossfightMenuButtonComboLeft.text = (Localization.Get("txt_combos") + " " + (SceneInstance<BossFightController>.Instance.ComboUnlockBossFight - DalriTra.TapWithBeat.instance.Combo).ToString());
+                BossfightMenuButtonImage.fillAmount = (float)PGMusic.TapWithBeat.instance.Combo / SceneInstance<BossFightController>.Instance.ComboUnlockBossFight;
+                BossfightMenuButtonComboLeft.text = (Localization.Get("txt_combos") + " " + (SceneInstance<BossFightController>.Instance.ComboUnlockBossFight - PGMusic.TapWithBeat.instance.Combo).ToString());
             }
         }
         else

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using DalriTra;
+using PGMusic;
 
 public class ScrollInput : MonoBehaviour, IPointerClickHandler, IDragHandler, IPointerUpHandler , IPointerDownHandler{
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PG;
 
 public class ShareSelfieContainer : MonoBehaviour
 {

@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using PGMusic;
+using Tacticsoft;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Music area's objects in the InGame scene and its prefabs, plainest form (blank art).
+/// </summary>
+public static class MusicArea
+{
+    public const string MusicPlayerPopupPath = "Popups/MusicPlayerPopup";
+    public const string ItunesPreviewPopupPath = "Popups/ItunesPreviewPopup";
+
+    public static void BuildInGame()
+    {
+        SceneBuilder.Add("MusicPlayerNew", typeof(MusicPlayerNew));
+        SceneBuilder.Add("LoadBundles", typeof(LoadBundles));
+        SceneBuilder.Add("MusicDataAPIWrapper", typeof(MusicDataAPIWrapper));
+        SceneBuilder.Add("TapWithBeat", typeof(TapWithBeat));
+        SceneBuilder.Add("TapWithPatternMarquee", typeof(TapWithPatternMarqueeController));
+
+        // The built-in songs' two album covers.
+        AssetBundleHandler bundles = SceneBuilder.Add("AssetBundleHandler").GetComponent<AssetBundleHandler>();
+        SceneBuilder.Set(bundles, "albumArtList", new List<Sprite>
+        {
+            (Sprite)Resources.Load("AlbumArt/SurfingTheCosmicWave", typeof(Sprite)),
+            (Sprite)Resources.Load("AlbumArt/Emerald", typeof(Sprite)),
+        });
+
+        // The music player button opens the player.
+        GameObject button = SceneBuilder.Add("GameStartController/MusicPlayerButton", typeof(ImageDissolve), typeof(Button));
+        SceneBuilder.Set(SceneBuilder.Find("GameStartController").GetComponent<GameStartController>(), "musicPlayerButtonAnimation",
+            button.GetComponent<ImageDissolve>());
+        button.GetComponent<Button>().onClick.AddListener(delegate { MusicPlayerNew.Instance.ShowMusicPlayer(); });
+    }
+
+    /// <summary>
+    /// The two music popups, under the paths PopupManager's prefabs are loaded from (these builders
+    /// replace the plain ones registered before).
+    /// </summary>
+    public static void RegisterPrefabs()
+    {
+        Resources.RegisterPrefab(MusicPlayerPopupPath, BuildMusicPlayerPopup);
+        Resources.RegisterPrefab(ItunesPreviewPopupPath, BuildItunesPreviewPopup);
+    }
+
+    /// <summary>
+    /// Three tabs (library, store top chart, hot tracks), each a table; a search bar; the cell
+    /// templates wait, inactive, under "Cells".
+    /// </summary>
+    static GameObject BuildMusicPlayerPopup()
+    {
+        GameObject root = new GameObject("MusicPlayerPopup");
+        MusicPlayerPopUp popup = root.AddComponent<MusicPlayerPopUp>();
+
+        SceneBuilder.Set(popup, "_libSongTable", Table(root, "Library"));
+        SceneBuilder.Set(popup, "_strSongTable", Table(root, "TopSongs"));
+        SceneBuilder.Set(popup, "_recommendedSongTable", Table(root, "HotTracks"));
+
+        GameObject cells = Child(root, "Cells");
+        cells.SetActive(false);
+        SceneBuilder.Set(popup, "_libSongTableCell", Cell(cells, "LibraryCell", typeof(LibraryMusicViewCell)));
+        SceneBuilder.Set(popup, "_strSongTableCell", Cell(cells, "TopSongCell", typeof(ItunesMusicViewCell)));
+        ItunesMusicViewCell hotCell = (ItunesMusicViewCell)Cell(cells, "HotTrackCell", typeof(ItunesMusicViewCell));
+        SceneBuilder.Set(hotCell, "useItunesMusicSongList", false);
+        SceneBuilder.Set(popup, "_recommendedSongTableCell", hotCell);
+
+        SceneBuilder.Set(popup, "libraryButton", TabButton(root, "LibraryButton", popup.ShowLibrary));
+        SceneBuilder.Set(popup, "itunesButton", TabButton(root, "TopSongsButton", popup.ShowItunesTopSongs));
+        SceneBuilder.Set(popup, "ourLikesButton", TabButton(root, "HotTracksButton", popup.ShowHotTracks));
+
+        GameObject search = Child(root, "Search");
+        popup.SearchBar = Child(search, "SearchBar").AddComponent<InputField>();
+        popup.SearchBar.textComponent = Child(popup.SearchBar.gameObject, "Text").AddComponent<Text>();
+
+        SceneBuilder.AutoWire(root);
+        return root;
+    }
+
+    static TableView Table(GameObject root, string name)
+    {
+        GameObject table = Child(Child(root, name), "Table");
+        table.AddComponent<RectTransform>().sizeDelta = new Vector2(600, 800);
+        ScrollRect scrollRect = table.AddComponent<ScrollRect>();
+        GameObject content = Child(table, "Content");
+        scrollRect.content = content.AddComponent<RectTransform>();
+        return table.AddComponent<TableView>();
+    }
+
+    static TableViewCell Cell(GameObject parent, string name, System.Type type)
+    {
+        GameObject cell = Child(parent, name);
+        cell.AddComponent<RectTransform>().sizeDelta = new Vector2(600, 100);
+        TableViewCell component = (TableViewCell)cell.AddComponent(type);
+        // A click on the row selects its song.
+        Button select = cell.AddComponent<Button>();
+        if (component is LibraryMusicViewCell)
+            select.onClick.AddListener(((LibraryMusicViewCell)component).SelectSong);
+        else
+        {
+            select.onClick.AddListener(((ItunesMusicViewCell)component).SelectSong);
+            ((ItunesMusicViewCell)component).btnCell = select;
+        }
+        return component;
+    }
+
+    static GameObject TabButton(GameObject root, string name, UnityEngine.Events.UnityAction action)
+    {
+        GameObject button = Child(Child(root, "Tabs"), name);
+        button.AddComponent<Button>().onClick.AddListener(action);
+        return button;
+    }
+
+    /// <summary>
+    /// The song's name, artist, cover and key, and the back button.
+    /// </summary>
+    static GameObject BuildItunesPreviewPopup()
+    {
+        GameObject root = new GameObject("ItunesPreviewPopup");
+        ItunesPreviewPopup popup = root.AddComponent<ItunesPreviewPopup>();
+        SceneBuilder.Set(popup, "songNameTransform", TextChild(root, "SongName"));
+        SceneBuilder.Set(popup, "artistNameTransform", TextChild(root, "ArtistName"));
+        GameObject album = Child(root, "AlbumImage");
+        album.AddComponent<Image>();
+        SceneBuilder.Set(popup, "albumImage", album.GetComponent<RectTransform>());
+        Child(root, "BackButton").AddComponent<Button>().onClick.AddListener(popup.OnBackButtonPress);
+        SceneBuilder.AutoWire(root);
+        return root;
+    }
+
+    static RectTransform TextChild(GameObject root, string name)
+    {
+        GameObject child = Child(root, name);
+        child.AddComponent<Text>();
+        return child.GetComponent<RectTransform>();
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        Transform existing = parent.transform.Find(name);
+        if (existing != null)
+            return existing.gameObject;
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using CalviNor;
+using CalviNor.UIAnimation;
+
+/// <summary>
+/// The Ui area's objects in the InGame scene and its prefabs, plainest form (blank art): the main
+/// canvas (where tutorials show), the popup manager with the popup prefabs, the main menu with its
+/// pages, the top panel and right buttons that show and hide with the main interface, the touch
+/// blocker, and the tutorial entries.
+/// </summary>
+public static class UiArea
+{
+    public static void BuildInGame()
+    {
+        // The main canvas; the tutorial entries show on it.
+        GameObject mainCanvas = SceneBuilder.Add("MainUIController/MainCanvas", typeof(RectTransform), typeof(Canvas));
+        SceneBuilder.Set(SceneBuilder.Add("MainUIController").GetComponent<MainUIController>(), "MainCanvas", mainCanvas.GetComponent<Canvas>());
+        TutorialManager tutorialManager = SceneBuilder.Add("TutorialManager", typeof(TutorialManager)).GetComponent<TutorialManager>();
+        tutorialManager.TargetCanvasTransform = mainCanvas.transform;
+
+        // Popups show under the popup manager, one prefab per PopupManager.PopupPrefab.
+        PopupManager popupManager = SceneBuilder.Add("PopupManager", typeof(RectTransform), typeof(PopupManager)).GetComponent<PopupManager>();
+        string[] popupNames = Enum.GetNames(typeof(PopupManager.PopupPrefab));
+        GameObject[] popupPrefabs = new GameObject[popupNames.Length];
+        for (int i = 0; i < popupNames.Length; i++)
+            popupPrefabs[i] = Resources.Load<GameObject>("Popups/" + popupNames[i]);
+        SceneBuilder.Set(popupManager, "popupPrefabs", popupPrefabs);
+
+        // The main interface: top panel slides down, right buttons slide in, the menu bar slides up.
+        GameObject topPanel = SceneBuilder.Add("TopPanel", typeof(RectTransform), typeof(TopPanelReference), typeof(UITweenPosition));
+        UITweenPosition topTween = topPanel.GetComponent<UITweenPosition>();
+        SetTween(topTween, new Vector3(0, 200, 0), Vector3.zero);
+        SceneBuilder.Set(SceneBuilder.Add("GameStartController").GetComponent<GameStartController>(), "topMenuUI", topTween);
+
+        GameObject rightButtons = SceneBuilder.Add("RightButtons", typeof(RectTransform), typeof(RightButtons));
+        UGUITweenPosition rightTween = SceneBuilder.Add("RightButtons/Buttons", typeof(RectTransform), typeof(UGUITweenPosition)).GetComponent<UGUITweenPosition>();
+        SetTween(rightTween, new Vector3(200, 0, 0), Vector3.zero);
+        rightButtons.GetComponent<RightButtons>().UGUIAnimation = rightTween;
+
+        GameObject blocker = SceneBuilder.Add("BlockerController/Blocker", typeof(RectTransform), typeof(Image));
+        blocker.SetActive(false);
+        SceneBuilder.Set(SceneBuilder.Add("BlockerController", typeof(BlockerController)).GetComponent<BlockerController>(), "blocker", blocker);
+
+        BuildMenu();
+    }
+
+    /// <summary>
+    /// MenuController: the menu bar (menuTween) with one button per MenuContent page, and the pages
+    /// (menuAnimations) in the same order, hidden until their button opens them.
+    /// </summary>
+    static void BuildMenu()
+    {
+        MenuController menu = SceneBuilder.Add("MenuController").GetComponent<MenuController>();
+        UGUITweenPosition menuTween = SceneBuilder.Add("MenuController/MenuBar", typeof(RectTransform), typeof(UGUITweenPosition)).GetComponent<UGUITweenPosition>();
+        SetTween(menuTween, new Vector3(0, -200, 0), Vector3.zero);
+        SceneBuilder.Set(menu, "menuTween", menuTween);
+
+        int pages = Enum.GetValues(typeof(MenuContent)).Length - 1;
+        Button[] buttons = new Button[pages];
+        UGUITweenPosition[] animations = new UGUITweenPosition[pages];
+        for (int i = 0; i < pages; i++)
+        {
+            string page = ((MenuContent)i).ToString();
+            GameObject buttonObject = SceneBuilder.Add("MenuController/MenuBar/" + page + "Button", typeof(RectTransform), typeof(Image), typeof(Button));
+            buttons[i] = buttonObject.GetComponent<Button>();
+            buttons[i].targetGraphic = buttonObject.GetComponent<Image>();
+            int index = i;
+            buttons[i].onClick.AddListener(() => menu.SwitchMenu(index));
+
+            GameObject pageObject = SceneBuilder.Add("MenuController/Pages/" + page, typeof(RectTransform), typeof(UGUITweenPosition));
+            animations[i] = pageObject.GetComponent<UGUITweenPosition>();
+            SetTween(animations[i], new Vector3(0, -1000, 0), Vector3.zero);
+            pageObject.SetActive(false);
+        }
+        SceneBuilder.Set(menu, "menuButtons", buttons);
+        SceneBuilder.Set(menu, "menuAnimations", animations);
+
+        // The store page's tabs (gem packages first).
+        SceneBuilder.Set(menu, "storeViewSwitcher", BuildSwitcher("MenuController/Pages/Purchase/StoreTabs", "Gems", "SuperCharges"));
+    }
+
+    /// <summary>
+    /// A TableViewSwitcher on path: its toggles under it, and one view per toggle.
+    /// </summary>
+    static TableViewSwitcher BuildSwitcher(string path, params string[] tabs)
+    {
+        TableViewSwitcher switcher = SceneBuilder.Add(path, typeof(RectTransform), typeof(TableViewSwitcher)).GetComponent<TableViewSwitcher>();
+        Toggle[] toggles = new Toggle[tabs.Length];
+        GameObject[] views = new GameObject[tabs.Length];
+        for (int i = 0; i < tabs.Length; i++)
+        {
+            toggles[i] = SceneBuilder.Add(path + "/" + tabs[i] + "Tab", typeof(RectTransform), typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
+            toggles[i].isOn = i == 0;
+            views[i] = SceneBuilder.Add(path + "/" + tabs[i] + "View", typeof(RectTransform));
+            views[i].SetActive(i == 0);
+        }
+        switcher.Toggles = toggles;
+        SceneBuilder.Set(switcher, "Views", views);
+        return switcher;
+    }
+
+    static void SetTween(UITweener tween, Vector3 from, Vector3 to)
+    {
+        SceneBuilder.Set(tween, "from", from);
+        SceneBuilder.Set(tween, "to", to);
+        tween.transform.SetCorrectPosition(from);
+    }
+
+    public static void RegisterPrefabs()
+    {
+        // Popups: the message popups are SimplePopups; the others carry their own popup class.
+        foreach (string name in new[] { "SimplePopup", "DrawResultPopup", "RewardListPopup", "VideoOfferPopup", "BossFightResultPopup" })
+            RegisterPopup(name, typeof(SimplePopup));
+        RegisterPopup("SettingPopup", typeof(SettingMenu));
+        RegisterPopup("ItunesPreviewPopup", typeof(ItunesPreviewPopup));
+        RegisterPopup("MusicPlayerPopup", typeof(MusicPlayerPopUp));
+        RegisterPopup("BossFightPausePopup", typeof(BossFightPausePopup));
+
+        // Tutorial entries: dialog text, continue button, highlight (frame and arrow).
+        RegisterTutorialEntry("SimpleTutorialEntry", typeof(SimpleTutorialEntry));
+        RegisterTutorialEntry("BossFightTutorialEntry", typeof(BossFightTutorialEntry));
+        Resources.RegisterPrefab("Tutorial/TapWithPatternsTutorialEntry", () =>
+        {
+            GameObject entry = new GameObject("TapWithPatternsTutorialEntry", typeof(RectTransform), typeof(TapWithPatternsTutorialEntry));
+            // One tap indicator per step of the entry's pattern (8).
+            TapCountAnimation[] indicators = new TapCountAnimation[8];
+            for (int i = 0; i < indicators.Length; i++)
+            {
+                GameObject indicator = new GameObject("TapCount" + i, typeof(RectTransform), typeof(Image), typeof(TapCountAnimation));
+                indicator.transform.SetParent(entry.transform, false);
+                indicators[i] = indicator.GetComponent<TapCountAnimation>();
+            }
+            SceneBuilder.Set(entry.GetComponent<TapWithPatternsTutorialEntry>(), "tapCountAnimation", indicators);
+            SceneBuilder.AutoWire(entry);
+            return entry;
+        });
+    }
+
+    static void RegisterPopup(string name, Type popupType)
+    {
+        Resources.RegisterPrefab("Popups/" + name, () =>
+        {
+            GameObject popup = new GameObject(name, typeof(RectTransform), popupType);
+            SceneBuilder.AutoWire(popup);
+            return popup;
+        });
+    }
+
+    static void RegisterTutorialEntry(string name, Type entryType)
+    {
+        Resources.RegisterPrefab("Tutorial/" + name, () =>
+        {
+            GameObject entry = new GameObject(name, typeof(RectTransform), entryType);
+            SceneBuilder.AutoWire(entry);
+            return entry;
+        });
+    }
+}

@@ -1,0 +1,325 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace PGMusic
+{
+    /// <summary>
+    /// Taps with the beat of the playing song. The beat is learned in calibration mode from
+    /// NumberOfTapsForCalibration taps (their mean interval and the last tap); after that a tap
+    /// within a quarter beat of the beat counts into Combo, any other tap breaks it. In pattern
+    /// mode the intervals between beat taps are matched against DataCenter's patterns.
+    /// </summary>
+    public class TapWithBeat : MonoBehaviour
+    {
+        private static TapWithBeat s_instance;
+
+        /// <summary>
+        /// Set in Awake; looked up in the scene when asked for before that.
+        /// </summary>
+        public static TapWithBeat instance
+        {
+            get
+            {
+                if (s_instance == null)
+                {
+                    s_instance = (TapWithBeat)FindObjectOfType(typeof(TapWithBeat));
+                }
+                return s_instance;
+            }
+        }
+
+        public const int NumberOfTapsForCalibration = 8;
+
+        /// <summary>
+        /// Beat length before any calibration: 128 beats per minute.
+        /// </summary>
+        public const float DefaultBeatLength = 0.46875f;
+
+        private static float beatLength = DefaultBeatLength;
+
+        /// <summary>
+        /// A sixteenth note: a quarter of the learned beat.
+        /// </summary>
+        public static float NoteLength
+        {
+            get { return beatLength / 4; }
+        }
+
+        public delegate void TapWithPatternModeEvent(bool turnOn);
+        public static event TapWithPatternModeEvent OnTapWithPatternModeChanged;
+
+        /// <summary>
+        /// Shown once the beat is learned.
+        /// </summary>
+        public GameObject IconCalibrated;
+        public GameObject IconCalibratedFrame;
+
+        /// <summary>
+        /// Calibration taps still to make; counts down to 0.
+        /// </summary>
+        public int CalibrationCounter;
+
+        private bool calibrationMode;
+        private bool isCalibrated;
+        private float beatStart;
+        private List<float> calibrationTaps = new List<float>();
+
+        private float lastBeatTap = -1;
+        /// <summary>
+        /// Intervals between the recent beat taps, in beats (a pattern step is one beat, four note
+        /// lengths).
+        /// </summary>
+        private List<int> tapIntervals = new List<int>();
+
+        private int combo;
+
+        #region Properties
+        public bool CalibrationMode
+        {
+            get { return calibrationMode; }
+            set
+            {
+                calibrationMode = value;
+                if (value)
+                {
+                    CalibrationCounter = NumberOfTapsForCalibration;
+                    calibrationTaps.Clear();
+                }
+            }
+        }
+
+        public bool IsCalibrated
+        {
+            get { return isCalibrated; }
+        }
+
+        public bool TapWithPatternMode
+        {
+            get { return GameSave.TapWithPatternMode; }
+            set
+            {
+                if (GameSave.TapWithPatternMode == value)
+                {
+                    return;
+                }
+                GameSave.TapWithPatternMode = value;
+                if (OnTapWithPatternModeChanged != null)
+                {
+                    OnTapWithPatternModeChanged(value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Setting the combo sets the combo tap bonus, keeps the highest combo and readies the boss
+        /// fight once the combo reaches its unlock count.
+        /// </summary>
+        public int Combo
+        {
+            get { return combo; }
+            set
+            {
+                combo = value;
+                DataCenter.Instance.ComboTapBonus = GetComboTapBonus(combo);
+                if (combo > GameSave.MaxCombo)
+                {
+                    GameSave.MaxCombo = combo;
+                }
+                BossFightController bossFight = SceneInstance<BossFightController>.Instance;
+                if (bossFight != null && bossFight.IsBossFightUnlocked && !bossFight.IsBattleStarted && !bossFight.bossFightIsReady
+                    && combo >= bossFight.ComboUnlockBossFight)
+                {
+                    bossFight.bossFightIsReady = true;
+                    Debug.Log("[TapWithBeat] Boss fight ready at combo " + combo);
+                }
+                if (MenuController.Instance != null)
+                {
+                    MenuController.Instance.UpdateBossFightReadyGroup();
+                }
+            }
+        }
+        #endregion
+
+        void Awake()
+        {
+            s_instance = this;
+        }
+
+        void Start()
+        {
+            if (IconCalibrated != null)
+            {
+                IconCalibrated.SetActive(isCalibrated);
+            }
+        }
+
+        /// <summary>
+        /// One more tap in each combo level (GameSetting.ComboBonusLevel1..5) adds one to the bonus:
+        /// combo 10 gives 2, combo 50 gives 3, combo 500 gives 6.
+        /// </summary>
+        public static double GetComboTapBonus(int combo)
+        {
+            int[] levels = { GameSetting.ComboBonusLevel1, GameSetting.ComboBonusLevel2, GameSetting.ComboBonusLevel3,
+                GameSetting.ComboBonusLevel4, GameSetting.ComboBonusLevel5 };
+            double bonus = 1;
+            for (int i = 0; i < levels.Length; i++)
+            {
+                if (combo >= levels[i])
+                {
+                    bonus++;
+                }
+            }
+            return bonus;
+        }
+
+        #region Tap
+        public void OnScreenClicked(float x, float y)
+        {
+            float now = Time.time;
+            if (calibrationMode)
+            {
+                Calibrate(now);
+                return;
+            }
+            if (!isCalibrated)
+            {
+                return;
+            }
+
+            bool onBeat = IsOnBeat(now);
+            int tappedPatternID = -1;
+            if (onBeat)
+            {
+                if (lastBeatTap >= 0)
+                {
+                    tapIntervals.Add(Mathf.RoundToInt((now - lastBeatTap) / beatLength));
+                }
+                lastBeatTap = now;
+                Combo++;
+                Debug.Log("[TapWithBeat] On the beat, combo " + combo);
+                if (TapWithPatternMode)
+                {
+                    tappedPatternID = CheckPattern();
+                }
+            }
+            else
+            {
+                Debug.Log("[TapWithBeat] Off the beat, combo " + combo + " broken");
+                tapIntervals.Clear();
+                lastBeatTap = -1;
+                DataCenter.Instance.PatternTapBonus = 1;
+                Combo = 0;
+            }
+
+            if (TapWithPatternMode && TapWithPatternMarqueeController.Instance != null)
+            {
+                TapWithPatternMarqueeController.Instance.AddSymbol(x, y, onBeat);
+            }
+
+            BossFightController bossFight = SceneInstance<BossFightController>.Instance;
+            if (bossFight != null && bossFight.IsBattleStarted && !bossFight.IsPaused)
+            {
+                if (onBeat)
+                {
+                    bossFight.TakeDamage(DataCenter.Instance.ComboTapBonus, tappedPatternID);
+                }
+                else
+                {
+                    // 5 s plus half a second per beat missed so far, as BossFightEffectController shows it.
+                    bossFight.TotalMissBeat++;
+                    bossFight.Timer -= 5 + bossFight.TotalMissBeat * 0.5f;
+                    BossFightEffectController.Instance.OnTapMiss();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A tap within a quarter beat of a beat.
+        /// </summary>
+        public bool IsOnBeat(float time)
+        {
+            float offset = Mathf.Repeat(time - beatStart, beatLength);
+            return Mathf.Min(offset, beatLength - offset) <= NoteLength;
+        }
+
+        void Calibrate(float now)
+        {
+            calibrationTaps.Add(now);
+            CalibrationCounter--;
+            if (CalibrationCounter > 0)
+            {
+                return;
+            }
+            float length = (now - calibrationTaps[0]) / (calibrationTaps.Count - 1);
+            if (length < 0.2f || length > 2f)
+            {
+                // Taps too fast or too slow for a beat: calibrate again.
+                Debug.Log("[TapWithBeat] Calibration failed, beat " + length);
+                CalibrationMode = true;
+                return;
+            }
+            beatLength = length;
+            beatStart = now;
+            isCalibrated = true;
+            calibrationMode = false;
+            lastBeatTap = -1;
+            tapIntervals.Clear();
+            if (IconCalibrated != null)
+            {
+                IconCalibrated.SetActive(true);
+            }
+            Debug.Log("[TapWithBeat] Calibrated: beat " + beatLength.ToString("0.000") + " s");
+        }
+
+        /// <summary>
+        /// The pattern whose notes the last beat taps' intervals are; it sets the pattern tap bonus
+        /// (2, 3 or 4 by difficulty) and is unlocked. -1 and bonus 1 when none.
+        /// </summary>
+        int CheckPattern()
+        {
+            DataCenter.Instance.PatternTapBonus = 1;
+            List<Pattern> patterns = DataCenter.Instance.PatternList;
+            if (patterns == null)
+            {
+                return -1;
+            }
+            for (int i = 0; i < patterns.Count; i++)
+            {
+                List<int> notes = patterns[i].NoteList;
+                if (notes.Count == 0 || notes.Count > tapIntervals.Count)
+                {
+                    continue;
+                }
+                bool match = true;
+                int start = tapIntervals.Count - notes.Count;
+                for (int j = 0; j < notes.Count; j++)
+                {
+                    if (tapIntervals[start + j] != notes[j])
+                    {
+                        match = false;
+                        break;
+                    }
+                }
+                if (!match)
+                {
+                    continue;
+                }
+                tapIntervals.Clear();
+                DataCenter.Instance.PatternTapBonus = 2 + patterns[i].Difficulty;
+                if (!GameSave.GetPatternState(patterns[i].Id))
+                {
+                    GameSave.UnlockPattern(patterns[i].Id);
+                    Debug.Log("[TapWithBeat] Pattern " + patterns[i].Id + " unlocked");
+                }
+                Debug.Log("[TapWithBeat] Pattern " + patterns[i].Id + " tapped, bonus x" + DataCenter.Instance.PatternTapBonus);
+                if (TapWithPatternMarqueeController.Instance != null)
+                {
+                    TapWithPatternMarqueeController.Instance.ShowPattern(patterns[i]);
+                }
+                return patterns[i].Id;
+            }
+            return -1;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,169 @@
+// Stand-in for the game's Android plugin class com.calvinor.util.MusicUtils: the streaming player
+// behind CalviNor.PGAudioStreamPlayerBridge and the reader of the device's music library.
+// - playAudio(url) "streams" the URL: it is fetched (through WWW, so GAME_API_URL applies) and, when
+//   it is a WAV file, its length is the total time; the current time runs with the game's time while
+//   playing, and playing ends at the total time. The bridge object hears PlayAudioDidSuccess or
+//   PlayAudioDidFail, as the plugin's UnitySendMessage would tell it.
+// - getSongList() reads the library: the audio files under the folder GAME_MUSIC_DIR names (default:
+//   the "music" folder in Application.persistentDataPath), as a
+//   JSON array of {title, artist, album, duration (ms), path}. A file "Artist - Title.ext" gives its
+//   artist and title (otherwise the file name is the title); a sub-folder is the album; a WAV file's
+//   duration is read from its header (other formats: 0).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using SimpleJSON;
+using UnityEngine;
+
+public class MusicUtils
+{
+    public const string JavaClassName = "com.calvinor.util.MusicUtils";
+    public const string UnknownTag = "<unknown>";
+
+    private static readonly string[] audioExtensions = { ".mp3", ".m4a", ".aac", ".wav", ".ogg", ".flac" };
+
+    private string url;
+    private bool playing;
+    private bool paused;
+    private double totalTime;
+    private double playedTime;
+    private float resumedAt;
+
+    /// <summary>The URL last streamed (null before any).</summary>
+    public string CurrentUrl { get { return url; } }
+
+    public static void Install()
+    {
+        AndroidDevice.Register(JavaClassName, new MusicUtils());
+    }
+
+    #region Streaming
+    public void playAudio(string audioUrl)
+    {
+        stopCurrentAudio();
+        url = audioUrl;
+        WWW stream = new WWW(audioUrl);
+        if (!string.IsNullOrEmpty(stream.error))
+        {
+            Debug.Log("[MusicUtils] cannot stream " + audioUrl + ": " + stream.error);
+            Tell("PlayAudioDidFail", stream.error);
+            return;
+        }
+        totalTime = WavSeconds(stream.bytes);
+        playedTime = 0;
+        resumedAt = Time.time;
+        playing = true;
+        paused = false;
+        Debug.Log("[MusicUtils] streaming " + audioUrl + " (" + totalTime + " s)");
+        Tell("PlayAudioDidSuccess", audioUrl);
+    }
+
+    public void pauseCurrentAudio()
+    {
+        if (!isPlaying())
+            return;
+        playedTime = getCurrentTime();
+        paused = true;
+    }
+
+    public void resumeCurrentAudio()
+    {
+        if (!playing || !paused)
+            return;
+        paused = false;
+        resumedAt = Time.time;
+    }
+
+    public void stopCurrentAudio()
+    {
+        if (playing)
+            Debug.Log("[MusicUtils] stopped " + url);
+        playing = false;
+        paused = false;
+        playedTime = 0;
+    }
+
+    public double getCurrentTime()
+    {
+        if (!playing)
+            return 0;
+        double time = paused ? playedTime : playedTime + (Time.time - resumedAt);
+        return Math.Min(time, totalTime);
+    }
+
+    public double getTotalTime()
+    {
+        return playing ? totalTime : 0;
+    }
+
+    public bool isPlaying()
+    {
+        return playing && !paused && getCurrentTime() < totalTime;
+    }
+
+    private static void Tell(string method, string message)
+    {
+        GameObject bridge = GameObject.Find("PGAudioStreamPlayerBridge");
+        if (bridge != null)
+            bridge.SendMessage(method, message, SendMessageOptions.DontRequireReceiver);
+    }
+    #endregion
+
+    #region Library
+    public string getSongList()
+    {
+        JSONArray songs = new JSONArray();
+        string folder = Environment.GetEnvironmentVariable("GAME_MUSIC_DIR");
+        if (string.IsNullOrEmpty(folder))
+            folder = Path.Combine(Application.persistentDataPath, "music");
+        if (!Directory.Exists(folder))
+            return songs.ToString();
+        List<string> files = new List<string>(Directory.GetFiles(folder, "*", SearchOption.AllDirectories));
+        files.Sort(StringComparer.Ordinal);
+        foreach (string file in files)
+        {
+            if (Array.IndexOf(audioExtensions, Path.GetExtension(file).ToLowerInvariant()) < 0)
+                continue;
+            string title = Path.GetFileNameWithoutExtension(file);
+            string artist = UnknownTag;
+            int dash = title.IndexOf(" - ");
+            if (dash > 0)
+            {
+                artist = title.Substring(0, dash).Trim();
+                title = title.Substring(dash + 3).Trim();
+            }
+            string parent = Path.GetDirectoryName(Path.GetFullPath(file));
+            string album = parent == Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) ? UnknownTag : Path.GetFileName(parent);
+            JSONClass song = new JSONClass();
+            song["title"] = title;
+            song["artist"] = artist;
+            song["album"] = album;
+            song["duration"] = Path.GetExtension(file).ToLowerInvariant() == ".wav" ? (int)(WavSeconds(File.ReadAllBytes(file)) * 1000) : 0;
+            song["path"] = Path.GetFullPath(file);
+            songs.Add(song);
+        }
+        return songs.ToString();
+    }
+    #endregion
+
+    /// <summary>
+    /// The length of a WAV file's sound; 0 when the data is not a WAV file.
+    /// </summary>
+    private static double WavSeconds(byte[] data)
+    {
+        if (data.Length < 44 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE")
+            return 0;
+        int byteRate = BitConverter.ToInt32(data, 28);
+        int position = 12;
+        while (position + 8 <= data.Length)
+        {
+            string chunk = Encoding.ASCII.GetString(data, position, 4);
+            int size = BitConverter.ToInt32(data, position + 4);
+            if (chunk == "data")
+                return byteRate > 0 ? (double)size / byteRate : 0;
+            position += 8 + size;
+        }
+        return 0;
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.IO;
+using System.Text;
+using Xunit;
+
+/// <summary>
+/// Tasks, achievements, game services and cloud save, settings, Facebook, the store, notifications
+/// and sharing, run through the host.
+/// </summary>
+public class ServicesTests
+{
+    /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints given.</summary>
+    static string ReturningPlayer(string ints = "")
+    {
+        string dir = HostRun.NewDataDir();
+        string json = "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HAVE_DONE_PATTERN_TUTORIAL\":1"
+            + (ints.Length > 0 ? "," + ints : "") + "},\"strings\":{\"PLANET_NAME\":\"Groovy\"}}";
+        File.WriteAllText(Path.Combine(dir, "prefs.json"), json);
+        return dir;
+    }
+
+    static string Repeat(string line, int count)
+    {
+        StringBuilder script = new StringBuilder();
+        for (int i = 0; i < count; i++)
+            script.Append(line).Append('\n');
+        return script.ToString();
+    }
+
+    const string StoreTabs = "MenuController/Pages/Purchase/StoreTabs";
+
+    [Fact]
+    public void J13_TapTaskCompletesAndCollectingDrawsTheNext()
+    {
+        // the first preset task is tapping MinerLevel * 25 times
+        string output = HostRun.Run("wait 2\n" + Repeat("click ScrollInput", 25) + "click ServicesUI/TaskButton\nwait 1\nprefs\nquit\n",
+            ReturningPlayer("\"MINER_LEVEL\":1"));
+        Assert.Contains("TaksController: Task Completed", output);
+        Assert.Contains("taskCompleted = 1", output);
+        Assert.Contains("CURRENT_TASK = 1", output);
+    }
+
+    [Fact]
+    public void J14_ReachedAchievementIsUnlockedSavedAndPosted()
+    {
+        // one tap short of the tap achievement (27, a live one), signed in to game services
+        string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/SignIn\nwait 1\nclick ScrollInput\nwait 6\nprefs\nquit\n",
+            ReturningPlayer("\"tapAllTime\":999"));
+        Assert.Contains("Achievement Unlocked - 27", output);
+        Assert.Contains("ACHIEVEMENT_27 = 1", output);
+        Assert.Contains("POSTED_ACHIEVEMENT_27 = 0", output);
+    }
+
+    [Fact]
+    public void J21_CloudSaveAndLoadRestoresTheSave()
+    {
+        string cloud = "PopupManager/SettingPopup/CloudView/";
+        string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/SignIn\nwait 1\nwait 61\n"
+            + "click ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick " + cloud + "Save\nwait 1\n"
+            + "click " + StoreTabs + "/ExchangeTab\nsend " + StoreTabs + "/ExchangeView/Table/StoreCell_0 OnClickBuy\nwait 1\n"
+            + "click " + cloud + "Load\nwait 3\nprefs\nquit\n",
+            ReturningPlayer("\"GAME_GEM\":100"));
+        Assert.Contains("report score success,code: YOUR_LEADERBOARD_ID_PEOPLE", output);
+        Assert.Contains("#Cloud: Saved in cloud", output);
+        Assert.Contains("Exchanged 10 gems", output);
+        Assert.Contains("#Cloud: save restored, restarting", output);
+        Assert.Contains("GAME_GEM = 100", output);
+    }
+
+    [Fact]
+    public void J22_MusicSwitchIsSavedAndFollowed()
+    {
+        string output = HostRun.Run("wait 2\nclick ServicesUI/SettingButton\nwait 1\nclick PopupManager/SettingPopup/SettingView/Music\n"
+            + "text PopupManager/SettingPopup/SettingView/Music\nprefs\nquit\n", ReturningPlayer());
+        Assert.Contains("SettingView/Music/Status: Off", output);
+        Assert.Contains("Music = 0", output);
+    }
+
+    [Fact]
+    public void J25_DailyRewardOnceADay()
+    {
+        string output = HostRun.Run("wait 2\nclick ServicesUI/LeaderBoard/InviteFriendButton\nwait 2\n"
+            + "click ServicesUI/LeaderBoard/RewardButton\nwait 2\nclick ServicesUI/LeaderBoard/RewardButton\nwait 2\nprefs\nquit\n",
+            ReturningPlayer("\"GAME_GEM\":0"));
+        Assert.Contains("score 0 published", output);
+        Assert.Contains("LeaderBoard: daily reward 25", output);
+        Assert.Contains("GAME_GEM = 25", output);
+    }
+
+    [Fact]
+    public void J20_UnpaidPurchaseRestoreAndExchange()
+    {
+        string output = HostRun.Run("wait 2\nclick MenuController/MenuBar/PurchaseButton\nwait 1\n"
+            + "click " + StoreTabs + "/GemsView/Table/StoreCell_0/buyButton\nwait 1\n"
+            + "click " + StoreTabs + "/GemsView/Restore\nwait 1\n"
+            + "click " + StoreTabs + "/ExchangeTab\nwait 1\n"
+            + "click " + StoreTabs + "/ExchangeView/Table/StoreCell_0/buyButton\nwait 1\n"
+            + "click " + StoreTabs + "/ExchangeView/Table/StoreCell_0/buyButton\nwait 1\nprefs\nquit\n",
+            ReturningPlayer("\"GAME_GEM\":15"));
+        Assert.Contains("purchase package01: Payment declined", output);
+        Assert.Contains("ActionController: Purchase failed", output);
+        Assert.Contains("restore: 0 good(s) owned", output);
+        Assert.Contains("Exchanged 10 gems", output);
+        Assert.Contains("Not enough gems for exchange 0", output);
+        Assert.Contains("GAME_GEM = 5", output);
+    }
+
+    /// <summary>
+    /// The reminder is scheduled only between 10:00 and 22:00 local time, so the host runs at noon
+    /// of a time zone chosen from the clock.
+    /// </summary>
+    [Fact]
+    public void J23_PauseSchedulesTheReminderAndResumeCancelsIt()
+    {
+        int offset = 12 - DateTime.UtcNow.Hour;
+        string old = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", offset >= 0 ? "Etc/GMT-" + offset : "Etc/GMT+" + (-offset));
+        string output;
+        try
+        {
+            output = HostRun.Run("wait 2\npause\nresume\nquit\n", ReturningPlayer());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", old);
+        }
+        Assert.Contains("[Notification stand-in] scheduled \"Groove Planet\"", output);
+        Assert.Contains("[Notification stand-in] cancelled 1 notification(s)", output);
+    }
+
+    [Fact]
+    public void J24_ShareSelfieHandsThePictureOverAndBringsTheUiBack()
+    {
+        string output = HostRun.Run("wait 2\nclick ServicesUI/ShareButton\nwait 1\ntext ServicesUI/ShareSelfieContainer\nwait 3\nls ServicesUI/ShareSelfieContainer\nquit\n",
+            ReturningPlayer());
+        Assert.Contains("PlanetName: Groovy", output);
+        Assert.Contains("[Share stand-in] shared selfie.png", output);
+        Assert.DoesNotContain("ShareSelfie [", output.Substring(output.LastIndexOf("> ls")));
+    }
+
+    [Fact]
+    public void CloudLoadWithNoSavedGameTellsThePlayer()
+    {
+        string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick PopupManager/SettingPopup/CloudView/Load\nwait 2\nprefs\nquit\n",
+            ReturningPlayer("\"GAME_GEM\":7"));
+        Assert.Contains("#Cloud: load cancelled UserClosedUI", output);
+        Assert.Contains("GAME_GEM = 7", output);
+    }
+
+    [Fact]
+    public void DailyRewardGoesDownWithRank()
+    {
+        Assert.Equal(25, LeaderBoard.GetReward(1));
+        Assert.Equal(12, LeaderBoard.GetReward(2));
+        Assert.Equal(1, LeaderBoard.GetReward(30));
+    }
+}
