@@ -20,6 +20,11 @@ public static class Program
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        if (Environment.GetEnvironmentVariable("GAME_API_URL") == null)
+            Environment.SetEnvironmentVariable("GAME_API_URL", LocalServer.Start());
+        MusicUtils.Install();
+        NativeNotification.Install();
+        NativeShare.Install();
         Scenes.Register();
         SceneManager.LoadScene("InitScene");
         EngineLoop.Advance(1);
@@ -154,9 +159,6 @@ public static class Program
         foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())
             handler.OnPointerClick(Pointer(Vector2.zero));
         go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
-        Button button = go.GetComponent<Button>();
-        if (button != null && button.interactable && button.enabled)
-            button.onClick.Invoke();
         foreach (IPointerExitHandler handler in go.GetComponents<IPointerExitHandler>())
             handler.OnPointerExit(Pointer(Vector2.zero));
     }

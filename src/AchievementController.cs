@@ -6,8 +6,8 @@ using CalviNor;
 /// Achievement controller.
 /// 
 /// Checks every achievement of DataCenter.AchievementList against the counter it names and unlocks
-/// it once the counter reaches its condition amount. Also keeps the tap and combo counters that the
-/// tap achievements and leaderboards read.
+/// it once the counter reaches its condition amount. Also counts the taps that the tap achievement
+/// and leaderboard read.
 /// </summary>
 public class AchievementController : QueueObject
 {
@@ -109,18 +109,12 @@ public class AchievementController : QueueObject
 		Timer.Instance.LowFrequencyUpdateFunction -= this.CheckAchievements;
 	}
 
-	// counts taps and the highest combo
+	// counts taps (TapWithBeat keeps the highest combo)
 	void OnMainCurrencyChange(double amount, ActionSource source)
 	{
 		if (source == ActionSource.Tap)
 		{
 			GameSave.TotalTapCount++;
-
-			int combo = PGMusic.TapWithBeat.instance.Combo;
-			if (combo > GameSave.MaxCombo)
-			{
-				GameSave.MaxCombo = combo;
-			}
 		}
 	}
 

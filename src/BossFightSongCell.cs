@@ -7,11 +7,6 @@ public class BossFightSongCell : MonoBehaviour
 {
     int rowNumber;
 
-    public int RowNumber
-    {
-        get { return rowNumber; }
-    }
-
     public void SetRowNumber(int row)
     {
         rowNumber = row;

@@ -29,13 +29,7 @@ public class PlanetStyleController : MonoBehaviour
     [SerializeField]
     private SpriteRenderer[] styleRenderers;
 
-    string currentKey = NoKey;
     IEnumerator chordThread;
-
-    public string CurrentKey
-    {
-        get { return currentKey; }
-    }
 
     void Awake()
     {
@@ -44,9 +38,8 @@ public class PlanetStyleController : MonoBehaviour
 
     public void StartEffect(string key, List<Chord> chords)
     {
-        currentKey = string.IsNullOrEmpty(key) ? NoKey : key;
-        SetColor(KeyColor(currentKey));
-        Debug.Log("Planet style: " + currentKey);
+        SetColor(KeyColor(key));
+        Debug.Log("Planet style: " + key);
         if (chords != null && chords.Count > 0)
         {
             chordThread = FollowChords(chords);
@@ -64,7 +57,6 @@ public class PlanetStyleController : MonoBehaviour
             if (baseBuilding != null)
                 baseBuilding.SetMusicOff();
         }
-        currentKey = NoKey;
         SetColor(Color.white);
     }
 

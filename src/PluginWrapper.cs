@@ -51,6 +51,10 @@ public class PluginWrapper : MonoBehaviour {
 				Debug.Log("(PurchaseVirtualGoodCallback) purchase success" );
 			} else {
 				Debug.LogWarning("(PurchaseVirtualGoodCallback) purchase failed: " + exception.ToString() );
+				// The premium spin waits for this outcome.
+				if(virtualGood != null && virtualGood.getSku() == PluginSetting.PremiumSpin) {
+					JukeBox.premiumSpinPurchase = JukeBox.TakeoverStatus.Fail;
+				}
 				// Both checks are needed because an already-owned item may arrive as a typed
 				// exception or only as message text. Running a restore gives the player a result
 				// popup instead of no response.

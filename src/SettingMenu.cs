@@ -126,8 +126,13 @@ public class SettingMenu : SimplePopup
 
 	public void ShowCloudPageFromShortCut()
 	{
-		lastCloudUpdate.text = GameSave.LastCloudUpdate;
+		RefreshLastCloudUpdate();
 		ShowView(cloudView);
+	}
+
+	public void RefreshLastCloudUpdate()
+	{
+		lastCloudUpdate.text = GameSave.LastCloudUpdate;
 	}
 
 	/// <summary>

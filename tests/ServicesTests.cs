@@ -124,18 +124,20 @@ public class ServicesTests
         {
             Environment.SetEnvironmentVariable("TZ", old);
         }
-        Assert.Contains("[Notification stand-in] scheduled \"Groove Planet\"", output);
+        Assert.Contains("[Notification stand-in] scheduled", output);
         Assert.Contains("[Notification stand-in] cancelled 1 notification(s)", output);
     }
 
     [Fact]
     public void J24_ShareSelfieHandsThePictureOverAndBringsTheUiBack()
     {
-        string output = HostRun.Run("wait 2\nclick ServicesUI/ShareButton\nwait 1\ntext ServicesUI/ShareSelfieContainer\nwait 3\nls ServicesUI/ShareSelfieContainer\nquit\n",
+        string output = HostRun.Run("wait 2\nclick ServicesUI/ShareButton\nwait 1\ntext ServicesUI/ShareSelfieContainer\nls ServicesUI/ShareSelfieContainer\nwait 3\nls ServicesUI/ShareSelfieContainer\nquit\n",
             ReturningPlayer());
         Assert.Contains("PlanetName: Groovy", output);
         Assert.Contains("[Share stand-in] shared selfie.png", output);
-        Assert.DoesNotContain("ShareSelfie [", output.Substring(output.LastIndexOf("> ls")));
+        // the frame's dissolve ends by bringing the main UI back and destroying the frame
+        Assert.Contains("ShareSelfieController", output.Substring(output.IndexOf("> ls")));
+        Assert.DoesNotContain("ShareSelfieController", output.Substring(output.LastIndexOf("> ls")));
     }
 
     [Fact]

@@ -20,6 +20,12 @@ public static class MusicArea
         SceneBuilder.Add("TapWithBeat", typeof(TapWithBeat));
         SceneBuilder.Add("TapWithPatternMarquee", typeof(TapWithPatternMarqueeController));
 
+        // The tip bar's text, localized by key.
+        GameObject tip = SceneBuilder.Add("InformationBarController/displayText", typeof(Text), typeof(CalviNor.Localize));
+        InformationBarController bar = SceneBuilder.Find("InformationBarController").GetComponent<InformationBarController>();
+        SceneBuilder.Set(bar, "displayText", tip.GetComponent<Text>());
+        SceneBuilder.Set(bar, "textLocalize", tip.GetComponent<CalviNor.Localize>());
+
         // The built-in songs' two album covers.
         AssetBundleHandler bundles = SceneBuilder.Add("AssetBundleHandler").GetComponent<AssetBundleHandler>();
         SceneBuilder.Set(bundles, "albumArtList", new List<Sprite>
@@ -70,6 +76,11 @@ public static class MusicArea
         SceneBuilder.Set(popup, "itunesButton", TabButton(root, "TopSongsButton", popup.ShowItunesTopSongs));
         SceneBuilder.Set(popup, "ourLikesButton", TabButton(root, "HotTracksButton", popup.ShowHotTracks));
 
+        // The tabs show once the player taps the decoration that stands in their place.
+        GameObject decoration = Child(root, "decoration");
+        decoration.AddComponent<Toggle>().onValueChanged.AddListener(popup.ShowTopButtons);
+        SceneBuilder.Set(popup, "decoration", decoration);
+
         GameObject search = Child(root, "Search");
         popup.SearchBar = Child(search, "SearchBar").AddComponent<InputField>();
         popup.SearchBar.textComponent = Child(popup.SearchBar.gameObject, "Text").AddComponent<Text>();
@@ -93,6 +104,7 @@ public static class MusicArea
         GameObject cell = Child(parent, name);
         cell.AddComponent<RectTransform>().sizeDelta = new Vector2(600, 100);
         TableViewCell component = (TableViewCell)cell.AddComponent(type);
+        KeyField(component, cell);
         // A click on the row selects its song.
         Button select = cell.AddComponent<Button>();
         if (component is LibraryMusicViewCell)
@@ -101,6 +113,13 @@ public static class MusicArea
         {
             select.onClick.AddListener(((ItunesMusicViewCell)component).SelectSong);
             ((ItunesMusicViewCell)component).btnCell = select;
+            // The chart ranks inside their badges.
+            foreach (string badge in new[] { "starBadge", "triangleBadge" })
+            {
+                GameObject badgeObject = Child(cell, badge);
+                SceneBuilder.Set(component, badge, badgeObject);
+                SceneBuilder.Set(component, badge + "Rank", Child(badgeObject, badge + "Rank").AddComponent<Text>());
+            }
         }
         return component;
     }
@@ -124,9 +143,20 @@ public static class MusicArea
         GameObject album = Child(root, "AlbumImage");
         album.AddComponent<Image>();
         SceneBuilder.Set(popup, "albumImage", album.GetComponent<RectTransform>());
+        KeyField(popup, root);
         Child(root, "BackButton").AddComponent<Button>().onClick.AddListener(popup.OnBackButtonPress);
         SceneBuilder.AutoWire(root);
         return root;
+    }
+
+    /// <summary>
+    /// The key's label ("major") inside the field that shows or hides it.
+    /// </summary>
+    static void KeyField(Component component, GameObject parent)
+    {
+        GameObject keyField = Child(parent, "keyField");
+        SceneBuilder.Set(component, "keyField", keyField);
+        SceneBuilder.Set(component, "major", Child(keyField, "major").AddComponent<Text>());
     }
 
     static RectTransform TextChild(GameObject root, string name)

@@ -40,7 +40,7 @@ public static class PlanetArea
         Resources.RegisterPrefab("Prefab/People", PeoplePrefab);
         Resources.RegisterPrefab("Prefab/TapEffect", () => TapEffectPrefab("TapEffect"));
         Resources.RegisterPrefab("Prefab/GemEffect", () => TapEffectPrefab("GemEffect"));
-        Resources.RegisterPrefab("Prefab/Popup/JukeBox", JukeBoxPrefab);
+        Resources.RegisterPrefab("Popups/JukeBox", JukeBoxPrefab);
     }
 
     #region Planet
@@ -140,6 +140,14 @@ public static class PlanetArea
         SceneBuilder.Set(burst, "particle", SceneBuilder.Add("BurstEffect/Particle", typeof(ParticleSystem)).GetComponent<ParticleSystem>());
 
         SceneBuilder.Add("Main Camera", typeof(Camera), typeof(CameraShaker));
+
+        // The glow and particles played when a good reward is taken.
+        GeneralEffectWithParticle glow = SceneBuilder.Add("GeneralEffect", typeof(GeneralEffectWithParticle)).GetComponent<GeneralEffectWithParticle>();
+        SceneBuilder.Set(glow, "effectObject", SceneBuilder.Add("GeneralEffect/Glow", typeof(SpriteRenderer)));
+        SceneBuilder.Set(glow, "particleEffect", SceneBuilder.Add("GeneralEffect/Particle", typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+        SceneBuilder.Set(glow, "shotTime", new System.Collections.Generic.List<float> { 0, 0.1f });
+        SceneBuilder.Set(glow, "colorAnimation", AnimationCurve.Linear(0, 1, 1, 0));
+        SceneBuilder.Set(glow, "scaleAnimation", AnimationCurve.Linear(0, 0, 1, 1));
 
         WarningController warning = SceneBuilder.Add("WarningController", typeof(WarningController)).GetComponent<WarningController>();
         SceneBuilder.Set(warning, "warning", SceneBuilder.Add("WarningController/Warning"));
@@ -256,7 +264,7 @@ public static class PlanetArea
     static void BuildCasino()
     {
         CasinoView casino = SceneBuilder.Add("CasinoView", typeof(CasinoView)).GetComponent<CasinoView>();
-        SceneBuilder.Set(casino, "jukeBoxPopup", Resources.Load("Prefab/Popup/JukeBox") as GameObject);
+        SceneBuilder.Set(casino, "jukeBoxPopup", Resources.Load("Popups/JukeBox") as GameObject);
         SceneBuilder.Add("CasinoView/JukeBoxButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(casino.OpenJukeBox);
         SceneBuilder.Add("CasinoView/PremiumJukeBoxButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(casino.OpenPremiumJukeBox);
     }

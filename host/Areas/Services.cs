@@ -217,7 +217,8 @@ public static class ServicesArea
     static ImageDissolve Dissolve(GameObject go)
     {
         ImageDissolve dissolve = go.AddComponent<ImageDissolve>();
-        SceneBuilder.Set(dissolve, "imageRenderer", go.AddComponent<Image>());
+        Image image = go.GetComponent<Image>();
+        SceneBuilder.Set(dissolve, "imageRenderer", image != null ? image : go.AddComponent<Image>());
         SceneBuilder.Set(dissolve, "speedCurve", new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1)));
         SceneBuilder.Set(dissolve, "from", (Color32)new Color(1, 1, 1, 0));
         SceneBuilder.Set(dissolve, "to", (Color32)new Color(1, 1, 1, 1));

@@ -120,10 +120,17 @@ public static class UiArea
 
         // Tutorial entries: dialog text, continue button, highlight (frame and arrow).
         RegisterTutorialEntry("SimpleTutorialEntry", typeof(SimpleTutorialEntry));
-        RegisterTutorialEntry("BossFightTutorialEntry", typeof(BossFightTutorialEntry));
+        Resources.RegisterPrefab("Tutorial/BossFightTutorialEntry", () =>
+        {
+            GameObject entry = new GameObject("BossFightTutorialEntry", typeof(RectTransform), typeof(BossFightTutorialEntry));
+            AddGuideFinger(entry);
+            SceneBuilder.AutoWire(entry);
+            return entry;
+        });
         Resources.RegisterPrefab("Tutorial/TapWithPatternsTutorialEntry", () =>
         {
             GameObject entry = new GameObject("TapWithPatternsTutorialEntry", typeof(RectTransform), typeof(TapWithPatternsTutorialEntry));
+            AddGuideFinger(entry);
             // One tap indicator per step of the entry's pattern (8).
             TapCountAnimation[] indicators = new TapCountAnimation[8];
             for (int i = 0; i < indicators.Length; i++)
@@ -136,6 +143,14 @@ public static class UiArea
             SceneBuilder.AutoWire(entry);
             return entry;
         });
+    }
+
+    /// <summary>The guide finger template the tap tutorials place on the canvas (a UI object).</summary>
+    static void AddGuideFinger(GameObject entry)
+    {
+        GameObject finger = new GameObject("tapWithBeatGuiding", typeof(RectTransform), typeof(Image));
+        finger.transform.SetParent(entry.transform, false);
+        SceneBuilder.Set(entry.GetComponent<SimpleTutorialEntry>(), "tapWithBeatGuiding", finger);
     }
 
     static void RegisterPopup(string name, Type popupType)

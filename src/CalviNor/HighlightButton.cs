@@ -9,6 +9,7 @@ namespace CalviNor
     /// </summary>
     public class HighlightButton : MonoBehaviour
     {
+        [HideInInspector]
         public RectTransform TargetTransform;
 
         [SerializeField]

@@ -48,6 +48,8 @@ namespace CalviNor
         public void SaveGameDataDidSuccess(string lastModified)
         {
             GameSave.LastCloudUpdate = lastModified;
+            if (SettingMenu.instance != null)
+                SettingMenu.instance.RefreshLastCloudUpdate();
             Debug.Log("#Cloud: save updated " + lastModified);
             ShowResult("txt_cloud_save", "txt_cloud_save_success");
         }

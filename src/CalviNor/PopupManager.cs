@@ -36,6 +36,7 @@ namespace CalviNor
         /// The popup the player is looking at; a popup sets itself here when it shows and clears it
         /// when it hides.
         /// </summary>
+        [HideInInspector]
         public SimplePopup activePopup;
 
         private Dictionary<GameObject, List<SimplePopup>> popupObjects = new Dictionary<GameObject, List<SimplePopup>>();
@@ -118,7 +119,8 @@ namespace CalviNor
             }
 
             GameObject popupObject = Instantiate(prefab, transform, false) as GameObject;
-            popupObject.name = prefab.name;
+            // Numbered after the first, so each popup object has its own path.
+            popupObject.name = prefab.name + (popups.Count > 0 ? popups.Count.ToString() : "");
             SimplePopup newPopup = popupObject.GetComponent<SimplePopup>();
             newPopup.Status = QueueStatus.Completed;
             popupObject.SetActive(false);

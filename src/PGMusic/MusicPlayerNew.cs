@@ -20,6 +20,9 @@ namespace PGMusic
         public delegate void MusicPlayerEvent();
         public static MusicPlayerEvent OnSongPlay;
         public static MusicPlayerEvent OnSongStop;
+        /// <summary>
+        /// The songs' data changed: a song was analysed, or songs were added to the list.
+        /// </summary>
         public static MusicPlayerEvent OnSongAnalyzed;
 
         public static AndroidPermissionsGetter storagePermissionGetter = new AndroidPermissionsGetter("android.permission.READ_EXTERNAL_STORAGE");

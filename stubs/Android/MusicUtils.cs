@@ -13,7 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using SimpleJSON;
+using System.Text.Json.Nodes;
 using UnityEngine;
 
 public class MusicUtils
@@ -113,12 +113,12 @@ public class MusicUtils
     #region Library
     public string getSongList()
     {
-        JSONArray songs = new JSONArray();
+        JsonArray songs = new JsonArray();
         string folder = Environment.GetEnvironmentVariable("GAME_MUSIC_DIR");
         if (string.IsNullOrEmpty(folder))
             folder = Path.Combine(Application.persistentDataPath, "music");
         if (!Directory.Exists(folder))
-            return songs.ToString();
+            return songs.ToJsonString();
         List<string> files = new List<string>(Directory.GetFiles(folder, "*", SearchOption.AllDirectories));
         files.Sort(StringComparer.Ordinal);
         foreach (string file in files)
@@ -135,7 +135,7 @@ public class MusicUtils
             }
             string parent = Path.GetDirectoryName(Path.GetFullPath(file));
             string album = parent == Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) ? UnknownTag : Path.GetFileName(parent);
-            JSONClass song = new JSONClass();
+            JsonObject song = new JsonObject();
             song["title"] = title;
             song["artist"] = artist;
             song["album"] = album;
@@ -143,7 +143,7 @@ public class MusicUtils
             song["path"] = Path.GetFullPath(file);
             songs.Add(song);
         }
-        return songs.ToString();
+        return songs.ToJsonString();
     }
     #endregion
 

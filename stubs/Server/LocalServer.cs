@@ -18,7 +18,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using SimpleJSON;
+using System.Text.Json.Nodes;
 
 public static class LocalServer
 {
@@ -27,7 +27,7 @@ public static class LocalServer
 
     private static HttpListener listener;
     private static string baseAddress;
-    private static JSONArray catalogue;
+    private static JsonArray catalogue;
 
     /// <summary>
     /// Starts the server once (later calls give the same address) and returns its base address,
@@ -40,7 +40,7 @@ public static class LocalServer
             if (listener != null)
                 return baseAddress;
             string path = Path.Combine(AppContext.BaseDirectory, "Server", "catalogue.json");
-            catalogue = JSON.Parse(File.ReadAllText(path))["songs"].AsArray;
+            catalogue = JsonNode.Parse(File.ReadAllText(path))["songs"].AsArray();
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -84,7 +84,7 @@ public static class LocalServer
         {
             string path = context.Request.Url.AbsolutePath;
             Dictionary<string, string> query = Query(context.Request.Url.Query);
-            JSONNode answer = null;
+            JsonNode answer = null;
             if (path == "/v1/query_song")
                 answer = QuerySong(query);
             else if (path == "/search")
@@ -95,7 +95,7 @@ public static class LocalServer
                 answer = Results(TopSongs(), Limit(path.Substring(path.IndexOf("limit=") + 6).Split('/')[0]), false);
             else if (path.StartsWith("/previews/"))
             {
-                JSONNode song = FindById(Path.GetFileNameWithoutExtension(path));
+                JsonNode song = FindById(Path.GetFileNameWithoutExtension(path));
                 if (song != null)
                 {
                     contentType = "audio/wav";
@@ -108,10 +108,10 @@ public static class LocalServer
             if (answer == null)
             {
                 status = 404;
-                answer = new JSONClass();
+                answer = new JsonObject();
                 answer["error"] = "not found";
             }
-            body = Encoding.UTF8.GetBytes(answer.ToString());
+            body = Encoding.UTF8.GetBytes(answer.ToJsonString());
         }
         catch (Exception e)
         {
@@ -141,31 +141,32 @@ public static class LocalServer
     /// The catalogue song of that name (and artist, when given): its key, tempo and chords; null
     /// (404) when the catalogue does not know it.
     /// </summary>
-    private static JSONNode QuerySong(Dictionary<string, string> query)
+    private static JsonNode QuerySong(Dictionary<string, string> query)
     {
         string name = Param(query, "name");
         string artist = Param(query, "artist");
         if (name.Length == 0)
             return null;
-        foreach (JSONNode song in catalogue.Children)
+        foreach (JsonNode song in catalogue)
         {
-            if (!Same(song["name"], name) || (artist.Length > 0 && !Same(song["artist"], artist)))
+            if (!Same(Text(song, "name"), name) || (artist.Length > 0 && !Same(Text(song, "artist"), artist)))
                 continue;
-            JSONClass answer = new JSONClass();
-            answer["name"] = song["name"].Value;
-            answer["artist"] = song["artist"].Value;
-            answer["album"] = song["album"].Value;
-            answer["key"] = song["key"].Value;
-            answer["tempo"] = song["tempo"].AsInt;
-            answer["chord"] = song["chords"];
-            JSONArray distinct = new JSONArray();
+            JsonObject answer = new JsonObject();
+            answer["name"] = Text(song, "name");
+            answer["artist"] = Text(song, "artist");
+            answer["album"] = Text(song, "album");
+            answer["key"] = Text(song, "key");
+            answer["tempo"] = (int)song["tempo"];
+            answer["chord"] = song["chords"].DeepClone();
+            JsonArray distinct = new JsonArray();
             List<string> seen = new List<string>();
-            foreach (JSONNode chord in song["chords"].Children)
+            foreach (JsonNode chord in song["chords"].AsArray())
             {
-                if (!seen.Contains(chord["name"].Value))
+                string chordName = Text(chord, "name");
+                if (!seen.Contains(chordName))
                 {
-                    seen.Add(chord["name"].Value);
-                    distinct.Add(chord["name"].Value);
+                    seen.Add(chordName);
+                    distinct.Add(chordName);
                 }
             }
             answer["distinct_chord"] = distinct;
@@ -176,72 +177,72 @@ public static class LocalServer
     #endregion
 
     #region Store
-    private static List<JSONNode> Search(string term)
+    private static List<JsonNode> Search(string term)
     {
-        List<JSONNode> found = new List<JSONNode>();
+        List<JsonNode> found = new List<JsonNode>();
         term = term.Trim().ToLowerInvariant();
         if (term.Length == 0)
             return found;
-        foreach (JSONNode song in catalogue.Children)
+        foreach (JsonNode song in catalogue)
         {
-            if (song["name"].Value.ToLowerInvariant().Contains(term) || song["artist"].Value.ToLowerInvariant().Contains(term)
-                || song["album"].Value.ToLowerInvariant().Contains(term))
+            if (Text(song, "name").ToLowerInvariant().Contains(term) || Text(song, "artist").ToLowerInvariant().Contains(term)
+                || Text(song, "album").ToLowerInvariant().Contains(term))
                 found.Add(song);
         }
         return found;
     }
 
-    private static List<JSONNode> TopSongs()
+    private static List<JsonNode> TopSongs()
     {
-        List<JSONNode> chart = new List<JSONNode>();
-        foreach (JSONNode song in catalogue.Children)
+        List<JsonNode> chart = new List<JsonNode>();
+        foreach (JsonNode song in catalogue)
         {
-            if (song["rank"].AsInt > 0)
+            if ((int)song["rank"] > 0)
                 chart.Add(song);
         }
-        chart.Sort(delegate (JSONNode a, JSONNode b) { return a["rank"].AsInt.CompareTo(b["rank"].AsInt); });
+        chart.Sort(delegate (JsonNode a, JsonNode b) { return ((int)a["rank"]).CompareTo((int)b["rank"]); });
         return chart;
     }
 
-    private static List<JSONNode> HotTracks()
+    private static List<JsonNode> HotTracks()
     {
-        List<JSONNode> hot = new List<JSONNode>();
-        foreach (JSONNode song in catalogue.Children)
+        List<JsonNode> hot = new List<JsonNode>();
+        foreach (JsonNode song in catalogue)
         {
-            if (song["hot"].AsBool)
+            if ((bool)song["hot"])
                 hot.Add(song);
         }
         return hot;
     }
 
-    private static JSONNode Results(List<JSONNode> songs, int limit, bool withKey)
+    private static JsonNode Results(List<JsonNode> songs, int limit, bool withKey)
     {
-        JSONArray results = new JSONArray();
+        JsonArray results = new JsonArray();
         for (int i = 0; i < songs.Count && (limit <= 0 || i < limit); i++)
         {
-            JSONNode song = songs[i];
-            JSONClass track = new JSONClass();
-            track["trackId"] = song["id"].AsInt;
-            track["trackName"] = song["name"].Value;
-            track["artistName"] = song["artist"].Value;
-            track["collectionName"] = song["album"].Value;
-            track["trackTimeMillis"] = song["duration"].AsInt;
-            track["previewUrl"] = "https://audio.itunes.apple.com/previews/" + song["id"].Value + ".wav";
+            JsonNode song = songs[i];
+            JsonObject track = new JsonObject();
+            track["trackId"] = (int)song["id"];
+            track["trackName"] = Text(song, "name");
+            track["artistName"] = Text(song, "artist");
+            track["collectionName"] = Text(song, "album");
+            track["trackTimeMillis"] = (int)song["duration"];
+            track["previewUrl"] = "https://audio.itunes.apple.com/previews/" + (int)song["id"] + ".wav";
             if (withKey)
-                track["key"] = song["key"].Value;
+                track["key"] = Text(song, "key");
             results.Add(track);
         }
-        JSONClass answer = new JSONClass();
+        JsonObject answer = new JsonObject();
         answer["resultCount"] = results.Count;
         answer["results"] = results;
         return answer;
     }
 
-    private static JSONNode FindById(string id)
+    private static JsonNode FindById(string id)
     {
-        foreach (JSONNode song in catalogue.Children)
+        foreach (JsonNode song in catalogue)
         {
-            if (song["id"].Value == id)
+            if (((int)song["id"]).ToString() == id)
                 return song;
         }
         return null;
@@ -302,6 +303,11 @@ public static class LocalServer
     {
         int limit;
         return int.TryParse(text, out limit) ? limit : 0;
+    }
+
+    private static string Text(JsonNode node, string name)
+    {
+        return (string)node[name];
     }
 
     private static bool Same(string a, string b)

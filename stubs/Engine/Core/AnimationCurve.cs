@@ -1,4 +1,4 @@
-// Unity engine stand-in (core): AnimationCurve and Keyframe (Hermite interpolation between keys, clamped at the ends).
+// Unity engine stand-in (core): AnimationCurve and Keyframe (Hermite interpolation between keys, flat beyond the ends).
 using System;
 
 namespace UnityEngine
@@ -11,7 +11,7 @@ namespace UnityEngine
         public float inTangent;
         public float outTangent;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
@@ -22,9 +22,9 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        Keyframe[] m_Keys;
+        Keyframe[] m_Keys = new Keyframe[0];
 
-        public AnimationCurve() { m_Keys = new Keyframe[0]; }
+        public AnimationCurve() { }
 
         public AnimationCurve(params Keyframe[] keys)
         {
@@ -32,49 +32,19 @@ namespace UnityEngine
             Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
         }
 
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set { m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
-        }
-
-        public int length { get { return m_Keys.Length; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key)
-        {
-            Keyframe[] keys = new Keyframe[m_Keys.Length + 1];
-            int index = 0;
-            while (index < m_Keys.Length && m_Keys[index].time < key.time) index++;
-            Array.Copy(m_Keys, 0, keys, 0, index);
-            keys[index] = key;
-            Array.Copy(m_Keys, index, keys, index + 1, m_Keys.Length - index);
-            m_Keys = keys;
-            return index;
-        }
-
         public float Evaluate(float time)
         {
             if (m_Keys.Length == 0) return 0f;
-            if (m_Keys.Length == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
-            Keyframe last = m_Keys[m_Keys.Length - 1];
-            if (time >= last.time) return last.value;
+            if (time <= m_Keys[0].time) return m_Keys[0].value;
             int i = 1;
-            while (m_Keys[i].time < time) i++;
+            while (i < m_Keys.Length && m_Keys[i].time < time) i++;
+            if (i == m_Keys.Length) return m_Keys[i - 1].value;
             Keyframe k0 = m_Keys[i - 1], k1 = m_Keys[i];
             float dt = k1.time - k0.time;
             if (dt <= 0f) return k1.value;
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
-            float t = (time - k0.time) / dt;
-            float t2 = t * t, t3 = t2 * t;
-            float h00 = 2f * t3 - 3f * t2 + 1f;
-            float h10 = t3 - 2f * t2 + t;
-            float h01 = -2f * t3 + 3f * t2;
-            float h11 = t3 - t2;
-            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+            float t = (time - k0.time) / dt, t2 = t * t, t3 = t2 * t;
+            return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * dt * k0.outTangent
+                + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * dt * k1.inTangent;
         }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
@@ -85,12 +55,7 @@ namespace UnityEngine
 
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
+            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
     }
 }

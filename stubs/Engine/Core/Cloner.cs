@@ -1,10 +1,9 @@
-// Unity engine stand-in (core): what Instantiate does: copies a GameObject hierarchy with its components, points
-// references inside the copy at the copy, and (as Unity's serializer) gives new components their empty fields.
+// Unity engine stand-in (core): what Instantiate does (copy a hierarchy, references inside it pointing into the copy)
+// and what Unity's serializer gives a new component (empty values for its null serialized fields).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -19,42 +18,36 @@ namespace UnityEngine
         public static Object Clone(Object original, Transform parent, bool worldPositionStays, bool setPose, Vector3 position, Quaternion rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject go = original as GameObject;
             Component component = original as Component;
-            if (go == null && component == null)
+            GameObject go = component != null ? component.m_GameObject : original as GameObject;
+            if (go == null)
             {
                 Object copy = (Object)s_MemberwiseClone.Invoke(original, null);
                 copy.m_InstanceID = Object.NewInstanceID();
                 copy.m_Name = original.m_Name + "(Clone)";
                 return copy;
             }
-            if (component != null) go = component.m_GameObject;
 
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CopyHierarchy(go, null, map);
             root.m_Name = go.m_Name + "(Clone)";
             foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
-            {
-                Component source = pair.Key as Component;
-                if (source != null && !(source is Transform)) CopyFields(source, (Component)pair.Value, map);
-            }
+                if (pair.Key is Component && !(pair.Key is Transform))
+                    foreach (FieldInfo field in CopiedFields(pair.Key.GetType()))
+                        field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), map));
 
             EngineLoop.RegisterGameObject(root);
             Transform t = root.m_Transform;
-            if (parent != null && !parent.m_Destroyed)
+            if (parent != null)
             {
-                // Parented before activation so that Awake sees its place in the hierarchy.
+                // Parented before Awake, so that Awake sees its place.
+                EngineLoop.s_Roots.Remove(root);
                 t.m_Parent = parent;
                 parent.m_Children.Add(t);
-                EngineLoop.s_Roots.Remove(root);
-                if (root.m_IsAsset != parent.m_GameObject.m_IsAsset) MarkAsset(root, parent.m_GameObject.m_IsAsset);
                 if (worldPositionStays && !setPose)
                 {
-                    Transform source = go.m_Transform;
-                    t.rotation = source.rotation;
-                    Vector3 worldScale = source.lossyScale, parentScale = parent.lossyScale;
-                    t.m_LocalScale = new Vector3(worldScale.x / NonZero(parentScale.x), worldScale.y / NonZero(parentScale.y), worldScale.z / NonZero(parentScale.z));
-                    t.position = source.position;
+                    t.rotation = go.m_Transform.rotation;
+                    t.position = go.m_Transform.position;
                 }
             }
             if (setPose)
@@ -66,15 +59,7 @@ namespace UnityEngine
             return component != null ? (Object)map[component] : root;
         }
 
-        static float NonZero(float f) { return f == 0f ? 1f : f; }
-
-        static void MarkAsset(GameObject go, bool asset)
-        {
-            go.m_IsAsset = asset;
-            foreach (Transform child in go.m_Transform.m_Children) MarkAsset(child.m_GameObject, asset);
-        }
-
-        /// <summary>The objects and components, new; the components built by their constructors (fields come later).</summary>
+        // New objects and components (built by their constructors; their fields are copied afterwards).
         static GameObject CopyHierarchy(GameObject source, Transform parent, Dictionary<object, object> map)
         {
             GameObject copy = new GameObject(source.m_Name, source.m_Transform is RectTransform);
@@ -82,7 +67,6 @@ namespace UnityEngine
             copy.m_ActiveSelf = source.m_ActiveSelf;
             copy.tag = source.tag;
             copy.layer = source.layer;
-            copy.isStatic = source.isStatic;
             map[source] = copy;
 
             Transform from = source.m_Transform, to = copy.m_Transform;
@@ -110,49 +94,31 @@ namespace UnityEngine
                 if (component is Transform || component.m_Destroyed) continue;
                 Component made = (Component)Activator.CreateInstance(component.GetType(), true);
                 made.m_GameObject = copy;
-                Behaviour behaviour = component as Behaviour;
-                if (behaviour != null) ((Behaviour)made).m_Enabled = behaviour.m_Enabled;
+                if (component is Behaviour) ((Behaviour)made).m_Enabled = ((Behaviour)component).m_Enabled;
                 copy.m_Components.Add(made);
                 map[component] = made;
             }
-            foreach (Transform child in source.m_Transform.m_Children)
+            foreach (Transform child in from.m_Children)
                 if (!child.m_Destroyed) CopyHierarchy(child.m_GameObject, to, map);
             return copy;
         }
 
-        static void CopyFields(Component source, Component target, Dictionary<object, object> map)
-        {
-            foreach (FieldInfo field in CopiedFields(source.GetType()))
-                field.SetValue(target, CopyValue(field.GetValue(source), map));
-        }
-
-        /// <summary>
-        /// The fields Instantiate carries over: of a game script, those Unity serializes (public or [SerializeField]);
-        /// of an engine stand-in component, all of them (its state stands for the serialized one).
-        /// The engine's own bookkeeping (Object, Component, Behaviour, MonoBehaviour) is set by the copier.
-        /// </summary>
+        // Of a game script, the fields Unity serializes; of an engine stand-in, all (its state stands for the serialized one).
         static FieldInfo[] CopiedFields(Type type)
         {
             FieldInfo[] fields;
             if (s_CopiedFields.TryGetValue(type, out fields)) return fields;
             List<FieldInfo> list = new List<FieldInfo>();
-            for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
-            {
+            for (Type t = type; !IsEngineBase(t); t = t.BaseType)
                 foreach (FieldInfo field in t.GetFields(InstanceFields))
-                {
-                    if (field.IsInitOnly || field.IsLiteral) continue;
-                    if (t.Assembly == s_EngineAssembly || IsSerialized(field)) list.Add(field);
-                }
-            }
-            fields = list.ToArray();
-            s_CopiedFields[type] = fields;
+                    if (!field.IsInitOnly && (t.Assembly == s_EngineAssembly || IsSerialized(field))) list.Add(field);
+            s_CopiedFields[type] = fields = list.ToArray();
             return fields;
         }
 
         static bool IsEngineBase(Type t)
         {
-            return t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour)
-                || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(RectTransform);
+            return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform);
         }
 
         static bool IsSerialized(FieldInfo field)
@@ -160,28 +126,29 @@ namespace UnityEngine
             if (field.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) return false;
             Type type = field.FieldType;
-            if (typeof(Delegate).IsAssignableFrom(type)) return false;
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return false;
-            return true;
+            return !typeof(Delegate).IsAssignableFrom(type) && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>));
         }
 
-        /// <summary>
-        /// A field value for the copy: references into the copied hierarchy point at the copy; arrays, lists and
-        /// serializable plain objects (and the stand-ins' own helper objects, such as event listener lists) are copied.
-        /// </summary>
+        // References into the copied hierarchy point at the copy; arrays, lists, dictionaries, serializable plain
+        // objects and the stand-ins' own helper objects (such as event listener lists) are copied.
         static object CopyValue(object value, Dictionary<object, object> map)
         {
             if (value == null) return null;
             object mapped;
-            Object unityObject = value as Object;
-            if (unityObject != null) return map.TryGetValue(unityObject, out mapped) ? mapped : unityObject;
+            if (value is Object) return map.TryGetValue(value, out mapped) ? mapped : value;
             Type type = value.GetType();
             if (type.IsValueType || value is string || value is Type) return value;
             if (map.TryGetValue(value, out mapped)) return mapped;
 
             Delegate action = value as Delegate;
-            if (action != null) return CopyDelegate(action, map);
-
+            if (action != null)
+            {
+                Delegate[] calls = action.GetInvocationList();
+                for (int i = 0; i < calls.Length; i++)
+                    if (calls[i].Target != null && map.TryGetValue(calls[i].Target, out mapped))
+                        calls[i] = Delegate.CreateDelegate(calls[i].GetType(), mapped, calls[i].Method);
+                return Delegate.Combine(calls);
+            }
             Array array = value as Array;
             if (array != null)
             {
@@ -190,80 +157,52 @@ namespace UnityEngine
                 for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map), i);
                 return copy;
             }
-            if (type.IsGenericType)
+            Type definition = type.IsGenericType ? type.GetGenericTypeDefinition() : null;
+            if (definition == typeof(List<>))
             {
-                Type definition = type.GetGenericTypeDefinition();
-                if (definition == typeof(List<>))
-                {
-                    IList copy = (IList)Activator.CreateInstance(type);
-                    map[value] = copy;
-                    foreach (object item in (IList)value) copy.Add(CopyValue(item, map));
-                    return copy;
-                }
-                if (definition == typeof(Dictionary<,>))
-                {
-                    IDictionary copy = (IDictionary)Activator.CreateInstance(type);
-                    map[value] = copy;
-                    foreach (DictionaryEntry entry in (IDictionary)value) copy[CopyValue(entry.Key, map)] = CopyValue(entry.Value, map);
-                    return copy;
-                }
+                IList copy = (IList)Activator.CreateInstance(type);
+                map[value] = copy;
+                foreach (object item in (IList)value) copy.Add(CopyValue(item, map));
+                return copy;
             }
-            bool ownType = type.Assembly == s_EngineAssembly || type.IsDefined(typeof(SerializableAttribute), false);
-            if (!ownType || type.Assembly == typeof(object).Assembly || value is Coroutine || value is IEnumerator) return value;
+            if (definition == typeof(Dictionary<,>))
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(type);
+                map[value] = copy;
+                foreach (DictionaryEntry entry in (IDictionary)value) copy[CopyValue(entry.Key, map)] = CopyValue(entry.Value, map);
+                return copy;
+            }
+            if (!IsOwnSerializable(type) || value is Coroutine || value is IEnumerator) return value;
             object clone = s_MemberwiseClone.Invoke(value, null);
             map[value] = clone;
-            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+            for (Type t = type; t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo field in t.GetFields(InstanceFields))
-                    if (!field.IsLiteral) field.SetValue(clone, CopyValue(field.GetValue(value), map));
+                    field.SetValue(clone, CopyValue(field.GetValue(value), map));
             return clone;
         }
 
-        /// <summary>A delegate whose target is inside the copied hierarchy calls the copy instead.</summary>
-        static Delegate CopyDelegate(Delegate action, Dictionary<object, object> map)
+        static bool IsOwnSerializable(Type type)
         {
-            Delegate[] calls = action.GetInvocationList();
-            bool changed = false;
-            for (int i = 0; i < calls.Length; i++)
-            {
-                object mapped;
-                if (calls[i].Target != null && map.TryGetValue(calls[i].Target, out mapped))
-                {
-                    calls[i] = Delegate.CreateDelegate(calls[i].GetType(), mapped, calls[i].Method);
-                    changed = true;
-                }
-            }
-            return changed ? Delegate.Combine(calls) : action;
+            return type.Assembly != typeof(object).Assembly && (type.Assembly == s_EngineAssembly || type.IsDefined(typeof(SerializableAttribute), false));
         }
 
-        /// <summary>
-        /// As Unity's serializer does for a new component: serialized fields left null get an empty value
-        /// (strings "", arrays and lists empty, serializable plain classes such as AnimationCurve constructed).
-        /// </summary>
+        // Serialized fields of a script left null get "" (strings), empty arrays and lists, or a new serializable object.
         public static void InitSerializedFields(Component component)
         {
-            for (Type t = component.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
+            for (Type t = component.GetType(); !IsEngineBase(t); t = t.BaseType)
             {
                 if (t.Assembly == s_EngineAssembly) continue;
                 foreach (FieldInfo field in t.GetFields(InstanceFields))
                 {
-                    if (field.IsInitOnly || field.IsLiteral || !IsSerialized(field)) continue;
-                    if (field.GetValue(component) != null) continue;
-                    object empty = EmptyValue(field.FieldType);
-                    if (empty != null) field.SetValue(component, empty);
+                    if (field.IsInitOnly || !IsSerialized(field) || field.GetValue(component) != null) continue;
+                    Type type = field.FieldType;
+                    if (type == typeof(string)) field.SetValue(component, "");
+                    else if (type.IsArray) field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, Activator.CreateInstance(type));
+                    else if (type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && IsOwnSerializable(type)
+                        && type.GetConstructor(Type.EmptyTypes) != null) field.SetValue(component, Activator.CreateInstance(type));
                 }
             }
-        }
-
-        static object EmptyValue(Type type)
-        {
-            if (type == typeof(string)) return "";
-            if (type.IsArray && type.GetArrayRank() == 1) return Array.CreateInstance(type.GetElementType(), 0);
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type)
-                && (type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == s_EngineAssembly)
-                && type.Assembly != typeof(object).Assembly && type.GetConstructor(Type.EmptyTypes) != null)
-                return Activator.CreateInstance(type);
-            return null;
         }
     }
 }

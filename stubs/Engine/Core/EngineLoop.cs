@@ -1,5 +1,5 @@
-// Unity engine stand-in (core): the frame loop and the scene registry that Unity's player keeps. Not a Unity
-// type: the host drives it (Frame, Advance, ApplicationPause, ApplicationQuit, RootObjects).
+// Unity engine stand-in (core): the frame loop and the scene registry of Unity's player. Not a Unity type: the host
+// drives it (Frame, Advance, ApplicationPause, ApplicationQuit, RootObjects).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,19 +9,16 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        /// <summary>Simulated length of one frame used by Advance.</summary>
         public static float FrameTime = 0.05f;
 
         internal static readonly List<GameObject> s_Roots = new List<GameObject>();
-        internal static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
+        internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
+        static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         static readonly List<Behaviour> s_StartQueue = new List<Behaviour>();
         static readonly List<Behaviour> s_Updaters = new List<Behaviour>();
         static readonly List<Behaviour> s_LateUpdaters = new List<Behaviour>();
-        static readonly List<Behaviour> s_FixedUpdaters = new List<Behaviour>();
-        internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
         static readonly List<Object> s_PendingDestroy = new List<Object>();
-        static readonly List<KeyValuePair<Object, float>> s_TimedDestroy = new List<KeyValuePair<Object, float>>();
 
         static readonly Predicate<Behaviour> s_IsDestroyed = b => b.m_Destroyed;
         static readonly Predicate<Coroutine> s_IsDone = c => c.m_Done;
@@ -32,21 +29,13 @@ namespace UnityEngine
         static int s_BuildDepth;
         internal static int s_PrefabDepth;
 
-        /// <summary>True while a scene or prefab builder runs: Awake/OnEnable wait until it returns.</summary>
-        public static bool IsBuilding { get { return s_BuildDepth > 0 || s_PrefabDepth > 0; } }
+        // While a scene or prefab builder runs, Awake/OnEnable wait until it returns.
+        internal static bool IsBuilding { get { return s_BuildDepth > 0 || s_PrefabDepth > 0; } }
 
-        /// <summary>Set by Application.Quit(); the host ends when it sees it.</summary>
-        public static bool QuitRequested { get; internal set; }
-
-        /// <summary>The scene's root objects, DontDestroyOnLoad ones included (a copy).</summary>
+        // The scene's root objects, DontDestroyOnLoad ones included (a copy).
         public static List<GameObject> RootObjects { get { return new List<GameObject>(s_Roots); } }
 
-        #region Frames
-
-        /// <summary>
-        /// One frame: a pending scene load, Time, Start() for new behaviours, Update(), Invoke timers, coroutines,
-        /// LateUpdate(), end-of-frame coroutines, then the Destroy()s due.
-        /// </summary>
+        // One frame: a requested scene load, Time, Start()s, Update(), Invoke timers, coroutines, LateUpdate(), Destroy()s.
         public static void Frame(float dt)
         {
             if (s_InFrame) throw new InvalidOperationException("EngineLoop.Frame called from inside a frame");
@@ -56,30 +45,23 @@ namespace UnityEngine
                 SceneManagement.SceneManager.LoadPendingScene();
                 Time.Advance(dt);
                 RunStarts();
-                RunUpdates(s_FixedUpdaters, 2);
-                RunUpdates(s_Updaters, 0);
+                RunUpdates(s_Updaters, false);
                 RunInvokes();
                 RunCoroutines();
-                RunUpdates(s_LateUpdaters, 1);
-                RunEndOfFrameCoroutines();
+                RunUpdates(s_LateUpdaters, true);
                 ProcessDestroys();
-                Compact();
-                Input.EndFrame();
                 PlayerPrefs.FlushIfDirty(false);
             }
             finally
             {
                 s_InFrame = false;
             }
-            if (QuitRequested && !Application.s_IsQuitting) ApplicationQuit();
         }
 
-        /// <summary>Frames of FrameTime until the given simulated seconds have passed.</summary>
         public static void Advance(float seconds)
         {
             int frames = (int)Math.Ceiling(seconds / FrameTime - 0.0001);
-            for (int i = 0; i < frames && !QuitRequested; i++)
-                Frame(FrameTime);
+            for (int i = 0; i < frames && !Application.s_IsQuitting; i++) Frame(FrameTime);
         }
 
         static void RunStarts()
@@ -87,22 +69,17 @@ namespace UnityEngine
             for (int i = 0; i < s_StartQueue.Count; i++)
             {
                 Behaviour behaviour = s_StartQueue[i];
-                if (behaviour.m_Destroyed)
-                {
-                    s_StartQueue.RemoveAt(i--);
-                    continue;
-                }
-                if (!behaviour.m_EnableCalled) continue;
+                if (!behaviour.m_Destroyed && !behaviour.m_EnableCalled) continue;
                 s_StartQueue.RemoveAt(i--);
+                if (behaviour.m_Destroyed) continue;
                 behaviour.m_Started = true;
                 IEnumerator routine = Call(behaviour, behaviour.m_Methods.Start, null) as IEnumerator;
                 MonoBehaviour script = behaviour as MonoBehaviour;
-                if (routine != null && script != null && !script.m_Destroyed && script.m_GameObject.activeInHierarchy)
-                    script.StartCoroutine(routine);
+                if (routine != null && script != null && script.isActiveAndEnabled) script.StartCoroutine(routine);
             }
         }
 
-        static void RunUpdates(List<Behaviour> list, int which)
+        static void RunUpdates(List<Behaviour> list, bool late)
         {
             int count = list.Count;
             for (int i = 0; i < count; i++)
@@ -111,9 +88,8 @@ namespace UnityEngine
                 if (behaviour.m_Destroyed || !behaviour.m_EnableCalled || !behaviour.m_Started) continue;
                 try
                 {
-                    if (which == 0) behaviour.m_Update();
-                    else if (which == 1) behaviour.m_LateUpdate();
-                    else behaviour.m_FixedUpdate();
+                    if (late) behaviour.m_LateUpdate();
+                    else behaviour.m_Update();
                 }
                 catch (Exception e)
                 {
@@ -125,20 +101,15 @@ namespace UnityEngine
         static void RunInvokes()
         {
             int count = s_Invokes.Count;
-            if (count == 0) return;
             for (int i = 0; i < count; i++)
             {
                 Invocation invocation = s_Invokes[i];
-                for (int guard = 0; guard < 1000 && !invocation.cancelled && Time.time >= invocation.time; guard++)
+                while (!invocation.cancelled && Time.time >= invocation.time)
                 {
-                    if (invocation.owner.m_Destroyed)
-                    {
-                        invocation.cancelled = true;
-                        break;
-                    }
-                    if (invocation.repeatRate > 0f) invocation.time += invocation.repeatRate;
+                    if (invocation.owner.m_Destroyed) invocation.cancelled = true;
+                    else if (invocation.repeatRate > 0f) invocation.time += invocation.repeatRate;
                     else invocation.cancelled = true;
-                    if (!CallByName(invocation.owner, invocation.methodName, null, false))
+                    if (!invocation.owner.m_Destroyed && !CallByName(invocation.owner, invocation.methodName, null))
                         Debug.LogError("Trying to Invoke method: " + invocation.owner.GetType().Name + "." + invocation.methodName + " couldn't be called.");
                 }
             }
@@ -152,28 +123,13 @@ namespace UnityEngine
             {
                 Coroutine coroutine = s_Coroutines[i];
                 if (coroutine.m_Done) continue;
-                MonoBehaviour owner = coroutine.m_Owner;
-                if (owner.m_Destroyed || !owner.m_GameObject.activeInHierarchy)
-                {
-                    coroutine.Stop();
-                    continue;
-                }
-                if (coroutine.IsReady()) coroutine.Step();
+                if (coroutine.m_Owner.m_Destroyed || !coroutine.m_Owner.m_GameObject.activeInHierarchy) coroutine.Stop();
+                else if (coroutine.IsReady()) coroutine.Step();
             }
+            s_Coroutines.RemoveAll(s_IsDone);
         }
 
-        static void RunEndOfFrameCoroutines()
-        {
-            int count = s_Coroutines.Count;
-            for (int i = 0; i < count; i++)
-            {
-                Coroutine coroutine = s_Coroutines[i];
-                if (coroutine.m_Done || !coroutine.m_EndOfFrame) continue;
-                coroutine.Step();
-            }
-        }
-
-        /// <summary>A coroutine ended: the coroutines waiting for it go on at once.</summary>
+        // A coroutine ended: those waiting for it go on at once.
         internal static void ResumeWaitersOf(Coroutine finished)
         {
             for (int i = 0; i < s_Coroutines.Count; i++)
@@ -187,69 +143,44 @@ namespace UnityEngine
             }
         }
 
-        static void Compact()
-        {
-            s_Coroutines.RemoveAll(s_IsDone);
-            if (!s_NeedCompact) return;
-            s_NeedCompact = false;
-            s_Behaviours.RemoveAll(s_IsDestroyed);
-            s_Updaters.RemoveAll(s_IsDestroyed);
-            s_LateUpdaters.RemoveAll(s_IsDestroyed);
-            s_FixedUpdaters.RemoveAll(s_IsDestroyed);
-            s_StartQueue.RemoveAll(s_IsDestroyed);
-        }
-
-        #endregion
-
-        #region Application events
-
-        /// <summary>The device pauses (true) or resumes (false) the app: OnApplicationFocus and OnApplicationPause by name.</summary>
+        // The device pauses (true) or resumes (false) the app: OnApplicationFocus and OnApplicationPause by name.
         public static void ApplicationPause(bool paused)
         {
-            Application.s_IsFocused = !paused;
             if (paused)
             {
-                Broadcast(b => b.m_Methods.OnApplicationFocus, false);
-                Broadcast(b => b.m_Methods.OnApplicationPause, true);
+                Broadcast("OnApplicationFocus", false);
+                Broadcast("OnApplicationPause", true);
                 PlayerPrefs.FlushIfDirty(true);
             }
             else
             {
-                Broadcast(b => b.m_Methods.OnApplicationPause, false);
-                Broadcast(b => b.m_Methods.OnApplicationFocus, true);
+                Broadcast("OnApplicationPause", false);
+                Broadcast("OnApplicationFocus", true);
             }
             ProcessDestroys();
         }
 
-        /// <summary>The app quits: OnApplicationQuit by name, then every object is destroyed (OnDisable, OnDestroy).</summary>
+        // The app quits: OnApplicationQuit by name, then every object is destroyed (OnDisable, OnDestroy).
         public static void ApplicationQuit()
         {
             if (Application.s_IsQuitting) return;
             Application.s_IsQuitting = true;
-            Broadcast(b => b.m_Methods.OnApplicationQuit, null);
-            for (int pass = 0; pass < 10 && s_Roots.Count > 0; pass++)
-                DestroyTogether(s_Roots.ToArray());
+            Broadcast("OnApplicationQuit", null);
+            for (int pass = 0; pass < 10 && s_Roots.Count > 0; pass++) DestroyTogether(s_Roots.ToArray());
             s_PendingDestroy.Clear();
-            s_TimedDestroy.Clear();
             PlayerPrefs.FlushIfDirty(true);
-            QuitRequested = true;
         }
 
-        static void Broadcast(Func<Behaviour, MethodInfo> method, object arg)
+        static void Broadcast(string message, object arg)
         {
             object[] args = arg == null ? null : new object[] { arg };
             foreach (Behaviour behaviour in s_Behaviours.ToArray())
             {
                 if (behaviour.m_Destroyed || !behaviour.m_GameObject.activeInHierarchy) continue;
-                MethodInfo info = method(behaviour);
-                if (info == null) continue;
-                Call(behaviour, info, info.GetParameters().Length == 1 ? args : null);
+                MethodInfo method = behaviour.m_Methods.Find(message, args == null ? 0 : 1);
+                if (method != null) Call(behaviour, method, args);
             }
         }
-
-        #endregion
-
-        #region Registry
 
         internal static void RegisterGameObject(GameObject go)
         {
@@ -257,7 +188,7 @@ namespace UnityEngine
             else s_Roots.Add(go);
         }
 
-        /// <summary>A behaviour woke up: it joins the Start queue and the Update lists.</summary>
+        // A behaviour woke up: it joins the Start queue and the Update lists.
         internal static void AddBehaviour(Behaviour behaviour)
         {
             LifecycleMethods methods = behaviour.m_Methods;
@@ -274,18 +205,13 @@ namespace UnityEngine
                 behaviour.m_LateUpdate = (Action)Delegate.CreateDelegate(typeof(Action), behaviour, methods.LateUpdate);
                 s_LateUpdaters.Add(behaviour);
             }
-            if (methods.FixedUpdate != null)
-            {
-                behaviour.m_FixedUpdate = (Action)Delegate.CreateDelegate(typeof(Action), behaviour, methods.FixedUpdate);
-                s_FixedUpdaters.Add(behaviour);
-            }
         }
 
         internal static void BeginBuild() { s_BuildDepth++; }
 
         internal static void EndBuild() { s_BuildDepth--; }
 
-        /// <summary>Awake/OnEnable for every active behaviour of the scene that has not had them (after a builder).</summary>
+        // After a builder: Awake/OnEnable for every active behaviour of the scene that has not had them.
         internal static void ActivateScene()
         {
             if (IsBuilding) return;
@@ -293,103 +219,73 @@ namespace UnityEngine
                 if (root.m_ActiveSelf) Activate(root);
         }
 
-        /// <summary>The object became active in the hierarchy: Awake/OnEnable down its hierarchy.</summary>
+        // The object became active in the hierarchy: Awake/OnEnable down its hierarchy.
         internal static void Activate(GameObject go)
         {
             if (go.m_IsAsset || IsBuilding || go.m_Destroyed) return;
-            Component[] components = go.m_Components.ToArray();
-            foreach (Component component in components)
+            foreach (Component component in go.m_Components.ToArray())
             {
                 Behaviour behaviour = component as Behaviour;
                 if (behaviour == null || behaviour.m_Destroyed) continue;
                 if (!go.activeInHierarchy) return;
                 behaviour.Activate();
             }
-            Transform[] children = go.m_Transform.m_Children.ToArray();
-            foreach (Transform child in children)
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
             {
                 if (!go.activeInHierarchy) return;
                 if (child.m_GameObject.m_ActiveSelf && child.m_Parent == go.m_Transform) Activate(child.m_GameObject);
             }
         }
 
-        /// <summary>The object went inactive in the hierarchy: OnDisable down its hierarchy, coroutines stop.</summary>
+        // The object went inactive in the hierarchy: OnDisable down its hierarchy; its coroutines stop.
         internal static void Deactivate(GameObject go)
         {
             if (go.m_IsAsset) return;
-            Component[] components = go.m_Components.ToArray();
-            foreach (Component component in components)
+            foreach (Component component in go.m_Components.ToArray())
             {
                 Behaviour behaviour = component as Behaviour;
                 if (behaviour != null && !behaviour.m_Destroyed) behaviour.Disable(true);
             }
-            Transform[] children = go.m_Transform.m_Children.ToArray();
-            foreach (Transform child in children)
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
                 if (child.m_GameObject.m_ActiveSelf) Deactivate(child.m_GameObject);
         }
 
-        /// <summary>Active components of the type in the scene (FindObjectOfType(s)).</summary>
+        // Components of the type on active objects of the scene.
         internal static List<Object> FindObjects(Type type, bool firstOnly)
         {
             List<Object> result = new List<Object>();
             foreach (GameObject root in s_Roots.ToArray())
             {
-                CollectObjects(root, type, firstOnly, result);
-                if (firstOnly && result.Count > 0) break;
+                Component[] found = root.GetComponentsInChildren<Component>();
+                foreach (Component component in found)
+                {
+                    if (!type.IsInstanceOfType(component)) continue;
+                    result.Add(component);
+                    if (firstOnly) return result;
+                }
             }
             return result;
         }
 
-        static void CollectObjects(GameObject go, Type type, bool firstOnly, List<Object> result)
+        internal static void ScheduleDestroy(Object obj) { s_PendingDestroy.Add(obj); }
+
+        static void ProcessDestroys()
         {
-            if (!go.m_ActiveSelf || go.m_Destroyed) return;
-            if (type.IsInstanceOfType(go)) result.Add(go);
-            foreach (Component component in go.m_Components)
-            {
-                if (firstOnly && result.Count > 0) return;
-                if (!component.m_Destroyed && type.IsInstanceOfType(component)) result.Add(component);
-            }
-            foreach (Transform child in go.m_Transform.m_Children)
-            {
-                if (firstOnly && result.Count > 0) return;
-                CollectObjects(child.m_GameObject, type, firstOnly, result);
-            }
-        }
-
-        #endregion
-
-        #region Destroy
-
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            if (t <= 0f) s_PendingDestroy.Add(obj);
-            else s_TimedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-        }
-
-        /// <summary>Carries out the Destroy() calls that are due (the frame does it at its end).</summary>
-        public static void ProcessDestroys()
-        {
-            for (int i = 0; i < s_TimedDestroy.Count; i++)
-            {
-                if (Time.time >= s_TimedDestroy[i].Value)
-                {
-                    s_PendingDestroy.Add(s_TimedDestroy[i].Key);
-                    s_TimedDestroy.RemoveAt(i--);
-                }
-            }
             while (s_PendingDestroy.Count > 0)
             {
                 Object[] due = s_PendingDestroy.ToArray();
                 s_PendingDestroy.Clear();
-                foreach (Object obj in due)
-                    DestroyNow(obj);
+                foreach (Object obj in due) DestroyNow(obj);
             }
+            if (!s_NeedCompact) return;
+            s_NeedCompact = false;
+            s_Behaviours.RemoveAll(s_IsDestroyed);
+            s_Updaters.RemoveAll(s_IsDestroyed);
+            s_LateUpdaters.RemoveAll(s_IsDestroyed);
+            s_StartQueue.RemoveAll(s_IsDestroyed);
         }
 
-        /// <summary>
-        /// Destroys whole hierarchies as a scene unload does: first OnDisable everywhere, then OnDestroy everywhere,
-        /// and only then do they equal null (so the teardown of one still finds the others).
-        /// </summary>
+        // Hierarchies go as in a scene unload: OnDisable everywhere, then OnDestroy everywhere, then they equal null.
         internal static void DestroyTogether(GameObject[] roots)
         {
             foreach (GameObject root in roots) root.m_BeingDestroyed = true;
@@ -401,63 +297,49 @@ namespace UnityEngine
             {
                 if (root.m_Destroyed) continue;
                 MarkDestroyed(root);
-                Transform parent = root.m_Transform.m_Parent;
-                if (parent != null) parent.m_Children.Remove(root.m_Transform);
+                if (root.m_Transform.m_Parent != null) root.m_Transform.m_Parent.m_Children.Remove(root.m_Transform);
                 else s_Roots.Remove(root);
             }
             s_NeedCompact = true;
         }
 
-        internal static void DestroyNow(Object obj)
+        static void DestroyNow(Object obj)
         {
             if ((object)obj == null || obj.m_Destroyed) return;
             GameObject go = obj as GameObject;
             if (go != null)
             {
-                DestroyGameObject(go);
+                if (!go.m_BeingDestroyed) DestroyTogether(new GameObject[] { go });
                 return;
             }
             Component component = obj as Component;
-            if (component != null)
+            if (component == null)
             {
-                if (component is Transform && component.m_GameObject != null)
-                {
-                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                    return;
-                }
-                DestroyComponent(component);
+                obj.m_Destroyed = true;
                 return;
             }
-            obj.m_Destroyed = true;
-        }
-
-        static void DestroyGameObject(GameObject go)
-        {
-            if (go.m_BeingDestroyed) return;
-            go.m_BeingDestroyed = true;
-            if (go.activeInHierarchy) Deactivate(go);
-            CallOnDestroy(go);
-            if (go.m_Destroyed) return;
-            MarkDestroyed(go);
-            Transform parent = go.m_Transform.m_Parent;
-            if (parent != null) parent.m_Children.Remove(go.m_Transform);
-            else s_Roots.Remove(go);
+            if (component is Transform) return;
+            Behaviour behaviour = component as Behaviour;
+            if (behaviour != null)
+            {
+                behaviour.Disable(true);
+                if (behaviour.m_Awakened && behaviour.m_Methods.OnDestroy != null) Call(behaviour, behaviour.m_Methods.OnDestroy, null);
+            }
+            component.m_Destroyed = true;
+            component.m_GameObject.m_Components.Remove(component);
             s_NeedCompact = true;
         }
 
         static void CallOnDestroy(GameObject go)
         {
-            Component[] components = go.m_Components.ToArray();
-            foreach (Component component in components)
+            foreach (Component component in go.m_Components.ToArray())
             {
                 Behaviour behaviour = component as Behaviour;
                 if (behaviour == null || behaviour.m_Destroyed || !behaviour.m_Awakened) continue;
                 if (behaviour is MonoBehaviour) ((MonoBehaviour)behaviour).StopAllCoroutines();
                 if (behaviour.m_Methods.OnDestroy != null) Call(behaviour, behaviour.m_Methods.OnDestroy, null);
             }
-            Transform[] children = go.m_Transform.m_Children.ToArray();
-            foreach (Transform child in children)
-                CallOnDestroy(child.m_GameObject);
+            foreach (Transform child in go.m_Transform.m_Children.ToArray()) CallOnDestroy(child.m_GameObject);
         }
 
         static void MarkDestroyed(GameObject go)
@@ -466,32 +348,12 @@ namespace UnityEngine
             foreach (Component component in go.m_Components)
             {
                 component.m_Destroyed = true;
-                MonoBehaviour behaviour = component as MonoBehaviour;
-                if (behaviour != null) behaviour.StopAllCoroutines();
+                if (component is MonoBehaviour) ((MonoBehaviour)component).StopAllCoroutines();
             }
-            foreach (Transform child in go.m_Transform.m_Children)
-                MarkDestroyed(child.m_GameObject);
+            foreach (Transform child in go.m_Transform.m_Children) MarkDestroyed(child.m_GameObject);
         }
 
-        static void DestroyComponent(Component component)
-        {
-            Behaviour behaviour = component as Behaviour;
-            if (behaviour != null)
-            {
-                behaviour.Disable(true);
-                if (behaviour.m_Awakened && behaviour.m_Methods.OnDestroy != null)
-                    Call(behaviour, behaviour.m_Methods.OnDestroy, null);
-            }
-            component.m_Destroyed = true;
-            if (component.m_GameObject != null) component.m_GameObject.m_Components.Remove(component);
-            s_NeedCompact = true;
-        }
-
-        #endregion
-
-        #region Calls by name
-
-        /// <summary>Calls a method found by reflection; an exception it throws is logged, as Unity does.</summary>
+        // Calls a method found by reflection; what it throws is logged, as Unity does.
         internal static object Call(Behaviour target, MethodInfo method, object[] args)
         {
             try
@@ -505,28 +367,22 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the named method (any access level) with the value or without; false when there is none.</summary>
-        internal static bool CallByName(MonoBehaviour target, string methodName, object value, bool allowArgument)
+        // Calls the named method (any access level) with the value, or without it; false when there is none.
+        internal static bool CallByName(MonoBehaviour target, string methodName, object value)
         {
             LifecycleMethods methods = LifecycleMethods.Of(target.GetType());
-            MethodInfo method = null;
-            if (allowArgument && value != null) method = methods.Find(methodName, 1);
-            if (method == null) method = methods.Find(methodName, 0);
-            if (method == null && allowArgument) method = methods.Find(methodName, 1);
+            MethodInfo method = value != null ? methods.Find(methodName, 1) ?? methods.Find(methodName, 0)
+                : methods.Find(methodName, 0) ?? methods.Find(methodName, 1);
             if (method == null) return false;
             object[] args = null;
             if (method.GetParameters().Length == 1)
             {
                 Type parameterType = method.GetParameters()[0].ParameterType;
-                object arg = value;
-                if (arg == null && parameterType.IsValueType) arg = Activator.CreateInstance(parameterType);
-                args = new object[] { arg };
+                args = new object[] { value == null && parameterType.IsValueType ? Activator.CreateInstance(parameterType) : value };
             }
             Call(target, method, args);
             return true;
         }
-
-        #endregion
 
         internal sealed class Invocation
         {
@@ -546,7 +402,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The messages Unity calls by name on a behaviour type, looked up once per type (any access level).</summary>
+    // The messages Unity calls by name on a behaviour type, looked up once per type (any access level).
     internal sealed class LifecycleMethods
     {
         static readonly Dictionary<Type, LifecycleMethods> s_Cache = new Dictionary<Type, LifecycleMethods>();
@@ -554,63 +410,47 @@ namespace UnityEngine
         readonly Type m_Type;
         readonly Dictionary<string, MethodInfo> m_ByName = new Dictionary<string, MethodInfo>();
 
-        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy;
-        public MethodInfo OnApplicationPause, OnApplicationQuit, OnApplicationFocus;
+        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy;
 
         public static LifecycleMethods Of(Type type)
         {
             LifecycleMethods methods;
-            if (!s_Cache.TryGetValue(type, out methods))
-            {
-                methods = new LifecycleMethods(type);
-                s_Cache[type] = methods;
-            }
+            if (!s_Cache.TryGetValue(type, out methods)) s_Cache[type] = methods = new LifecycleMethods(type);
             return methods;
         }
 
         LifecycleMethods(Type type)
         {
             m_Type = type;
-            Awake = Message("Awake", 0);
-            OnEnable = Message("OnEnable", 0);
-            Start = Message("Start", 0);
-            Update = Message("Update", 0);
-            LateUpdate = Message("LateUpdate", 0);
-            FixedUpdate = Message("FixedUpdate", 0);
-            OnDisable = Message("OnDisable", 0);
-            OnDestroy = Message("OnDestroy", 0);
-            OnApplicationPause = Message("OnApplicationPause", 1);
-            OnApplicationQuit = Message("OnApplicationQuit", 0);
-            OnApplicationFocus = Message("OnApplicationFocus", 1);
+            Awake = Message("Awake");
+            OnEnable = Message("OnEnable");
+            Start = Find("Start", 0);
+            Update = Message("Update");
+            LateUpdate = Message("LateUpdate");
+            OnDisable = Message("OnDisable");
+            OnDestroy = Message("OnDestroy");
         }
 
-        /// <summary>A message method: declared below MonoBehaviour; Update-like ones must return void.</summary>
-        MethodInfo Message(string name, int parameterCount)
+        MethodInfo Message(string name)
         {
-            MethodInfo method = Find(name, parameterCount);
-            if (method == null || method.DeclaringType == typeof(MonoBehaviour) || method.IsStatic) return null;
-            if (method.ReturnType != typeof(void) && name != "Start") return null;
-            return method;
+            MethodInfo method = Find(name, 0);
+            return method != null && method.ReturnType == typeof(void) ? method : null;
         }
 
-        /// <summary>The instance method of that name and parameter count, the most derived first.</summary>
+        // The instance method of that name and parameter count, the most derived first.
         public MethodInfo Find(string name, int parameterCount)
         {
             string key = name + "/" + parameterCount;
             MethodInfo found;
             if (m_ByName.TryGetValue(key, out found)) return found;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type type = m_Type; type != null && type != typeof(object) && found == null; type = type.BaseType)
-            {
+            for (Type type = m_Type; type != typeof(Object) && found == null; type = type.BaseType)
                 foreach (MethodInfo method in type.GetMethods(flags))
-                {
                     if (method.Name == name && method.GetParameters().Length == parameterCount && !method.IsGenericMethodDefinition)
                     {
                         found = method;
                         break;
                     }
-                }
-            }
             m_ByName[key] = found;
             return found;
         }

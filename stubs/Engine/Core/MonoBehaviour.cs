@@ -1,5 +1,4 @@
-// Unity engine stand-in (core): MonoBehaviour: a script: coroutines, Invoke/InvokeRepeating, print (the lifecycle
-// messages are called through Behaviour).
+// Unity engine stand-in (core): MonoBehaviour, a script: coroutines and Invoke/InvokeRepeating.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -8,10 +7,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
-
-        #region Coroutines
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
@@ -26,37 +21,31 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo method = LifecycleMethods.Of(GetType()).Find(methodName, value != null ? 1 : 0);
-            if (method == null) method = LifecycleMethods.Of(GetType()).Find(methodName, value != null ? 0 : 1);
+            MethodInfo method = LifecycleMethods.Of(GetType()).Find(methodName, 0);
             if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
-            IEnumerator routine = (IEnumerator)method.Invoke(this, args);
-            Coroutine coroutine = StartCoroutine(routine);
+            Coroutine coroutine = StartCoroutine((IEnumerator)method.Invoke(this, null));
             if (coroutine != null) coroutine.m_MethodName = methodName;
             return coroutine;
         }
 
         public void StopCoroutine(IEnumerator routine)
         {
-            if (routine == null) return;
             foreach (Coroutine coroutine in EngineLoop.s_Coroutines)
-                if (coroutine.m_Owner == this && coroutine.m_Routine == routine) coroutine.Stop();
+                if (coroutine.m_Owner == this && coroutine.m_Routine == routine && routine != null) coroutine.Stop();
         }
 
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine == null || routine.m_Owner != this) return;
-            routine.Stop();
+            if (routine != null && routine.m_Owner == this) routine.Stop();
         }
 
+        // Stops the coroutines started by this name.
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine coroutine in EngineLoop.s_Coroutines)
@@ -69,10 +58,6 @@ namespace UnityEngine
                 if (coroutine.m_Owner == this) coroutine.Stop();
         }
 
-        #endregion
-
-        #region Invoke
-
         public void Invoke(string methodName, float time)
         {
             EngineLoop.s_Invokes.Add(new EngineLoop.Invocation(this, methodName, Time.time + time, -1f));
@@ -83,34 +68,10 @@ namespace UnityEngine
             EngineLoop.s_Invokes.Add(new EngineLoop.Invocation(this, methodName, Time.time + time, repeatRate));
         }
 
-        public void CancelInvoke()
-        {
-            foreach (EngineLoop.Invocation invocation in EngineLoop.s_Invokes)
-                if (invocation.owner == this) invocation.cancelled = true;
-        }
-
         public void CancelInvoke(string methodName)
         {
             foreach (EngineLoop.Invocation invocation in EngineLoop.s_Invokes)
                 if (invocation.owner == this && invocation.methodName == methodName) invocation.cancelled = true;
         }
-
-        public bool IsInvoking()
-        {
-            foreach (EngineLoop.Invocation invocation in EngineLoop.s_Invokes)
-                if (invocation.owner == this && !invocation.cancelled) return true;
-            return false;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            foreach (EngineLoop.Invocation invocation in EngineLoop.s_Invokes)
-                if (invocation.owner == this && !invocation.cancelled && invocation.methodName == methodName) return true;
-            return false;
-        }
-
-        #endregion
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -1,17 +1,10 @@
-// Unity engine stand-in (core): Transform: the hierarchy (parent, children, sibling order, paths) and local/world
-// position, rotation and scale composed down the parent chain (translate, rotate, scale).
-using System;
+// Unity engine stand-in (core): Transform: the hierarchy (parent, children, sibling order, paths) and position,
+// rotation and scale, local and world (composed down the parent chain).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 m_LocalPosition = Vector3.zero;
@@ -22,8 +15,6 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        #region Hierarchy
-
         public Transform parent
         {
             get { return m_Parent; }
@@ -32,21 +23,15 @@ namespace UnityEngine
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
+        // Reparents; worldPositionStays keeps the world position, rotation and scale. Activation follows the new parent.
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == m_Parent) return;
             if ((object)p != null && p.m_Destroyed) p = null;
+            if (p == m_Parent) return;
             for (Transform t = p; t != null; t = t.m_Parent)
-            {
-                if (t == this)
-                {
-                    Debug.LogError("Cannot set the parent of " + name + " to itself or one of its children.");
-                    return;
-                }
-            }
-            Vector3 worldPosition = position;
+                if (t == this) return;
+            Vector3 worldPosition = position, worldScale = lossyScale;
             Quaternion worldRotation = rotation;
-            Vector3 worldScale = lossyScale;
             GameObject go = m_GameObject;
             bool wasActive = go.activeInHierarchy;
 
@@ -89,77 +74,39 @@ namespace UnityEngine
             return m_Children[index];
         }
 
-        /// <summary>A child by name, or a descendant by a '/'-path relative to this transform (inactive ones too).</summary>
+        // A child by name, or a descendant by a '/'-path (inactive ones too).
         public Transform Find(string n)
         {
             Transform t = this;
             foreach (string part in n.Split('/'))
             {
-                if (part.Length == 0) continue;
                 Transform next = null;
-                if (part == "..") next = t.m_Parent;
-                else
-                {
-                    for (int i = 0; i < t.m_Children.Count; i++)
+                foreach (Transform child in t.m_Children)
+                    if (child.m_GameObject.m_Name == part)
                     {
-                        if (t.m_Children[i].m_GameObject.m_Name == part)
-                        {
-                            next = t.m_Children[i];
-                            break;
-                        }
+                        next = child;
+                        break;
                     }
-                }
                 if (next == null) return null;
                 t = next;
             }
             return t;
         }
 
-        public Transform FindChild(string n) { return Find(n); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent) return true;
-            return false;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : EngineLoop.s_Roots.IndexOf(m_GameObject);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null) return;
-            List<Transform> siblings = m_Parent.m_Children;
-            siblings.Remove(this);
-            if (index < 0) index = 0;
-            if (index > siblings.Count) index = siblings.Count;
-            siblings.Insert(index, this);
-        }
-
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        public void DetachChildren()
+        void SetSiblingIndex(int index)
         {
-            foreach (Transform child in m_Children.ToArray())
-                child.SetParent(null, true);
+            if (m_Parent == null) return;
+            List<Transform> siblings = m_Parent.m_Children;
+            siblings.Remove(this);
+            siblings.Insert(System.Math.Min(index, siblings.Count), this);
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            // A copy, so the loop body may reparent or destroy children.
-            return m_Children.ToArray().GetEnumerator();
-        }
-
-        public bool hasChanged { get; set; }
-
-        #endregion
-
-        #region Local values
+        // A copy, so that the loop body may reparent or destroy children.
+        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         public Vector3 localPosition
         {
@@ -169,12 +116,12 @@ namespace UnityEngine
 
         internal virtual Vector3 GetLocalPosition() { return m_LocalPosition; }
 
-        internal virtual void SetLocalPosition(Vector3 value) { m_LocalPosition = value; hasChanged = true; }
+        internal virtual void SetLocalPosition(Vector3 value) { m_LocalPosition = value; }
 
         public Quaternion localRotation
         {
             get { return m_LocalRotation; }
-            set { m_LocalRotation = Quaternion.Normalize(value); hasChanged = true; }
+            set { m_LocalRotation = Quaternion.Normalize(value); }
         }
 
         public Vector3 localEulerAngles
@@ -186,12 +133,8 @@ namespace UnityEngine
         public Vector3 localScale
         {
             get { return m_LocalScale; }
-            set { m_LocalScale = value; hasChanged = true; }
+            set { m_LocalScale = value; }
         }
-
-        #endregion
-
-        #region World values
 
         public Vector3 position
         {
@@ -211,98 +154,26 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        /// <summary>World scale as the product of the local scales up the chain (rotation skew ignored, as Unity's lossy value).</summary>
+        // The product of the local scales up the chain (rotation skew ignored, as Unity's lossy value).
         public Vector3 lossyScale
         {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
-        }
-
-        /// <summary>A point from this transform's local space to world space.</summary>
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 inParent = localPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
             return m_Parent == null ? inParent : m_Parent.TransformPoint(inParent);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             Vector3 local = Quaternion.Inverse(m_LocalRotation) * (inParent - localPosition);
             return new Vector3(Divide(local.x, m_LocalScale.x), Divide(local.y, m_LocalScale.y), Divide(local.z, m_LocalScale.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
-        public Vector3 TransformVector(Vector3 vector) { return TransformPoint(vector) - TransformPoint(Vector3.zero); }
-
-        public Vector3 InverseTransformVector(Vector3 vector) { return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero); }
-
-        #endregion
-
-        #region Moves
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else position += TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo != null) position += relativeTo.TransformDirection(translation);
-            else position += translation;
-        }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion turn = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * turn;
-            else rotation = turn * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
+        public void Rotate(Vector3 eulers) { localRotation = m_LocalRotation * Quaternion.Euler(eulers); }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -310,25 +181,5 @@ namespace UnityEngine
             position = point + turn * (position - point);
             rotation = turn * rotation;
         }
-
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-
-        public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
-
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 direction = worldPosition - position;
-            if (direction.sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(direction, worldUp);
-        }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.rotation = rotation;
-            this.position = position;
-        }
-
-        #endregion
     }
 }

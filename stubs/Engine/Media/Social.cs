@@ -1,7 +1,5 @@
-// Stand-in for Unity's Social API and UnityEngine.SocialPlatforms: Social passes every call to the
-// active platform. The default platform is Unity's "Local" one: it signs in a local user and keeps the
-// scores and achievement progress reported in memory. The GooglePlayGames stand-in replaces it by
-// setting Social.Active.
+// Stand-in for Unity's Social API and UnityEngine.SocialPlatforms: calls go to Social.Active, by default Unity's
+// "Local" platform (a local user, scores kept in memory); the GooglePlayGames stand-in sets its own platform.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -12,7 +10,6 @@ namespace UnityEngine
     {
         private static ISocialPlatform s_Active;
 
-        /// <summary>The platform the calls go to (the local one unless another is set).</summary>
         public static ISocialPlatform Active
         {
             get
@@ -26,30 +23,11 @@ namespace UnityEngine
 
         public static ILocalUser localUser { get { return Active.localUser; } }
 
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            Active.ReportProgress(achievementID, progress, callback);
-        }
-
-        public static void ReportScore(long score, string board, Action<bool> callback)
-        {
-            Active.ReportScore(score, board, callback);
-        }
-
-        public static void LoadScores(string leaderboardID, Action<IScore[]> callback)
-        {
-            Active.LoadScores(leaderboardID, callback);
-        }
-
-        public static void ShowAchievementsUI()
-        {
-            Active.ShowAchievementsUI();
-        }
-
-        public static void ShowLeaderboardUI()
-        {
-            Active.ShowLeaderboardUI();
-        }
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
+        public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
+        public static void LoadScores(string leaderboardID, Action<IScore[]> callback) { Active.LoadScores(leaderboardID, callback); }
+        public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
+        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
     }
 }
 
@@ -88,147 +66,91 @@ namespace UnityEngine.SocialPlatforms
         int rank { get; }
     }
 
-    /// <summary>Unity's default platform where there is no game service: a local user and in-memory scores.</summary>
+    /// <summary>Unity's platform where there is no game service: it signs in the local user "Lerpz".</summary>
     public class Local : ISocialPlatform
     {
-        private LocalUser m_LocalUser;
-        private Dictionary<string, List<Score>> m_Scores = new Dictionary<string, List<Score>>();
-        private Dictionary<string, double> m_Achievements = new Dictionary<string, double>();
+        private LocalUser m_User;
+        private List<Score> m_Scores = new List<Score>();
 
         public ILocalUser localUser
         {
             get
             {
-                if (m_LocalUser == null)
-                    m_LocalUser = new LocalUser(this);
-                return m_LocalUser;
+                if (m_User == null)
+                    m_User = new LocalUser(this);
+                return m_User;
             }
         }
 
-        /// <summary>Signs the local user in (as Unity's local platform, "Lerpz").</summary>
         public void Authenticate(ILocalUser user, Action<bool> callback)
         {
-            LocalUser local = (LocalUser)user;
-            local.m_Authenticated = true;
-            local.m_UserName = "Lerpz";
-            local.m_ID = "1000";
-            if (callback != null)
-                callback(true);
+            m_User.authenticated = true;
+            m_User.userName = "Lerpz";
+            m_User.id = "1000";
+            callback(true);
         }
 
-        private bool VerifyUser()
+        private bool Authenticated(Action<bool> callback)
         {
             if (localUser.authenticated)
                 return true;
             Debug.LogError("You need to authenticate the local user first");
+            callback(false);
             return false;
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (!VerifyUser())
-            {
-                if (callback != null)
-                    callback(false);
-                return;
-            }
-            m_Achievements[achievementID] = progress;
-            if (callback != null)
+            if (Authenticated(callback))
                 callback(true);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (!VerifyUser())
-            {
-                if (callback != null)
-                    callback(false);
+            if (!Authenticated(callback))
                 return;
-            }
-            List<Score> scores;
-            if (!m_Scores.TryGetValue(board, out scores))
-            {
-                scores = new List<Score>();
-                m_Scores[board] = scores;
-            }
-            scores.Add(new Score(board, score, localUser.id, DateTime.Now));
-            if (callback != null)
-                callback(true);
+            Score entry = new Score();
+            entry.leaderboardID = board;
+            entry.value = score;
+            entry.userID = localUser.id;
+            entry.date = DateTime.Now;
+            m_Scores.Add(entry);
+            callback(true);
         }
 
-        /// <summary>The scores reported on the board, highest first, ranked.</summary>
+        /// <summary>The scores reported on the board, highest first.</summary>
         public void LoadScores(string leaderboardID, Action<IScore[]> callback)
         {
-            if (!VerifyUser())
-            {
-                if (callback != null)
-                    callback(new IScore[0]);
-                return;
-            }
-            List<Score> scores;
-            if (!m_Scores.TryGetValue(leaderboardID, out scores))
-                scores = new List<Score>();
-            scores.Sort((a, b) => b.value.CompareTo(a.value));
-            IScore[] result = new IScore[scores.Count];
-            for (int i = 0; i < scores.Count; i++)
-            {
-                scores[i].m_Rank = i + 1;
-                result[i] = scores[i];
-            }
-            if (callback != null)
-                callback(result);
+            List<Score> board = m_Scores.FindAll(s => s.leaderboardID == leaderboardID);
+            board.Sort((a, b) => b.value.CompareTo(a.value));
+            for (int i = 0; i < board.Count; i++)
+                board[i].rank = i + 1;
+            callback(board.ToArray());
         }
 
-        public void ShowAchievementsUI()
-        {
-            Debug.Log("ShowAchievementsUI not implemented");
-        }
-
-        public void ShowLeaderboardUI()
-        {
-            Debug.Log("ShowLeaderboardUI not implemented");
-        }
+        public void ShowAchievementsUI() { Debug.Log("ShowAchievementsUI not implemented"); }
+        public void ShowLeaderboardUI() { Debug.Log("ShowLeaderboardUI not implemented"); }
 
         private class LocalUser : ILocalUser
         {
             private Local m_Platform;
-            internal bool m_Authenticated;
-            internal string m_UserName = "Uninitialized";
-            internal string m_ID = "0";
 
-            public LocalUser(Local platform)
-            {
-                m_Platform = platform;
-            }
+            public LocalUser(Local platform) { m_Platform = platform; }
 
-            public void Authenticate(Action<bool> callback)
-            {
-                m_Platform.Authenticate(this, callback);
-            }
-
-            public bool authenticated { get { return m_Authenticated; } }
-            public string userName { get { return m_UserName; } }
-            public string id { get { return m_ID; } }
+            public void Authenticate(Action<bool> callback) { m_Platform.Authenticate(this, callback); }
+            public bool authenticated { get; set; }
+            public string userName { get; set; } = "Uninitialized";
+            public string id { get; set; } = "0";
         }
 
         private class Score : IScore
         {
-            internal int m_Rank;
-
-            public Score(string leaderboardID, long value, string userID, DateTime date)
-            {
-                this.leaderboardID = leaderboardID;
-                this.value = value;
-                this.userID = userID;
-                this.date = date;
-            }
-
             public string leaderboardID { get; set; }
             public long value { get; set; }
-            public string userID { get; private set; }
-            public DateTime date { get; private set; }
+            public string userID { get; set; }
+            public DateTime date { get; set; }
             public string formattedValue { get { return value.ToString(); } }
-            public int rank { get { return m_Rank; } }
+            public int rank { get; set; }
         }
     }
 }

@@ -1,7 +1,4 @@
-// Stand-in for the Branch deep-linking SDK (class Branch). Written from src/PluginWrapper.cs.
-// initSession answers its callback on the next frame with empty parameters and no error: the
-// stand-in app was never opened from a link.
-using System;
+// Stand-in for the Branch deep-link SDK: initSession answers next frame with no parameters and no error.
 using System.Collections.Generic;
 
 public class Branch
@@ -10,10 +7,6 @@ public class Branch
 
     public static void initSession(BranchCallbackWithParams callback)
     {
-        SdkCallbackQueue.Post(() =>
-        {
-            if (callback != null)
-                callback(new Dictionary<string, object>(), null);
-        });
+        SdkCallbackQueue.Post(() => callback(new Dictionary<string, object>(), null));
     }
 }

@@ -1,20 +1,10 @@
-// Stand-in for Google Play Games (namespaces GooglePlayGames and GooglePlayGames.BasicApi): the
-// platform behind UnityEngine.Social. Written from src/GPGSController.cs, src/GameController.cs,
-// src/GameServiceMenu.cs, src/Loading.cs and src/BossFightEntryPopup.cs.
-//
-// - Activate() makes the platform Social.Active.
-// - Sign-in is to one local stand-in player (id "local-player", name "Local Player"). An
-//   interactive Authenticate succeeds while the network is reachable
-//   (Application.internetReachability) and fails when it is not. A silent one (Authenticate(cb,
-//   true)) succeeds only if the player signed in before on this device and has not signed out
-//   since: that is remembered in the file "gpgs_signed_in" in Application.persistentDataPath.
-//   SignOut really signs out (and forgets it).
-// - Scores (the best per leaderboard) and achievement progress (100 = unlocked) are kept in
-//   memory and logged; while signed out they are refused (callback false). LoadScores gives the
-//   player's own score on that board, if any. The leaderboard and achievement UIs are logged
-//   lines listing what they would show.
-// - SavedGame is the local saved-game client (see SavedGame.cs).
-// Answers come on a later frame, as from the real service.
+// Stand-in for Google Play Games (GooglePlayGames, .BasicApi, .BasicApi.SavedGame), the platform behind
+// UnityEngine.Social once Activate runs. Sign-in is to the local player "local-player": an interactive one
+// succeeds while the network is reachable; a silent one only if the player signed in on this device and has
+// not signed out since (file "gpgs_signed_in" in persistentDataPath). Best scores and achievement progress are
+// kept in memory and logged. Saved games are files "<name>.save" (+ ".meta": description, played time) in
+// GAME_CLOUD_DIR (default <persistentDataPath>/cloud). The save picker answers with the newest saved game, or,
+// with none, as a player closing it (UserClosedUI). Answers come a frame later; signed out: AuthenticationError.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,149 +15,220 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource
-    {
-        ReadCacheOrNetwork
-    }
+    public enum DataSource { ReadCacheOrNetwork }
 
     public class PlayGamesClientConfiguration
     {
-        private bool savedGamesEnabled;
+        public class Builder
+        {
+            public Builder EnableSavedGames() { return this; }
+            public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
+        }
+    }
+}
 
-        internal bool SavedGamesEnabled { get { return savedGamesEnabled; } }
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public enum SelectUIStatus { SavedGameSelected, UserClosedUI, AuthenticationError }
+
+    public enum SavedGameRequestStatus { Success, AuthenticationError, BadInputError }
+
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
+
+    public interface ISavedGameMetadata
+    {
+        bool IsOpen { get; }
+        string Filename { get; }
+        TimeSpan TotalTimePlayed { get; }
+        DateTime LastModifiedTimestamp { get; }
+    }
+
+    public class SavedGameMetadataUpdate
+    {
+        internal string description;
+        internal TimeSpan? playedTime;
 
         public class Builder
         {
-            private bool savedGames;
+            private SavedGameMetadataUpdate update = new SavedGameMetadataUpdate();
 
-            public Builder EnableSavedGames()
-            {
-                savedGames = true;
-                return this;
-            }
+            public Builder WithUpdatedDescription(string description) { update.description = description; return this; }
+            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { update.playedTime = playedTime; return this; }
+            public Builder WithUpdatedPngCoverImage(byte[] pngCoverImage) { return this; }
+            public SavedGameMetadataUpdate Build() { return update; }
+        }
+    }
 
-            public PlayGamesClientConfiguration Build()
+    public interface ISavedGameClient
+    {
+        void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback);
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+    }
+
+    internal class LocalSavedGame : ISavedGameMetadata
+    {
+        public bool IsOpen { get; set; }
+        public string Filename { get; set; }
+        public string Description = "";
+        public TimeSpan TotalTimePlayed { get; set; }
+        public DateTime LastModifiedTimestamp { get; set; }
+    }
+
+    internal class LocalSavedGameClient : ISavedGameClient
+    {
+        private static string Folder
+        {
+            get
             {
-                PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
-                config.savedGamesEnabled = savedGames;
-                return config;
+                string dir = Environment.GetEnvironmentVariable("GAME_CLOUD_DIR");
+                return string.IsNullOrEmpty(dir) ? Path.Combine(Application.persistentDataPath, "cloud") : dir;
             }
+        }
+
+        /// <summary>The save of that name (an empty new one if there is none).</summary>
+        private static LocalSavedGame Load(string filename, bool open)
+        {
+            LocalSavedGame save = new LocalSavedGame() { IsOpen = open, Filename = filename, LastModifiedTimestamp = DateTime.Now };
+            string meta = Path.Combine(Folder, filename + ".meta");
+            if (File.Exists(meta))
+            {
+                string[] lines = File.ReadAllLines(meta);
+                save.Description = lines[0];
+                save.TotalTimePlayed = new TimeSpan(long.Parse(lines[1]));
+                save.LastModifiedTimestamp = File.GetLastWriteTime(meta);
+            }
+            return save;
+        }
+
+        /// <summary>Answers next frame: AuthenticationError while signed out, BadInputError for a save not open.</summary>
+        private static void Answer<T>(ISavedGameMetadata mustBeOpen, Action<SavedGameRequestStatus, T> callback, Func<T> work)
+        {
+            SdkCallbackQueue.Post(() =>
+            {
+                if (!PlayGamesPlatform.Instance.IsAuthenticated())
+                    callback(SavedGameRequestStatus.AuthenticationError, default(T));
+                else if (mustBeOpen != null && !mustBeOpen.IsOpen)
+                    callback(SavedGameRequestStatus.BadInputError, default(T));
+                else
+                    callback(SavedGameRequestStatus.Success, work());
+            });
+        }
+
+        public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
+        {
+            SdkCallbackQueue.Post(() =>
+            {
+                LocalSavedGame newest = null;
+                if (Directory.Exists(Folder))
+                {
+                    foreach (string meta in Directory.GetFiles(Folder, "*.meta"))
+                    {
+                        LocalSavedGame save = Load(Path.GetFileNameWithoutExtension(meta), false);
+                        if (newest == null || save.LastModifiedTimestamp > newest.LastModifiedTimestamp)
+                            newest = save;
+                    }
+                }
+                if (!PlayGamesPlatform.Instance.IsAuthenticated())
+                    callback(SelectUIStatus.AuthenticationError, null);
+                else
+                    callback(newest != null ? SelectUIStatus.SavedGameSelected : SelectUIStatus.UserClosedUI, newest);
+            });
+        }
+
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            Answer<ISavedGameMetadata>(null, callback, () => Load(filename, true));
+        }
+
+        public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+        {
+            Answer<byte[]>(metadata, completedCallback, () =>
+            {
+                string data = Path.Combine(Folder, metadata.Filename + ".save");
+                return File.Exists(data) ? File.ReadAllBytes(data) : new byte[0];
+            });
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            Answer<ISavedGameMetadata>(metadata, callback, () =>
+            {
+                LocalSavedGame save = Load(metadata.Filename, false);
+                string description = updateForMetadata.description ?? save.Description;
+                TimeSpan played = updateForMetadata.playedTime ?? save.TotalTimePlayed;
+                Directory.CreateDirectory(Folder);
+                File.WriteAllBytes(Path.Combine(Folder, metadata.Filename + ".save"), updatedBinaryData);
+                File.WriteAllLines(Path.Combine(Folder, metadata.Filename + ".meta"), new[] { description.Replace('\n', ' '), played.Ticks.ToString() });
+                Debug.Log("[GPGS stand-in] saved game written: " + metadata.Filename + " (" + updatedBinaryData.Length + " bytes)");
+                return Load(metadata.Filename, false);
+            });
         }
     }
 }
 
 namespace GooglePlayGames
 {
-    public class PlayGamesPlatform : ISocialPlatform
+    public class PlayGamesPlatform : ISocialPlatform, ILocalUser
     {
-        public const string PlayerId = "local-player";
-        public const string PlayerName = "Local Player";
+        private static PlayGamesPlatform instance = new PlayGamesPlatform();
 
-        private static PlayGamesPlatform instance;
-        private static PlayGamesClientConfiguration configuration = new PlayGamesClientConfiguration.Builder().Build();
+        public static bool DebugLogEnabled;
 
-        public static bool DebugLogEnabled = false;
+        private bool signedIn;
+        private ISavedGameClient savedGame = new LocalSavedGameClient();
+        private Dictionary<string, long> scores = new Dictionary<string, long>();
+        private Dictionary<string, double> achievements = new Dictionary<string, double>();
 
-        private PlayGamesLocalUser user;
-        private bool authenticated = false;
-        private ISavedGameClient savedGameClient;
-        private Dictionary<string, long> bestScores = new Dictionary<string, long>();
-        private Dictionary<string, DateTime> bestScoreDates = new Dictionary<string, DateTime>();
-        private Dictionary<string, double> achievementProgress = new Dictionary<string, double>();
+        public static PlayGamesPlatform Instance { get { return instance; } }
 
-        private PlayGamesPlatform()
-        {
-            user = new PlayGamesLocalUser(this);
-            savedGameClient = new LocalSavedGameClient(this);
-        }
-
-        public static PlayGamesPlatform Instance
-        {
-            get
-            {
-                if (instance == null)
-                    instance = new PlayGamesPlatform();
-                return instance;
-            }
-        }
-
-        public static void InitializeInstance(PlayGamesClientConfiguration config)
-        {
-            configuration = config;
-        }
+        public static void InitializeInstance(PlayGamesClientConfiguration config) { }
 
         public static PlayGamesPlatform Activate()
         {
-            Social.Active = Instance;
-            Log("activated");
-            return Instance;
+            Social.Active = instance;
+            return instance;
         }
 
-        private static void Log(string message)
-        {
-            Debug.Log("[GPGS stand-in] " + message);
-        }
+        private static string SignedInFile { get { return Path.Combine(Application.persistentDataPath, "gpgs_signed_in"); } }
 
-        private static string SignedInFile
-        {
-            get { return Path.Combine(Application.persistentDataPath, "gpgs_signed_in"); }
-        }
+        private static void Log(string message) { Debug.Log("[GPGS stand-in] " + message); }
 
-        #region Sign-in
-        public ILocalUser localUser { get { return user; } }
+        public ISavedGameClient SavedGame { get { return savedGame; } }
 
-        public bool IsAuthenticated()
-        {
-            return authenticated;
-        }
+        #region Sign-in (the platform is also its local user)
+        public ILocalUser localUser { get { return this; } }
+        public bool authenticated { get { return signedIn; } }
+        public string id { get { return signedIn ? "local-player" : ""; } }
+        public string userName { get { return signedIn ? "Local Player" : ""; } }
 
-        public void Authenticate(Action<bool> callback)
-        {
-            Authenticate(callback, false);
-        }
+        public bool IsAuthenticated() { return signedIn; }
+
+        public void Authenticate(Action<bool> callback) { Authenticate(callback, false); }
+
+        public void Authenticate(ILocalUser user, Action<bool> callback) { Authenticate(callback, false); }
 
         public void Authenticate(Action<bool> callback, bool silent)
         {
             SdkCallbackQueue.Post(() =>
             {
-                bool success;
-                if (authenticated)
-                    success = true;
-                else if (silent)
-                    success = File.Exists(SignedInFile);
-                else
-                    success = Application.internetReachability != NetworkReachability.NotReachable;
-                if (success && !authenticated)
+                bool ok = signedIn || (silent ? File.Exists(SignedInFile) : Application.internetReachability != NetworkReachability.NotReachable);
+                if (ok && !signedIn)
                 {
-                    authenticated = true;
-                    try
-                    {
-                        Directory.CreateDirectory(Application.persistentDataPath);
-                        File.WriteAllText(SignedInFile, PlayerId);
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogWarning("[GPGS stand-in] could not remember the sign-in: " + e.Message);
-                    }
-                    Log("signed in as " + PlayerId);
+                    signedIn = true;
+                    Directory.CreateDirectory(Application.persistentDataPath);
+                    File.WriteAllText(SignedInFile, "local-player");
                 }
-                else if (!success)
-                {
-                    Log(silent ? "silent sign-in failed (not signed in before)" : "sign-in failed (network not reachable)");
-                }
+                Log(ok ? "signed in as local-player" : "sign-in failed");
                 if (callback != null)
-                    callback(success);
+                    callback(ok);
             });
-        }
-
-        public void Authenticate(ILocalUser unused, Action<bool> callback)
-        {
-            Authenticate(callback, false);
         }
 
         public void SignOut()
         {
-            authenticated = false;
+            signedIn = false;
             if (File.Exists(SignedInFile))
                 File.Delete(SignedInFile);
             Log("signed out");
@@ -177,117 +238,51 @@ namespace GooglePlayGames
         #region Scores and achievements
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            bool ok = authenticated;
-            if (ok)
-            {
-                long best;
-                if (!bestScores.TryGetValue(board, out best) || score > best)
-                {
-                    bestScores[board] = score;
-                    bestScoreDates[board] = DateTime.Now;
-                }
-                Log("score " + score + " reported to leaderboard " + board);
-            }
-            else
-            {
-                Log("score " + score + " for leaderboard " + board + " refused: not signed in");
-            }
-            if (callback != null)
-                SdkCallbackQueue.Post(() => callback(ok));
+            bool ok = signedIn;
+            if (ok && (!scores.ContainsKey(board) || score > scores[board]))
+                scores[board] = score;
+            Log("score " + score + " for " + board + (ok ? " reported" : " refused: signed out"));
+            SdkCallbackQueue.Post(() => callback(ok));
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            bool ok = authenticated;
-            if (ok)
-            {
-                double before;
-                if (!achievementProgress.TryGetValue(achievementID, out before) || progress > before)
-                    achievementProgress[achievementID] = progress;
-                Log("achievement " + achievementID + " progress " + progress + (progress >= 100 ? " (unlocked)" : ""));
-            }
-            else
-            {
-                Log("achievement " + achievementID + " refused: not signed in");
-            }
-            if (callback != null)
-                SdkCallbackQueue.Post(() => callback(ok));
+            bool ok = signedIn;
+            if (ok && (!achievements.ContainsKey(achievementID) || progress > achievements[achievementID]))
+                achievements[achievementID] = progress;
+            Log("achievement " + achievementID + " " + progress + "%" + (ok ? " reported" : " refused: signed out"));
+            SdkCallbackQueue.Post(() => callback(ok));
         }
 
+        /// <summary>The player's best score on the board, if any (the player is alone on it).</summary>
         public void LoadScores(string leaderboardID, Action<IScore[]> callback)
         {
-            List<IScore> scores = new List<IScore>();
-            long best;
-            if (authenticated && bestScores.TryGetValue(leaderboardID, out best))
-                scores.Add(new PlayGamesScore(leaderboardID, best, bestScoreDates[leaderboardID]));
-            IScore[] result = scores.ToArray();
+            IScore[] result = signedIn && scores.ContainsKey(leaderboardID) ? new IScore[] { new Score(leaderboardID, scores[leaderboardID]) } : new IScore[0];
             SdkCallbackQueue.Post(() => callback(result));
         }
 
-        public void ShowLeaderboardUI()
+        public void ShowLeaderboardUI() { Log("leaderboards UI: " + Describe(scores)); }
+
+        public void ShowAchievementsUI() { Log("achievements UI: " + Describe(achievements)); }
+
+        private static string Describe<T>(Dictionary<string, T> values)
         {
             List<string> lines = new List<string>();
-            foreach (KeyValuePair<string, long> pair in bestScores)
+            foreach (KeyValuePair<string, T> pair in values)
                 lines.Add(pair.Key + "=" + pair.Value);
-            Log("leaderboards UI: " + (lines.Count == 0 ? "no scores" : string.Join(", ", lines.ToArray())));
+            return lines.Count == 0 ? "empty" : string.Join(", ", lines.ToArray());
         }
 
-        public void ShowAchievementsUI()
+        private class Score : IScore
         {
-            List<string> lines = new List<string>();
-            foreach (KeyValuePair<string, double> pair in achievementProgress)
-                lines.Add(pair.Key + "=" + pair.Value + "%");
-            Log("achievements UI: " + (lines.Count == 0 ? "no achievements" : string.Join(", ", lines.ToArray())));
+            public Score(string board, long score) { leaderboardID = board; value = score; date = DateTime.Now; }
+            public string leaderboardID { get; set; }
+            public long value { get; set; }
+            public string userID { get { return "local-player"; } }
+            public DateTime date { get; private set; }
+            public string formattedValue { get { return value.ToString(); } }
+            public int rank { get { return 1; } }
         }
         #endregion
-
-        public ISavedGameClient SavedGame
-        {
-            get
-            {
-                if (!configuration.SavedGamesEnabled)
-                    Debug.LogError("[GPGS stand-in] saved games used without EnableSavedGames() in the configuration");
-                return savedGameClient;
-            }
-        }
-    }
-
-    public class PlayGamesLocalUser : ILocalUser
-    {
-        private PlayGamesPlatform platform;
-
-        internal PlayGamesLocalUser(PlayGamesPlatform platform)
-        {
-            this.platform = platform;
-        }
-
-        public void Authenticate(Action<bool> callback)
-        {
-            platform.Authenticate(callback, false);
-        }
-
-        public bool authenticated { get { return platform.IsAuthenticated(); } }
-
-        public string id { get { return platform.IsAuthenticated() ? PlayGamesPlatform.PlayerId : ""; } }
-
-        public string userName { get { return platform.IsAuthenticated() ? PlayGamesPlatform.PlayerName : ""; } }
-    }
-
-    /// <summary>A score on a leaderboard; the stand-in player is alone on every board, so rank 1.</summary>
-    public class PlayGamesScore : IScore
-    {
-        internal PlayGamesScore(string board, long score, DateTime date)
-        {
-            leaderboardID = board;
-            value = score;
-            this.date = date;
-        }
-
-        public string leaderboardID { get; set; }
-        public long value { get; set; }
-        public string userID { get { return PlayGamesPlatform.PlayerId; } }
-        public string formattedValue { get { return value.ToString(); } }
-        public DateTime date { get; private set; }
-        public int rank { get { return 1; } }
     }
 }

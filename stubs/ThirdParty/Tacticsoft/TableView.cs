@@ -1,12 +1,7 @@
-// Stand-in for Tacticsoft's TableView (namespace Tacticsoft): a scrolling list that asks its data
-// source for the rows. Written from src/MusicPlayerPopUp.cs and src/ItunesMusicViewCell.cs.
-// ReloadData really asks the data source for the row count, each row's height and each row's
-// cell (every row: no virtualization), puts the cells in row order under the content (the
-// ScrollRect's content if the table has a ScrollRect with one, else the table itself), stacked
-// from the top, and sizes the content to their total height. The cells the previous reload showed
-// are released first: they wait, inactive, under the table's "ReusableCells" child until
-// GetReusableCell hands one back (by reuse identifier); those not reused stay there.
-// Setting dataSource asks for a reload on the table's next Update, unless ReloadData runs first.
+// Stand-in for Tacticsoft's TableView: ReloadData asks the data source for the row count, each row's height
+// and cell (every row, no virtualization), stacks the cells from the top under the content (the ScrollRect's
+// content, else the table) and sizes it. Cells of the previous reload wait inactive under "ReusableCells"
+// until GetReusableCell hands one back. Setting dataSource reloads on the next Update unless reloaded before.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,22 +11,15 @@ namespace Tacticsoft
     public interface ITableViewDataSource
     {
         int GetNumberOfRowsForTableView(TableView tableView);
-
         float GetHeightForRowInTableView(TableView tableView, int row);
-
         TableViewCell GetCellForRowInTableView(TableView tableView, int row);
     }
 
-    /// <summary>A row of a TableView.</summary>
     public class TableViewCell : MonoBehaviour
     {
-        /// <summary>Cells of the same kind share it; by default the cell class's name.</summary>
         public virtual string reuseIdentifier { get { return GetType().Name; } }
 
-        /// <summary>Tells the cell which row it shows; the base cell does nothing with it.</summary>
-        public virtual void SetRowNumber(int rowNumber)
-        {
-        }
+        public virtual void SetRowNumber(int rowNumber) { }
     }
 
     public class TableView : MonoBehaviour
@@ -47,81 +35,48 @@ namespace Tacticsoft
         public ITableViewDataSource dataSource
         {
             get { return m_dataSource; }
-            set
-            {
-                m_dataSource = value;
-                m_requiresReload = true;
-            }
+            set { m_dataSource = value; m_requiresReload = true; }
         }
 
-        private Transform Content
+        private ScrollRect Scroll { get { return GetComponent<ScrollRect>(); } }
+
+        private RectTransform Content { get { return Scroll != null ? Scroll.content : null; } }
+
+        private float ScrollableHeight
         {
             get
             {
-                ScrollRect scrollRect = GetComponent<ScrollRect>();
-                if (scrollRect != null && scrollRect.content != null)
-                    return scrollRect.content;
-                return transform;
+                RectTransform view = Scroll != null && Scroll.viewport != null ? Scroll.viewport : transform as RectTransform;
+                return Mathf.Max(0f, m_contentHeight - (view != null ? view.rect.height : 0f));
             }
         }
 
-        private float ViewHeight
-        {
-            get
-            {
-                ScrollRect scrollRect = GetComponent<ScrollRect>();
-                RectTransform view = scrollRect != null && scrollRect.viewport != null ? scrollRect.viewport : transform as RectTransform;
-                return view != null ? view.rect.height : 0f;
-            }
-        }
-
-        /// <summary>How far the rows can scroll: their total height beyond the table's view.</summary>
-        public float scrollableHeight
-        {
-            get { return Mathf.Max(0f, m_contentHeight - ViewHeight); }
-        }
-
-        /// <summary>How far the rows are scrolled up from the top (0 = first row at the top).</summary>
+        /// <summary>How far the rows are scrolled up (0 = first row at the top), within what they can scroll.</summary>
         public float scrollY
         {
-            get
-            {
-                RectTransform content = Content as RectTransform;
-                if (content != null && content != transform)
-                    return content.anchoredPosition.y;
-                return m_scrollY;
-            }
+            get { return Content != null ? Content.anchoredPosition.y : m_scrollY; }
             set
             {
-                m_scrollY = Mathf.Max(0f, value);
-                RectTransform content = Content as RectTransform;
-                if (content != null && content != transform)
-                    content.anchoredPosition = new Vector2(content.anchoredPosition.x, m_scrollY);
+                m_scrollY = Mathf.Clamp(value, 0f, ScrollableHeight);
+                if (Content != null)
+                    Content.anchoredPosition = new Vector2(Content.anchoredPosition.x, m_scrollY);
             }
         }
 
         public void ReloadData()
         {
             m_requiresReload = false;
-            for (int i = 0; i < m_rowCells.Count; i++)
-                ReleaseCell(m_rowCells[i]);
+            foreach (TableViewCell old in m_rowCells)
+                ReleaseCell(old);
             m_rowCells.Clear();
             m_contentHeight = 0f;
-            if (m_dataSource == null)
-                return;
-
-            Transform content = Content;
-            int rows = m_dataSource.GetNumberOfRowsForTableView(this);
+            Transform content = Content != null ? (Transform)Content : transform;
+            int rows = m_dataSource == null ? 0 : m_dataSource.GetNumberOfRowsForTableView(this);
             for (int row = 0; row < rows; row++)
             {
                 float height = m_dataSource.GetHeightForRowInTableView(this, row);
                 TableViewCell cell = m_dataSource.GetCellForRowInTableView(this, row);
                 m_rowCells.Add(cell);
-                if (cell == null)
-                {
-                    m_contentHeight += height;
-                    continue;
-                }
                 m_reusableCells.Remove(cell);
                 cell.transform.SetParent(content, false);
                 cell.transform.SetAsLastSibling();
@@ -137,40 +92,23 @@ namespace Tacticsoft
                 cell.gameObject.SetActive(true);
                 m_contentHeight += height;
             }
-
-            RectTransform contentRect = content as RectTransform;
-            if (contentRect != null && content != transform)
-                contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, m_contentHeight);
-            scrollY = Mathf.Min(scrollY, scrollableHeight);
+            if (Content != null)
+                Content.sizeDelta = new Vector2(Content.sizeDelta.x, m_contentHeight);
+            scrollY = scrollY;
         }
 
-        /// <summary>A released cell with that reuse identifier, or null if there is none.</summary>
+        /// <summary>A released cell with that reuse identifier, or null.</summary>
         public TableViewCell GetReusableCell(string reuseIdentifier)
         {
-            for (int i = 0; i < m_reusableCells.Count; i++)
-            {
-                TableViewCell cell = m_reusableCells[i];
-                if (cell == null)
-                {
-                    m_reusableCells.RemoveAt(i);
-                    i--;
-                    continue;
-                }
-                if (cell.reuseIdentifier == reuseIdentifier)
-                {
-                    m_reusableCells.RemoveAt(i);
-                    return cell;
-                }
-            }
-            return null;
+            m_reusableCells.RemoveAll(c => c == null);
+            TableViewCell cell = m_reusableCells.Find(c => c.reuseIdentifier == reuseIdentifier);
+            m_reusableCells.Remove(cell);
+            return cell;
         }
 
-        /// <summary>The cell showing that row since the last reload, or null.</summary>
         public TableViewCell GetCellAtRow(int row)
         {
-            if (row < 0 || row >= m_rowCells.Count)
-                return null;
-            return m_rowCells[row];
+            return row >= 0 && row < m_rowCells.Count ? m_rowCells[row] : null;
         }
 
         private void ReleaseCell(TableViewCell cell)
@@ -179,10 +117,9 @@ namespace Tacticsoft
                 return;
             if (m_reusableContainer == null)
             {
-                GameObject container = new GameObject("ReusableCells");
-                container.transform.SetParent(transform, false);
-                container.SetActive(false);
-                m_reusableContainer = container.transform;
+                m_reusableContainer = new GameObject("ReusableCells").transform;
+                m_reusableContainer.SetParent(transform, false);
+                m_reusableContainer.gameObject.SetActive(false);
             }
             cell.transform.SetParent(m_reusableContainer, false);
             m_reusableCells.Add(cell);

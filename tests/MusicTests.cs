@@ -1,0 +1,195 @@
+using System.IO;
+using System.Text;
+using Xunit;
+
+/// <summary>
+/// The music player (built-in, library and store songs), song analysis, tapping with the beat and
+/// the information bar, run through the host.
+/// </summary>
+public class MusicTests
+{
+    const string Player = "PopupManager/MusicPlayerPopup/";
+    const string Library = Player + "Library/Table/Content/LibraryMusicViewCell_";
+    const string Store = Player + "TopSongs/Table/Content/ItunesMusicViewCell_";
+    const string SearchBar = Player + "Search/SearchBar";
+
+    const string OpenPlayer = "wait 2\nsend MusicPlayerNew ShowMusicPlayer\nwait 1\nclick " + Player + "decoration\n";
+
+    /// <summary>A save folder of a returning player (no tutorial); its music folder holds the WAV files named.</summary>
+    static string ReturningPlayer(params string[] librarySongs)
+    {
+        string dir = HostRun.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "prefs.json"),
+            "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HAVE_DONE_PATTERN_TUTORIAL\":1}}");
+        Directory.CreateDirectory(Path.Combine(dir, "music"));
+        foreach (string song in librarySongs)
+            WriteWav(Path.Combine(dir, "music", song + ".wav"), 90);
+        return dir;
+    }
+
+    /// <summary>seconds of 8 kHz mono silence.</summary>
+    static void WriteWav(string path, int seconds)
+    {
+        int length = seconds * 8000;
+        using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+        {
+            writer.Write(Encoding.ASCII.GetBytes("RIFF"));
+            writer.Write(36 + length);
+            writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            writer.Write(16);
+            writer.Write((short)1);
+            writer.Write((short)1);
+            writer.Write(8000);
+            writer.Write(8000);
+            writer.Write((short)1);
+            writer.Write((short)8);
+            writer.Write(Encoding.ASCII.GetBytes("data"));
+            writer.Write(length);
+            writer.Write(new byte[length]);
+        }
+    }
+
+    /// <summary>Taps on the planet, each after the given pause (seconds; a click itself takes a 0.05 s frame).</summary>
+    static string Taps(params double[] pauses)
+    {
+        StringBuilder script = new StringBuilder();
+        foreach (double pause in pauses)
+            script.Append("wait ").Append(pause.ToString(System.Globalization.CultureInfo.InvariantCulture)).Append("\nclick ScrollInput\n");
+        return script.ToString();
+    }
+
+    /// <summary>Plays the first built-in song and learns a beat of 0.5 s from 8 taps.</summary>
+    const string PlayAndCalibrate = OpenPlayer + "click " + Library + "0\nback\n";
+
+    static string Calibration()
+    {
+        return Taps(0.45, 0.45, 0.45, 0.45, 0.45, 0.45, 0.45, 0.45);
+    }
+
+    [Fact]
+    public void J15_BeatTapsCountTheComboAndAPatternIsUnlocked()
+    {
+        // after calibration: beat taps 1, 2 and 1 beats apart make pattern 2; a tap half a beat late breaks the combo
+        string output = HostRun.Run(PlayAndCalibrate + "send TapWithBeat set_TapWithPatternMode True\n" + Calibration()
+            + Taps(0.45, 0.45, 0.95, 0.45, 0.7) + "prefs\nquit\n", ReturningPlayer());
+        Assert.Contains("[TapWithBeat] Calibrated: beat 0.500 s", output);
+        Assert.Contains("[TapWithBeat] On the beat, combo 4", output);
+        Assert.Contains("[TapWithBeat] Pattern 2 tapped, bonus x2", output);
+        Assert.Contains("Tap effect: cash +2", output);
+        Assert.Contains("[TapWithBeat] Off the beat, combo 4 broken", output);
+        Assert.Contains("MAX_COMBO = 4", output);
+        Assert.Contains("TAP_PATTERN_2 = 1", output);
+    }
+
+    [Fact]
+    public void J17_MusicPlayerPlaysSearchesAndStops()
+    {
+        string output = HostRun.Run(OpenPlayer + "click " + Library + "14\nwait 1\n"
+            + "click " + SearchBar + "\nsend " + SearchBar + " set_text rover\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
+            + "ls " + Player + "Library/Table/Content\nsend MusicPlayerNew Stop\nquit\n", ReturningPlayer("Kite Parade - Static Bloom"));
+        Assert.Contains("[MusicPlayer] 16 built-in songs", output);
+        Assert.Contains("[MusicPlayer] Imported 1 songs from the library", output);
+        Assert.Contains("[MusicPlayer] Playing Cosmic Cruise by Lightcrawler (E major)", output);
+        Assert.Contains("LibraryMusicViewCell_15 [", output);
+        Assert.DoesNotContain("LibraryMusicViewCell_14 [", output);
+        Assert.Contains("[MusicPlayer] Stopped Cosmic Cruise", output);
+    }
+
+    [Fact]
+    public void J18_StoreListsFillFromTheWebApiAndThePreviewStreams()
+    {
+        string output = HostRun.Run(OpenPlayer + "click " + Library + "0\nclick " + Player + "Tabs/TopSongsButton\nwait 1\n"
+            + "text " + Store + "0\nclick " + SearchBar + "\nsend " + SearchBar + " set_text juno\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
+            + "click " + Store + "1\nwait 2\ntext PopupManager/ItunesPreviewPopup\nwait 3\nclick PopupManager/ItunesPreviewPopup/BackButton\nwait 1\nquit\n",
+            ReturningPlayer());
+        Assert.Contains("[MusicDataAPI] 8 songs from https://itunes.apple.com/us/rss/topsongs/limit=25/json", output);
+        Assert.Contains("ItunesMusicViewCell_0/txtTitle: Neon Harbor", output);
+        Assert.Contains("ItunesMusicViewCell_0/starBadge/starBadgeRank: 1", output);
+        Assert.Contains("[MusicDataAPI] 2 songs from https://itunes.apple.com/search?term=juno", output);
+        Assert.Contains("[MusicUtils] streaming https://audio.itunes.apple.com/previews/1003.wav (30 s)", output);
+        Assert.Contains("ItunesPreviewPopup/SongName: Slow Comet", output);
+        // back: the preview stops and the song that played before plays again
+        Assert.Contains("[MusicUtils] stopped https://audio.itunes.apple.com/previews/1003.wav", output);
+        Assert.Equal(2, Count(output, "[MusicPlayer] Playing Space Duster"));
+    }
+
+    [Fact]
+    public void J19_LibrarySongGetsItsKeyFromTheApiCachedForTheNextStart()
+    {
+        string save = ReturningPlayer("Juno Vale - Slow Comet");
+        string first = HostRun.Run(OpenPlayer + "text " + Library + "16\nclick " + Library + "16\nwait 1\nquit\n", save);
+        Assert.Contains("[MusicPlayer] Analyzed Slow Comet: E minor, 8 chords", first);
+        Assert.Contains("LibraryMusicViewCell_16/keyField/major: E minor", first);
+        Assert.Contains("Planet style: E minor", first);
+
+        string second = HostRun.Run("wait 2\nquit\n", save);
+        Assert.DoesNotContain("Music request completed!", second);
+    }
+
+    [Fact]
+    public void J27_TipEveryThirtySecondsHiddenWhileThePatternMarqueeShows()
+    {
+        string output = HostRun.Run(PlayAndCalibrate + "wait 31\ntext InformationBarController\n"
+            + "send TapWithBeat set_TapWithPatternMode True\n" + Calibration() + Taps(0.45) + "text InformationBarController\nquit\n",
+            ReturningPlayer());
+        Assert.Contains("InformationBarController/displayText: Tap with the beat of the song to build a combo.", output);
+        int marquee = output.LastIndexOf("> text InformationBarController");
+        Assert.DoesNotContain("displayText", output.Substring(marquee));
+    }
+
+    [Fact]
+    public void UnknownLibrarySongKeepsNoKey()
+    {
+        string output = HostRun.Run(OpenPlayer + "text " + Library + "16\nquit\n", ReturningPlayer("Nobody Known - Garage Demo"));
+        Assert.Contains("[MusicPlayer] No key for Garage Demo: 404 Not Found", output);
+        Assert.DoesNotContain("LibraryMusicViewCell_16/keyField/major", output);
+    }
+
+    [Fact]
+    public void TapsTooFastForABeatCalibrateAgain()
+    {
+        string output = HostRun.Run(PlayAndCalibrate + Taps(0, 0, 0, 0, 0, 0, 0, 0) + Calibration() + "quit\n", ReturningPlayer());
+        Assert.Contains("[TapWithBeat] Calibration failed", output);
+        Assert.Contains("[TapWithBeat] Calibrated: beat 0.500 s", output);
+    }
+
+    [Fact]
+    public void EmptyStoreSearchShowsTheTopChartAgain()
+    {
+        string output = HostRun.Run(OpenPlayer + "click " + Player + "Tabs/TopSongsButton\nwait 1\n"
+            + "click " + SearchBar + "\nsend " + SearchBar + " set_text juno\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
+            + "click " + Player + "Tabs/TopSongsButton\nclick " + SearchBar + "\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
+            + "text " + Store + "7\nquit\n", ReturningPlayer());
+        Assert.Contains("ItunesMusicViewCell_7/txtTitle: Quiet Machines", output);
+    }
+
+    [Fact]
+    public void SongCoolDownIsKeptCountedDownAndShown()
+    {
+        string save = ReturningPlayer();
+        using (FileStream file = File.Create(Path.Combine(save, "SongsCoolDown")))
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file,
+                new System.Collections.Generic.Dictionary<string, int> { { "Space Duster", 90 } });
+        string output = HostRun.Run(OpenPlayer + "text " + Library + "0\nback\nwait 90\nsend MusicPlayerNew ShowMusicPlayer\nwait 1\n"
+            + "text " + Library + "0\nquit\n", save);
+        Assert.Contains("LibraryMusicViewCell_0/txtCoolDown: 1:2", output);
+        Assert.Equal(1, Count(output, "txtCoolDown"));
+    }
+
+    [Fact]
+    public void ComboBonusRisesWithEachComboLevel()
+    {
+        Assert.Equal(1, PGMusic.TapWithBeat.GetComboTapBonus(9));
+        Assert.Equal(2, PGMusic.TapWithBeat.GetComboTapBonus(10));
+        Assert.Equal(3, PGMusic.TapWithBeat.GetComboTapBonus(50));
+        Assert.Equal(6, PGMusic.TapWithBeat.GetComboTapBonus(500));
+    }
+
+    static int Count(string text, string part)
+    {
+        int count = 0;
+        for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + 1))
+            count++;
+        return count;
+    }
+}

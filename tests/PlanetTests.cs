@@ -1,0 +1,120 @@
+using System.IO;
+using System.Text;
+using Xunit;
+
+/// <summary>
+/// The planet (J4, the visible half of J6/J7), the UFO (J11), the fortune card (J10) and the jukebox
+/// (J12), run through the host on a save past the tutorial.
+/// </summary>
+public class PlanetTests
+{
+    static string Save(string ints, string cash = "0")
+    {
+        string dir = HostRun.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"ints\":{\"GAME_TUTORIAL\":0,\"HAVE_DONE_PATTERN_TUTORIAL\":1" + ints
+            + "},\"floats\":{},\"strings\":{\"GAME_CASH\":\"" + cash + "\"}}");
+        return dir;
+    }
+
+    static string Repeat(string lines, int times)
+    {
+        StringBuilder script = new StringBuilder();
+        for (int i = 0; i < times; i++)
+            script.Append(lines);
+        return script.ToString();
+    }
+
+    [Fact]
+    public void J4_DraggingThePlanetTurnsItsBuildings()
+    {
+        string output = HostRun.Run("wait 5\ndrag ScrollInput 150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\nquit\n",
+            Save(",\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1"));
+        Assert.Contains("Show Index: ", output);
+        Assert.Contains("Tier_1(Clone) (inactive)", output);
+        Assert.Matches("FOCUSING_BUILDING = -?[1-9]", output);
+    }
+
+    [Fact]
+    public void J6_BoughtBuildingSpawnsWithItsPeople()
+    {
+        string output = HostRun.Run("wait 5\nclick InvestmentView/Investment2/buyButton\nwait 2\nls PlanetController/Planet\nprefs\nquit\n",
+            Save(",\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1", "100000"));
+        Assert.Contains("Add people: 2", output);
+        Assert.Contains("    Tier_2(Clone) [", output);
+        Assert.Contains("People_2", output);
+        Assert.Contains("PEOPLE_2 = 1", output);
+    }
+
+    [Fact]
+    public void J7_MinerOfHigherLevelUpgradesTheBaseBuilding()
+    {
+        string output = HostRun.Run("wait 5\nclick BaseUpgradeView/Miner/buyButton\nwait 1\nls PlanetController/Planet/BuildingGroup\nquit\n",
+            Save(",\"MINER_LEVEL\":4", "100000"));
+        Assert.Contains("Tier_0_2(Clone) [", output);
+        Assert.DoesNotContain("Tier_0_1(Clone)", output);
+    }
+
+    [Fact]
+    public void J11_ClickedUfoPaysItsRewardOrOffersAVideo()
+    {
+        // Clicked as soon as it shows; the video kind (one UFO in seven) is taken and watched.
+        string output = HostRun.Run(Repeat("click UFO/UfoTransform\nclick PopupManager/VideoOfferPopup/confirmButton\n"
+            + "click PopupManager/SimplePopup/dismissButton\nwait 1\n", 1200) + "quit\n", Save(""));
+        Assert.Contains("Source: UFO Reward", output);
+        Assert.Contains("get reward from satellite", output);
+    }
+
+    [Fact]
+    public void J11_UfoLeftAloneKidnapsAPersonAndFliesOff()
+    {
+        string output = HostRun.Run("wait 70\nprefs\nquit\n", Save(",\"PEOPLE_1\":20,\"PEOPLE_COUNT\":20,\"HIGHEST_PEOPLE_LEVEL\":1"));
+        // The first one taken is the base's person (not saved) or one of the 20.
+        Assert.Matches("People kidnapped: (0, total 20|1, total 19)", output);
+        Assert.Contains("Start Go Away", output);
+    }
+
+    [Fact]
+    public void J10_FortuneCardTakenThenDoubled()
+    {
+        string output = HostRun.Run("wait 11\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk1 0 100\nclick FortunePopUp/OkayButton\n"
+            + "wait 12\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk0 0 100\nclick FortunePopUp/FreeButton\nwait 1\n"
+            + "click PopupManager/SimplePopup/dismissButton\nwait 1\nquit\n", Save(""));
+        Assert.Contains("fortune_accept_", output);
+        Assert.Contains("; x 1", output);
+        Assert.Contains("video ad: incentivized_result_complete", output);
+        Assert.True(output.Contains("; x 2") || output.Contains("fortune_skip_free"));
+    }
+
+    [Fact]
+    public void J12_FreeSpinThenStandardWithAndWithoutGemsThenUnpaidPremium()
+    {
+        string output = HostRun.Run("wait 3\nclick CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/DetectArea0\nwait 4\n"
+            + "click PopupManager/DrawResultPopup/dismissButton\nclick PopupManager/JukeBox/DetectArea1\nwait 4\n"
+            + "click PopupManager/DrawResultPopup/dismissButton\nclick PopupManager/JukeBox/CloseButton\nwait 1\n"
+            + "click CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/DetectArea1\ntext PopupManager/SimplePopup\n"
+            + "click PopupManager/SimplePopup/dismissButton\nclick PopupManager/JukeBox/CloseButton\n"
+            + "click CasinoView/PremiumJukeBoxButton\nclick PopupManager/JukeBox/DetectArea2\nwait 5\nprefs\nquit\n",
+            Save(",\"GAME_GEM\":15"));
+        Assert.Contains("Open jukebox 0", output);
+        Assert.Contains("Gem -10 from Spin, now 5", output);
+        Assert.Contains("Execute Effect count:</color> 2", output);
+        Assert.Contains("Open jukebox 1", output);
+        Assert.Contains("You do not have enough gems.", output);
+        Assert.Contains("purchase product: premiumspin", output);
+        Assert.Equal(2, output.Split("call spin").Length - 1);
+        Assert.Contains("GAME_GEM = 5\n", output);
+    }
+
+    [Theory]
+    [InlineData("C", 1f, 0.35f, 0.35f)]
+    [InlineData("Bb", 0.6f, 0.35f, 1f)]
+    [InlineData("A#m", 0.42f, 0.245f, 0.7f)]
+    [InlineData("O", 1f, 1f, 1f)]
+    public void KeyColorFollowsTheRootAndDarkensMinor(string key, float r, float g, float b)
+    {
+        UnityEngine.Color color = PlanetStyleController.KeyColor(key);
+        Assert.Equal(r, color.r, 3);
+        Assert.Equal(g, color.g, 3);
+        Assert.Equal(b, color.b, 3);
+    }
+}
