@@ -159,6 +159,9 @@ public static class Program
         foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())
             handler.OnPointerClick(Pointer(Vector2.zero));
         go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+        Button button = go.GetComponent<Button>();
+        if (button != null && button.interactable && button.enabled)
+            button.onClick.Invoke();
         foreach (IPointerExitHandler handler in go.GetComponents<IPointerExitHandler>())
             handler.OnPointerExit(Pointer(Vector2.zero));
     }

@@ -17,6 +17,7 @@ public static class Scenes
         PlanetArea.RegisterPrefabs();
         MusicArea.RegisterPrefabs();
         ServicesArea.RegisterPrefabs();
+        BossArea.RegisterPrefabs();
     }
 
     static void BuildInitScene()
@@ -46,6 +47,7 @@ public static class Scenes
         PlanetArea.BuildInGame();
         MusicArea.BuildInGame();
         ServicesArea.BuildInGame();
+        BossArea.BuildInGame();
 
         foreach (GameObject root in new System.Collections.Generic.List<GameObject>(EngineLoop.RootObjects))
             SceneBuilder.AutoWire(root);

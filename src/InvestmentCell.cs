@@ -45,11 +45,10 @@ public class InvestmentCell : MonoBehaviour
         gameObject.SetActive(investmentId <= GameSave.AvailableBuildingCount);
 
         Investment investment = DataCenter.Instance.GetInvestmentById(investmentId);
-        string unit;
         nameText.text = Localization.Get(investment.Name);
         amountText.text = GameSave.GetInvestmentAmountByKey(investmentId).ToString();
         incomeText.text = "+" + Calculation.GetSignificantDisplay(DataCenter.Instance.GetInvestmentCPSById(investmentId), 3) + " /s";
-        priceText.text = Calculation.GetSignificantDisplay(DataCenter.Instance.GetInvestmentPriceById(investmentId), out unit, 3) + " " + unit;
+        priceText.text = Calculation.GetSignificantDisplay(DataCenter.Instance.GetInvestmentPriceById(investmentId), 3);
     }
 
     /// <summary>

@@ -53,7 +53,6 @@ public class UpgradeCell : MonoBehaviour
         if (rowNumber < 0 || DataCenter.Instance.MinerList == null)
             return;
         isRefreshed = true;
-        string unit;
         if (rowNumber == 0)
         {
             nameText.text = Localization.Get("txt_miner_name") + " " + GameSave.MinerLevel;
@@ -62,7 +61,7 @@ public class UpgradeCell : MonoBehaviour
             else
                 descriptionText.text = Localization.Get("txt_per_tap") + " " + Calculation.GetSignificantDisplay(DataCenter.Instance.BasicTapIncrease, 3) + " > " + Calculation.GetSignificantDisplay(DataCenter.Instance.NextBasicTapIncrease, 3);
             icon.sprite = BaseUpgradeView.Instance.BaseUpgradeImages.GetSpriteByName(DataCenter.Instance.CurrentMiner.IconName);
-            priceText.text = IsMaxLevel ? Localization.Get("txt_max") : Calculation.GetSignificantDisplay(DataCenter.Instance.NextMinerPrice, out unit, 3) + " " + unit;
+            priceText.text = IsMaxLevel ? Localization.Get("txt_max") : Calculation.GetSignificantDisplay(DataCenter.Instance.NextMinerPrice, 3);
         }
         else
         {
@@ -72,7 +71,7 @@ public class UpgradeCell : MonoBehaviour
             else
                 descriptionText.text = Localization.Get("txt_volume") + " " + Calculation.GetSignificantDisplay(DataCenter.Instance.OfflineContainerVolume, 3) + " > " + Calculation.GetSignificantDisplay(DataCenter.Instance.NextOfflineContainerVolume, 3);
             icon.sprite = BaseUpgradeView.Instance.BaseUpgradeImages.GetSpriteByName(DataCenter.Instance.OfflineContainerList[GameSave.OfflineContainerLevel - 1].IconName);
-            priceText.text = IsMaxLevel ? Localization.Get("txt_max") : Calculation.GetSignificantDisplay(DataCenter.Instance.NextOfflineContainerPrice, out unit, 3) + " " + unit;
+            priceText.text = IsMaxLevel ? Localization.Get("txt_max") : Calculation.GetSignificantDisplay(DataCenter.Instance.NextOfflineContainerPrice, 3);
         }
     }
 

@@ -24,12 +24,13 @@ public static class HostRun
         start.Environment["GAME_DATA_DIR"] = dataDir ?? NewDataDir();
         using (Process process = Process.Start(start))
         {
+            System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
+            System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
             process.StandardInput.Write(script.Replace("\r", ""));
             process.StandardInput.Close();
-            System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
-            string output = process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
-            return output + error.Result;
+            if (!process.WaitForExit(300000))
+                process.Kill();
+            return output.Result + error.Result;
         }
     }
 

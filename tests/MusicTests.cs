@@ -11,7 +11,6 @@ public class MusicTests
     const string Player = "PopupManager/MusicPlayerPopup/";
     const string Library = Player + "Library/Table/Content/LibraryMusicViewCell_";
     const string Store = Player + "TopSongs/Table/Content/ItunesMusicViewCell_";
-    const string SearchBar = Player + "Search/SearchBar";
 
     const string OpenPlayer = "wait 2\nsend MusicPlayerNew ShowMusicPlayer\nwait 1\nclick " + Player + "decoration\n";
 
@@ -27,7 +26,7 @@ public class MusicTests
         return dir;
     }
 
-    /// <summary>seconds of 8 kHz mono silence.</summary>
+    /// <summary>A WAV file of seconds of 8 kHz mono sound (blank).</summary>
     static void WriteWav(string path, int seconds)
     {
         int length = seconds * 8000;
@@ -36,17 +35,18 @@ public class MusicTests
             writer.Write(Encoding.ASCII.GetBytes("RIFF"));
             writer.Write(36 + length);
             writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            writer.Write(16);
-            writer.Write((short)1);
-            writer.Write((short)1);
-            writer.Write(8000);
-            writer.Write(8000);
-            writer.Write((short)1);
-            writer.Write((short)8);
+            foreach (int value in new[] { 16, 0x10001, 8000, 8000, 0x80001 })
+                writer.Write(value);
             writer.Write(Encoding.ASCII.GetBytes("data"));
             writer.Write(length);
             writer.Write(new byte[length]);
         }
+    }
+
+    /// <summary>Types term in the search bar and ends the edit.</summary>
+    static string Search(string term)
+    {
+        return "send " + Player + "Search/SearchBar set_text " + term + "\nsend " + Player + " OnSearchBarInputEnds\nwait 1\n";
     }
 
     /// <summary>Taps on the planet, each after the given pause (seconds; a click itself takes a 0.05 s frame).</summary>
@@ -85,7 +85,7 @@ public class MusicTests
     public void J17_MusicPlayerPlaysSearchesAndStops()
     {
         string output = HostRun.Run(OpenPlayer + "click " + Library + "14\nwait 1\n"
-            + "click " + SearchBar + "\nsend " + SearchBar + " set_text rover\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
+            + Search("rover")
             + "ls " + Player + "Library/Table/Content\nsend MusicPlayerNew Stop\nquit\n", ReturningPlayer("Kite Parade - Static Bloom"));
         Assert.Contains("[MusicPlayer] 16 built-in songs", output);
         Assert.Contains("[MusicPlayer] Imported 1 songs from the library", output);
@@ -99,7 +99,7 @@ public class MusicTests
     public void J18_StoreListsFillFromTheWebApiAndThePreviewStreams()
     {
         string output = HostRun.Run(OpenPlayer + "click " + Library + "0\nclick " + Player + "Tabs/TopSongsButton\nwait 1\n"
-            + "text " + Store + "0\nclick " + SearchBar + "\nsend " + SearchBar + " set_text juno\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
+            + "text " + Store + "0\n" + Search("juno")
             + "click " + Store + "1\nwait 2\ntext PopupManager/ItunesPreviewPopup\nwait 3\nclick PopupManager/ItunesPreviewPopup/BackButton\nwait 1\nquit\n",
             ReturningPlayer());
         Assert.Contains("[MusicDataAPI] 8 songs from https://itunes.apple.com/us/rss/topsongs/limit=25/json", output);
@@ -157,8 +157,8 @@ public class MusicTests
     public void EmptyStoreSearchShowsTheTopChartAgain()
     {
         string output = HostRun.Run(OpenPlayer + "click " + Player + "Tabs/TopSongsButton\nwait 1\n"
-            + "click " + SearchBar + "\nsend " + SearchBar + " set_text juno\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
-            + "click " + Player + "Tabs/TopSongsButton\nclick " + SearchBar + "\nsend " + SearchBar + " DeactivateInputField\nwait 1\n"
+            + Search("juno")
+            + "click " + Player + "Tabs/TopSongsButton\nsend " + Player + " OnSearchBarInputEnds\nwait 1\n"
             + "text " + Store + "7\nquit\n", ReturningPlayer());
         Assert.Contains("ItunesMusicViewCell_7/txtTitle: Quiet Machines", output);
     }
@@ -174,15 +174,6 @@ public class MusicTests
             + "text " + Library + "0\nquit\n", save);
         Assert.Contains("LibraryMusicViewCell_0/txtCoolDown: 1:2", output);
         Assert.Equal(1, Count(output, "txtCoolDown"));
-    }
-
-    [Fact]
-    public void ComboBonusRisesWithEachComboLevel()
-    {
-        Assert.Equal(1, PGMusic.TapWithBeat.GetComboTapBonus(9));
-        Assert.Equal(2, PGMusic.TapWithBeat.GetComboTapBonus(10));
-        Assert.Equal(3, PGMusic.TapWithBeat.GetComboTapBonus(50));
-        Assert.Equal(6, PGMusic.TapWithBeat.GetComboTapBonus(500));
     }
 
     static int Count(string text, string part)

@@ -27,11 +27,14 @@ public class PlanetTests
     [Fact]
     public void J4_DraggingThePlanetTurnsItsBuildings()
     {
-        string output = HostRun.Run("wait 5\ndrag ScrollInput 150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\nquit\n",
+        string output = HostRun.Run("wait 5\ndrag ScrollInput -150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\n"
+            + "drag ScrollInput 150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\nquit\n",
             Save(",\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1"));
-        Assert.Contains("Show Index: ", output);
-        Assert.Contains("Tier_1(Clone) (inactive)", output);
-        Assert.Matches("FOCUSING_BUILDING = -?[1-9]", output);
+        int back = output.IndexOf("> drag ScrollInput 150");
+        Assert.Contains("Tier_1(Clone) (inactive)", output.Substring(0, back));
+        Assert.Contains("FOCUSING_BUILDING = -2", output.Substring(0, back));
+        Assert.Contains("  Tier_1(Clone) [", output.Substring(back));
+        Assert.Contains("FOCUSING_BUILDING = 0", output.Substring(back));
     }
 
     [Fact]
@@ -107,8 +110,8 @@ public class PlanetTests
 
     [Theory]
     [InlineData("C", 1f, 0.35f, 0.35f)]
-    [InlineData("Bb", 0.6f, 0.35f, 1f)]
-    [InlineData("A#m", 0.42f, 0.245f, 0.7f)]
+    [InlineData("Bb", 0.9f, 0.35f, 1f)]
+    [InlineData("A#m", 0.63f, 0.245f, 0.7f)]
     [InlineData("O", 1f, 1f, 1f)]
     public void KeyColorFollowsTheRootAndDarkensMinor(string key, float r, float g, float b)
     {

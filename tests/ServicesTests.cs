@@ -57,7 +57,7 @@ public class ServicesTests
         string cloud = "PopupManager/SettingPopup/CloudView/";
         string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/SignIn\nwait 1\nwait 61\n"
             + "click ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick " + cloud + "Save\nwait 1\n"
-            + "click " + StoreTabs + "/ExchangeTab\nsend " + StoreTabs + "/ExchangeView/Table/StoreCell_0 OnClickBuy\nwait 1\n"
+            + "click MenuController/MenuBar/PurchaseButton\nclick " + StoreTabs + "/ExchangeTab\nclick " + StoreTabs + "/ExchangeView/Table/StoreCell_0/buyButton\nwait 1\n"
             + "click " + cloud + "Load\nwait 3\nprefs\nquit\n",
             ReturningPlayer("\"GAME_GEM\":100"));
         Assert.Contains("report score success,code: YOUR_LEADERBOARD_ID_PEOPLE", output);

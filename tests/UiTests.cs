@@ -64,6 +64,16 @@ public class UiTests
     }
 
     [Fact]
+    public void MenuButtonOpensItsPage()
+    {
+        string output = HostRun.Run("wait 2\nls MenuController/Pages\nclick MenuController/MenuBar/InvestmentButton\nwait 1\nls MenuController/Pages\nquit\n",
+            SaveWith("\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1"));
+        int click = output.IndexOf("> click");
+        Assert.InRange(output.IndexOf("Investment (inactive)"), 0, click);
+        Assert.DoesNotContain("Investment (inactive)", output.Substring(click));
+    }
+
+    [Fact]
     public void BackRunsTheTopHandlerOnceAndSkipsRemovedOnes()
     {
         string calls = "";

@@ -29,14 +29,6 @@ public static class EconomyArea
         SceneBuilder.Add("GameTimer", typeof(Timer));
         SceneBuilder.Add("SoundManager", typeof(SoundManager));
 
-        GameObject stats = SceneBuilder.Add("BonusStatTexts", typeof(BonusStatTextsController));
-        GameObject statsParent = SceneBuilder.Add("BonusStatTexts/Parent", typeof(Animation));
-        statsParent.GetComponent<Animation>().AddClip("Animation_TapBonusEffect_End", 2f);
-        stats.GetComponent<BonusStatTextsController>().Parent = statsParent;
-        SceneBuilder.Set(stats.GetComponent<BonusStatTextsController>(), "texts", new Text[] {
-            SceneBuilder.Add("BonusStatTexts/Parent/TapBonus", typeof(Text)).GetComponent<Text>(),
-            SceneBuilder.Add("BonusStatTexts/Parent/TapCount", typeof(Text)).GetComponent<Text>() });
-
         // Bar 0 the investment boost, bars 1 to 4 the tap boost.
         CountDownController countDown = SceneBuilder.Add("CountDownController", typeof(CountDownController)).GetComponent<CountDownController>();
         RectTransform[] bars = new RectTransform[5];
@@ -54,6 +46,14 @@ public static class EconomyArea
         SceneBuilder.Set(countDown, "investmentText", SceneBuilder.Add("CountDownController/Bar0/Text", typeof(Text)).GetComponent<Text>());
         SceneBuilder.Set(countDown, "tapDescText", SceneBuilder.Add("CountDownController/Bar1/Text", typeof(Text)).GetComponent<Text>());
         SceneBuilder.Set(countDown, "tapCountText", SceneBuilder.Add("CountDownController/Bar2/Text", typeof(Text)).GetComponent<Text>());
+
+        // The tap boost's stat texts are those of its bars; their parent plays the boost's end.
+        BonusStatTextsController stats = SceneBuilder.Add("BonusStatTexts", typeof(BonusStatTextsController)).GetComponent<BonusStatTextsController>();
+        stats.Parent = countDown.gameObject;
+        countDown.gameObject.AddComponent<Animation>().AddClip("Animation_TapBonusEffect_End", 2f);
+        SceneBuilder.Set(stats, "texts", new Text[] {
+            SceneBuilder.Find("CountDownController/Bar1/Text").GetComponent<Text>(),
+            SceneBuilder.Find("CountDownController/Bar2/Text").GetComponent<Text>() });
 
         // Row 0 the miner, row 1 the offline container.
         BaseUpgradeView upgradeView = SceneBuilder.Add("BaseUpgradeView", typeof(BaseUpgradeView)).GetComponent<BaseUpgradeView>();
@@ -84,7 +84,7 @@ public static class EconomyArea
             return images;
         });
 
-        // The collect button is the popup's dismiss button: closing runs the claim's collect.
+        // Collecting closes the popup, which runs the claim's collect (its dismiss action).
         Resources.RegisterPrefab(OfflineBonusPrefab, delegate
         {
             GameObject popup = new GameObject("OfflineBonus");
@@ -93,7 +93,7 @@ public static class EconomyArea
             collect.transform.SetParent(popup.transform, false);
             offlineBonus.Button_Collect = collect.AddComponent<RectTransform>();
             collect.AddComponent<Image>();
-            SceneBuilder.Set(offlineBonus, "dismissButton", collect.AddComponent<Button>());
+            collect.AddComponent<Button>().onClick.AddListener(offlineBonus.CollectOfflineBonus);
             SceneBuilder.AutoWire(popup);
             return popup;
         });

@@ -13,7 +13,7 @@ namespace CalviNor
     public class SimpleTutorialEntry : TutorialEntry
     {
         public const string KEY_DIALOG_TXT = "dialog_txt";
-        public const string KEY_TARGET = "target";
+        private const string KEY_TARGET = "target";
 
         [SerializeField]
         protected Text dialogText;

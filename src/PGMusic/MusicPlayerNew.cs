@@ -47,6 +47,7 @@ namespace PGMusic
         private AudioSource audioSource;
 
         private List<Song> songs = new List<Song>();
+        private List<Song> builtInSongs = new List<Song>();
         private int songIndex = -1;
         private bool isPaused;
         private bool audioImportInProgress;
@@ -115,10 +116,6 @@ namespace PGMusic
         void Awake()
         {
             Instance = this;
-            if (audioSource == null)
-            {
-                audioSource = gameObject.AddComponent<AudioSource>();
-            }
             if (!BaseFileManager<Dictionary<string, int>>.ReadFile(CoolDownFile, out songsCoolDown))
             {
                 songsCoolDown = new Dictionary<string, int>();
@@ -154,9 +151,10 @@ namespace PGMusic
         {
             Song current = GetSongAtIndex(songIndex);
             songs.RemoveAll(IsBuiltInSong);
-            songs.InsertRange(0, AssetBundleHandler.Instance.ODRSongList);
+            builtInSongs = new List<Song>(AssetBundleHandler.Instance.ODRSongList);
+            songs.InsertRange(0, builtInSongs);
             songIndex = current != null ? songs.IndexOf(current) : -1;
-            Debug.Log("[MusicPlayer] " + AssetBundleHandler.Instance.ODRSongList.Count + " built-in songs");
+            Debug.Log("[MusicPlayer] " + builtInSongs.Count + " built-in songs");
             if (OnSongAnalyzed != null)
             {
                 OnSongAnalyzed();
@@ -165,7 +163,7 @@ namespace PGMusic
 
         bool IsBuiltInSong(Song song)
         {
-            return AssetBundleHandler.Instance.ODRSongList.Contains(song);
+            return builtInSongs.Contains(song);
         }
 
         /// <summary>

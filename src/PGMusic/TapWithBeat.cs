@@ -30,12 +30,8 @@ namespace PGMusic
 
         public const int NumberOfTapsForCalibration = 8;
 
-        /// <summary>
-        /// Beat length before any calibration: 128 beats per minute.
-        /// </summary>
-        public const float DefaultBeatLength = 0.46875f;
-
-        private static float beatLength = DefaultBeatLength;
+        // Before any calibration: 128 beats per minute.
+        private static float beatLength = 0.46875f;
 
         /// <summary>
         /// A sixteenth note: a quarter of the learned beat.
@@ -86,11 +82,6 @@ namespace PGMusic
                     calibrationTaps.Clear();
                 }
             }
-        }
-
-        public bool IsCalibrated
-        {
-            get { return isCalibrated; }
         }
 
         public bool TapWithPatternMode
@@ -154,10 +145,9 @@ namespace PGMusic
         }
 
         /// <summary>
-        /// One more tap in each combo level (GameSetting.ComboBonusLevel1..5) adds one to the bonus:
-        /// combo 10 gives 2, combo 50 gives 3, combo 500 gives 6.
+        /// Each combo level reached (GameSetting.ComboBonusLevel1..5) adds one: combo 10 gives 2, 500 gives 6.
         /// </summary>
-        public static double GetComboTapBonus(int combo)
+        static double GetComboTapBonus(int combo)
         {
             int[] levels = { GameSetting.ComboBonusLevel1, GameSetting.ComboBonusLevel2, GameSetting.ComboBonusLevel3,
                 GameSetting.ComboBonusLevel4, GameSetting.ComboBonusLevel5 };
@@ -236,7 +226,7 @@ namespace PGMusic
         /// <summary>
         /// A tap within a quarter beat of a beat.
         /// </summary>
-        public bool IsOnBeat(float time)
+        bool IsOnBeat(float time)
         {
             float offset = Mathf.Repeat(time - beatStart, beatLength);
             return Mathf.Min(offset, beatLength - offset) <= NoteLength;

@@ -1,14 +1,4 @@
-// Stand-in for the game's Android plugin class com.calvinor.util.MusicUtils: the streaming player
-// behind CalviNor.PGAudioStreamPlayerBridge and the reader of the device's music library.
-// - playAudio(url) "streams" the URL: it is fetched (through WWW, so GAME_API_URL applies) and, when
-//   it is a WAV file, its length is the total time; the current time runs with the game's time while
-//   playing, and playing ends at the total time. The bridge object hears PlayAudioDidSuccess or
-//   PlayAudioDidFail, as the plugin's UnitySendMessage would tell it.
-// - getSongList() reads the library: the audio files under the folder GAME_MUSIC_DIR names (default:
-//   the "music" folder in Application.persistentDataPath), as a
-//   JSON array of {title, artist, album, duration (ms), path}. A file "Artist - Title.ext" gives its
-//   artist and title (otherwise the file name is the title); a sub-folder is the album; a WAV file's
-//   duration is read from its header (other formats: 0).
+// Stand-in for com.calvinor.util.MusicUtils (Android plugin): streams a URL (WAV length = total time, game time = current time) and lists the music library folder (GAME_MUSIC_DIR, default <persistentDataPath>/music; "Artist - Title.ext", sub-folder = album).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,8 +8,8 @@ using UnityEngine;
 
 public class MusicUtils
 {
-    public const string JavaClassName = "com.calvinor.util.MusicUtils";
-    public const string UnknownTag = "<unknown>";
+    private const string JavaClassName = "com.calvinor.util.MusicUtils";
+    private const string UnknownTag = "<unknown>";
 
     private static readonly string[] audioExtensions = { ".mp3", ".m4a", ".aac", ".wav", ".ogg", ".flac" };
 
@@ -30,15 +20,11 @@ public class MusicUtils
     private double playedTime;
     private float resumedAt;
 
-    /// <summary>The URL last streamed (null before any).</summary>
-    public string CurrentUrl { get { return url; } }
-
     public static void Install()
     {
         AndroidDevice.Register(JavaClassName, new MusicUtils());
     }
 
-    #region Streaming
     public void playAudio(string audioUrl)
     {
         stopCurrentAudio();
@@ -108,9 +94,6 @@ public class MusicUtils
         if (bridge != null)
             bridge.SendMessage(method, message, SendMessageOptions.DontRequireReceiver);
     }
-    #endregion
-
-    #region Library
     public string getSongList()
     {
         JsonArray songs = new JsonArray();
@@ -145,11 +128,7 @@ public class MusicUtils
         }
         return songs.ToJsonString();
     }
-    #endregion
-
-    /// <summary>
-    /// The length of a WAV file's sound; 0 when the data is not a WAV file.
-    /// </summary>
+    /// <summary>The length of a WAV file's sound; 0 when the data is not a WAV file.</summary>
     private static double WavSeconds(byte[] data)
     {
         if (data.Length < 44 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE")

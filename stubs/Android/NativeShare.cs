@@ -1,20 +1,12 @@
-// Stand-in for the device's share sheet (the native plugin's Java class
-// com.calvinor.nativeshare.NativeShare, reached through SocialNetworkWrapper): the picture and
-// text handed over are kept, not sent anywhere.
+// Stand-in for the device's share sheet (Java class com.calvinor.nativeshare.NativeShare, reached through SocialNetworkWrapper).
 using System.IO;
 using UnityEngine;
 
 public class NativeShare
 {
-    public const string JavaClassName = "com.calvinor.nativeshare.NativeShare";
-
-    /// <summary>The last picture file and text handed over (null before any share).</summary>
-    public static string LastPicture;
-    public static string LastText;
-
     public static void Install()
     {
-        AndroidDevice.Register(JavaClassName, new NativeShare());
+        AndroidDevice.Register("com.calvinor.nativeshare.NativeShare", new NativeShare());
     }
 
     public bool isAvailable()
@@ -24,9 +16,6 @@ public class NativeShare
 
     public void shareImage(string path, string text)
     {
-        LastPicture = path;
-        LastText = text;
-        long size = File.Exists(path) ? new FileInfo(path).Length : -1;
-        Debug.Log("[Share stand-in] shared " + Path.GetFileName(path) + " (" + size + " bytes): " + text);
+        Debug.Log("[Share stand-in] shared " + Path.GetFileName(path) + " (" + new FileInfo(path).Length + " bytes): " + text);
     }
 }

@@ -1,52 +1,34 @@
-// Stand-in for the web APIs the game's music code reaches: the music-identify API
-// (playerapi.getjamn.com/v1/query_song, MusicIdentify), the music store (itunes.apple.com: top chart
-// and search), our hot tracks (playerapi.getjamn.com/v1/hot_tracks) and the store's song previews.
-// One small HTTP server on loopback answers them all from the song catalogue it ships
-// (Server/catalogue.json beside the build), searching it. WWW reaches it through GAME_API_URL: the
-// scheme, host and port of the game's URLs are replaced, the paths below are kept.
-//   GET /v1/query_song?name=&artist=&album=[&duration=]  the song's key, tempo and chords; 404 unknown
-//   GET /{country}/rss/topsongs/limit={n}/json           the top chart (catalogue "rank" order)
-//   GET /search?term=&country=&limit=                    songs whose name, artist or album hold term
-//   GET /v1/hot_tracks?country=                          our hot tracks (catalogue "hot"), with keys
-//   GET /previews/{id}.wav                               the 30 s preview (silence, 8 kHz mono)
-// The store lists answer {"resultCount": n, "results": [{trackId, trackName, artistName,
-// collectionName, trackTimeMillis, previewUrl[, key]}]}.
+// Stand-in for the music web APIs (music identify, store top chart/search, hot tracks, previews): one loopback HTTP server answering from Server/catalogue.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Text.Json.Nodes;
+using System.Threading;
 
 public static class LocalServer
 {
-    public const int PreviewSeconds = 30;
+    private const int PreviewSeconds = 30;
     private const int PreviewRate = 8000;
 
     private static HttpListener listener;
     private static string baseAddress;
     private static JsonArray catalogue;
 
-    /// <summary>
-    /// Starts the server once (later calls give the same address) and returns its base address,
-    /// e.g. "http://127.0.0.1:51234".
-    /// </summary>
+    /// <summary>Starts the server once and returns its base address ("http://127.0.0.1:port").</summary>
     public static string Start()
     {
         lock (typeof(LocalServer))
         {
             if (listener != null)
                 return baseAddress;
-            string path = Path.Combine(AppContext.BaseDirectory, "Server", "catalogue.json");
-            catalogue = JsonNode.Parse(File.ReadAllText(path))["songs"].AsArray();
-
+            catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Server", "catalogue.json")))["songs"].AsArray();
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-
             baseAddress = "http://127.0.0.1:" + port;
             listener = new HttpListener();
             listener.Prefixes.Add(baseAddress + "/");
@@ -77,56 +59,28 @@ public static class LocalServer
 
     private static void Answer(HttpListenerContext context)
     {
-        int status = 200;
-        byte[] body;
-        string contentType = "application/json";
-        try
-        {
-            string path = context.Request.Url.AbsolutePath;
-            Dictionary<string, string> query = Query(context.Request.Url.Query);
-            JsonNode answer = null;
-            if (path == "/v1/query_song")
-                answer = QuerySong(query);
-            else if (path == "/search")
-                answer = Results(Search(Param(query, "term")), Limit(Param(query, "limit")), false);
-            else if (path == "/v1/hot_tracks")
-                answer = Results(HotTracks(), 0, true);
-            else if (path.EndsWith("/json") && path.Contains("/rss/topsongs/"))
-                answer = Results(TopSongs(), Limit(path.Substring(path.IndexOf("limit=") + 6).Split('/')[0]), false);
-            else if (path.StartsWith("/previews/"))
-            {
-                JsonNode song = FindById(Path.GetFileNameWithoutExtension(path));
-                if (song != null)
-                {
-                    contentType = "audio/wav";
-                    body = Preview();
-                    Send(context, status, contentType, body);
-                    return;
-                }
-            }
+        string path = context.Request.Url.AbsolutePath;
+        Dictionary<string, string> query = Query(context.Request.Url.Query);
+        JsonNode answer = null;
+        byte[] body = null;
+        if (path == "/v1/query_song")
+            answer = QuerySong(Param(query, "name"), Param(query, "artist"));
+        else if (path == "/search")
+            answer = Results(Search(Param(query, "term")), Limit(Param(query, "limit")), false);
+        else if (path == "/v1/hot_tracks")
+            answer = Results(Where("hot"), 0, true);
+        else if (path.Contains("/rss/topsongs/limit="))
+            answer = Results(Where("rank"), Limit(path.Substring(path.IndexOf("limit=") + 6).Split('/')[0]), false);
+        else if (path.StartsWith("/previews/") && FindById(Path.GetFileNameWithoutExtension(path)) != null)
+            body = Preview();
 
-            if (answer == null)
-            {
-                status = 404;
-                answer = new JsonObject();
-                answer["error"] = "not found";
-            }
-            body = Encoding.UTF8.GetBytes(answer.ToJsonString());
-        }
-        catch (Exception e)
-        {
-            status = 500;
-            body = Encoding.UTF8.GetBytes("{\"error\":\"" + e.Message.Replace("\"", "'") + "\"}");
-        }
-        Send(context, status, contentType, body);
-    }
-
-    private static void Send(HttpListenerContext context, int status, string contentType, byte[] body)
-    {
+        int status = answer != null || body != null ? 200 : 404;
+        if (body == null)
+            body = Encoding.UTF8.GetBytes(answer != null ? answer.ToJsonString() : "{\"error\":\"not found\"}");
         try
         {
             context.Response.StatusCode = status;
-            context.Response.ContentType = contentType;
+            context.Response.ContentType = path.StartsWith("/previews/") ? "audio/wav" : "application/json";
             context.Response.ContentLength64 = body.Length;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
@@ -136,37 +90,25 @@ public static class LocalServer
         }
     }
 
-    #region Music identify
-    /// <summary>
-    /// The catalogue song of that name (and artist, when given): its key, tempo and chords; null
-    /// (404) when the catalogue does not know it.
-    /// </summary>
-    private static JsonNode QuerySong(Dictionary<string, string> query)
+    /// <summary>The catalogue song of that name (and artist, if given): key, tempo and chords; null (404) if unknown.</summary>
+    private static JsonNode QuerySong(string name, string artist)
     {
-        string name = Param(query, "name");
-        string artist = Param(query, "artist");
-        if (name.Length == 0)
-            return null;
         foreach (JsonNode song in catalogue)
         {
-            if (!Same(Text(song, "name"), name) || (artist.Length > 0 && !Same(Text(song, "artist"), artist)))
+            if (name.Length == 0 || !Same(Text(song, "name"), name) || (artist.Length > 0 && !Same(Text(song, "artist"), artist)))
                 continue;
             JsonObject answer = new JsonObject();
-            answer["name"] = Text(song, "name");
-            answer["artist"] = Text(song, "artist");
-            answer["album"] = Text(song, "album");
-            answer["key"] = Text(song, "key");
-            answer["tempo"] = (int)song["tempo"];
+            foreach (string field in new[] { "name", "artist", "album", "key", "tempo" })
+                answer[field] = song[field].DeepClone();
             answer["chord"] = song["chords"].DeepClone();
             JsonArray distinct = new JsonArray();
             List<string> seen = new List<string>();
             foreach (JsonNode chord in song["chords"].AsArray())
             {
-                string chordName = Text(chord, "name");
-                if (!seen.Contains(chordName))
+                if (!seen.Contains(Text(chord, "name")))
                 {
-                    seen.Add(chordName);
-                    distinct.Add(chordName);
+                    seen.Add(Text(chord, "name"));
+                    distinct.Add(Text(chord, "name"));
                 }
             }
             answer["distinct_chord"] = distinct;
@@ -174,47 +116,35 @@ public static class LocalServer
         }
         return null;
     }
-    #endregion
 
-    #region Store
     private static List<JsonNode> Search(string term)
     {
         List<JsonNode> found = new List<JsonNode>();
         term = term.Trim().ToLowerInvariant();
-        if (term.Length == 0)
-            return found;
         foreach (JsonNode song in catalogue)
         {
-            if (Text(song, "name").ToLowerInvariant().Contains(term) || Text(song, "artist").ToLowerInvariant().Contains(term)
-                || Text(song, "album").ToLowerInvariant().Contains(term))
+            string text = (Text(song, "name") + "\n" + Text(song, "artist") + "\n" + Text(song, "album")).ToLowerInvariant();
+            if (term.Length > 0 && text.Contains(term))
                 found.Add(song);
         }
         return found;
     }
 
-    private static List<JsonNode> TopSongs()
+    /// <summary>The songs with a "hot" flag, or a chart "rank" (in rank order).</summary>
+    private static List<JsonNode> Where(string field)
     {
-        List<JsonNode> chart = new List<JsonNode>();
+        List<JsonNode> songs = new List<JsonNode>();
         foreach (JsonNode song in catalogue)
         {
-            if ((int)song["rank"] > 0)
-                chart.Add(song);
+            if (field == "hot" ? (bool)song["hot"] : (int)song["rank"] > 0)
+                songs.Add(song);
         }
-        chart.Sort(delegate (JsonNode a, JsonNode b) { return ((int)a["rank"]).CompareTo((int)b["rank"]); });
-        return chart;
+        if (field == "rank")
+            songs.Sort(delegate (JsonNode a, JsonNode b) { return ((int)a["rank"]).CompareTo((int)b["rank"]); });
+        return songs;
     }
 
-    private static List<JsonNode> HotTracks()
-    {
-        List<JsonNode> hot = new List<JsonNode>();
-        foreach (JsonNode song in catalogue)
-        {
-            if ((bool)song["hot"])
-                hot.Add(song);
-        }
-        return hot;
-    }
-
+    /// <summary>{"resultCount", "results": [{trackId, trackName, artistName, collectionName, trackTimeMillis, previewUrl[, key]}]}.</summary>
     private static JsonNode Results(List<JsonNode> songs, int limit, bool withKey)
     {
         JsonArray results = new JsonArray();
@@ -248,16 +178,14 @@ public static class LocalServer
         return null;
     }
 
-    /// <summary>
-    /// A WAV file of PreviewSeconds of silence.
-    /// </summary>
+    /// <summary>A WAV file (8-bit mono) PreviewSeconds long; the sound itself is blank.</summary>
     private static byte[] Preview()
     {
-        int dataLength = PreviewSeconds * PreviewRate;
+        int length = PreviewSeconds * PreviewRate;
         MemoryStream stream = new MemoryStream();
         BinaryWriter writer = new BinaryWriter(stream);
         writer.Write(Encoding.ASCII.GetBytes("RIFF"));
-        writer.Write(36 + dataLength);
+        writer.Write(36 + length);
         writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
         writer.Write(16);
         writer.Write((short)1);
@@ -267,28 +195,19 @@ public static class LocalServer
         writer.Write((short)1);
         writer.Write((short)8);
         writer.Write(Encoding.ASCII.GetBytes("data"));
-        writer.Write(dataLength);
-        byte[] silence = new byte[dataLength];
-        for (int i = 0; i < silence.Length; i++)
-            silence[i] = 128;
-        writer.Write(silence);
-        writer.Flush();
+        writer.Write(length);
+        writer.Write(new byte[length]);
         return stream.ToArray();
     }
-    #endregion
 
-    #region Helpers
     private static Dictionary<string, string> Query(string query)
     {
         Dictionary<string, string> values = new Dictionary<string, string>();
         foreach (string pair in query.TrimStart('?').Split('&'))
         {
-            if (pair.Length == 0)
-                continue;
             int equals = pair.IndexOf('=');
-            string key = equals < 0 ? pair : pair.Substring(0, equals);
-            string value = equals < 0 ? "" : pair.Substring(equals + 1);
-            values[Uri.UnescapeDataString(key)] = Uri.UnescapeDataString(value.Replace('+', ' '));
+            if (equals > 0)
+                values[Uri.UnescapeDataString(pair.Substring(0, equals))] = Uri.UnescapeDataString(pair.Substring(equals + 1).Replace('+', ' '));
         }
         return values;
     }
@@ -314,5 +233,4 @@ public static class LocalServer
     {
         return string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
     }
-    #endregion
 }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-
         // The active camera tagged MainCamera, else the first active one.
         public static Camera main
         {
@@ -15,14 +13,14 @@ namespace UnityEngine
                 {
                     Camera camera = (Camera)found;
                     if (!camera.enabled) continue;
-                    if (camera.tag == "MainCamera") return camera;
+                    if (camera.gameObject.tag == "MainCamera") return camera;
                     if (first == null) first = camera;
                 }
                 return first;
             }
         }
 
-        float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+        float UnitsPerPixel { get { return 10f / Screen.height; } }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

@@ -33,8 +33,10 @@ namespace UnityEngine
             try
             {
                 JsonNode root = JsonNode.Parse(File.ReadAllText(FilePath));
-                foreach (KeyValuePair<string, JsonNode> pair in root["ints"].AsObject()) s_Values[pair.Key] = pair.Value.GetValue<int>();
-                foreach (KeyValuePair<string, JsonNode> pair in root["strings"].AsObject()) s_Values[pair.Key] = pair.Value.GetValue<string>();
+                if (root["ints"] != null)
+                    foreach (KeyValuePair<string, JsonNode> pair in root["ints"].AsObject()) s_Values[pair.Key] = pair.Value.GetValue<int>();
+                if (root["strings"] != null)
+                    foreach (KeyValuePair<string, JsonNode> pair in root["strings"].AsObject()) s_Values[pair.Key] = pair.Value.GetValue<string>();
             }
             catch (Exception e)
             {
@@ -74,13 +76,13 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
 
+        public static string GetString(string key) { return GetString(key, ""); }
+
         public static int GetInt(string key, int defaultValue)
         {
             object value;
             return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
         }
-
-        public static string GetString(string key) { return GetString(key, ""); }
 
         public static string GetString(string key, string defaultValue)
         {

@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// Cash that is earned, spent and kept: the data, taps, income, purchases, the offline claim, timed
+/// boosts and the planet reset, run through the host; then the rules they rest on.
+/// </summary>
+public class EconomyTests
+{
+    /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints and strings given.</summary>
+    static string Save(string ints = "", string strings = "")
+    {
+        string dir = HostRun.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "prefs.json"),
+            "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HAVE_DONE_PATTERN_TUTORIAL\":1" + (ints.Length > 0 ? "," + ints : "")
+            + "},\"strings\":{\"PLANET_NAME\":\"Groovy\"" + (strings.Length > 0 ? "," + strings : "") + "}}");
+        return dir;
+    }
+
+    /// <summary>The GAME_CASH values that the prefs commands printed, in order.</summary>
+    static List<double> Cash(string output)
+    {
+        List<double> values = new List<double>();
+        foreach (string line in output.Split('\n'))
+            if (line.StartsWith("GAME_CASH = "))
+                values.Add(double.Parse(line.Substring("GAME_CASH = ".Length), System.Globalization.CultureInfo.InvariantCulture));
+        return values;
+    }
+
+    static long Now
+    {
+        get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+    }
+
+    [Fact]
+    public void J1_ConfigurationLoadsWithoutFailure()
+    {
+        string output = HostRun.Run("wait 2\nquit\n");
+        Assert.Contains("MaxMinerLevel: 90", output);
+        Assert.Contains("MaxOfflineContainerLevel: 40", output);
+        Assert.Contains("Task Number: 7", output);
+        Assert.Contains("Total Effect Number: 36", output);
+        Assert.Contains("Queues all completed", output);
+        Assert.DoesNotContain("Data Fail", output);
+    }
+
+    [Fact]
+    public void J3_TapEarnsTheTapIncreaseAndIsSaved()
+    {
+        string output = HostRun.Run("wait 2\nclick ScrollInput\nclick ScrollInput\nwait 1\nprefs\nquit\n", Save("\"MINER_LEVEL\":5"));
+        Assert.Contains("Tap effect: cash +8", output);
+        Assert.Contains("GAME_CASH = 16", output);
+    }
+
+    [Fact]
+    public void J5_InvestmentIncomeEachSecond()
+    {
+        List<double> cash = Cash(HostRun.Run("wait 2\nprefs\nwait 10\nprefs\nquit\n", Save("\"INVESTMENT_2\":1,\"HIGHEST_INVESTMENT_LEVEL\":2,\"LAST_ACTIVE_TIME\":" + Now)));
+        Assert.Equal(60, cash[1] - cash[0]);
+    }
+
+    [Fact]
+    public void J6_BuyABuildingAndNotWithTooLittleCash()
+    {
+        string output = HostRun.Run("wait 1\nclick InvestmentView/Investment1/buyButton\nwait 1\ntext InvestmentView/Investment1\n"
+            + "click InvestmentView/Investment2/buyButton\nsend InvestmentView/Investment2 OnClickBuy\nwait 1\nprefs\nquit\n", Save("", "\"GAME_CASH\":\"50\""));
+        Assert.Contains("ActionController: Investment 1 bought for 10, owned 1", output);
+        Assert.Contains("Investment1/priceText: 11.5", output);
+        Assert.Contains("Add people: 1", output);
+        Assert.Contains("Not enough cash for investment 2", output);
+        Assert.Contains("INVESTMENT_1 = 1", output);
+        Assert.DoesNotContain("INVESTMENT_2", output);
+    }
+
+    [Fact]
+    public void J7_BuyMinersAndAContainer()
+    {
+        string output = HostRun.Run("wait 1\n" + "click BaseUpgradeView/Miner/buyButton\n" + "click BaseUpgradeView/Miner/buyButton\n"
+            + "click BaseUpgradeView/Miner/buyButton\n" + "click BaseUpgradeView/Miner/buyButton\n"
+            + "click BaseUpgradeView/OfflineContainer/buyButton\nwait 1\ntext BaseUpgradeView\nprefs\nquit\n", Save("", "\"GAME_CASH\":\"300\""));
+        Assert.Contains("ActionController: Miner 5 bought for 76, tap increase 8", output);
+        Assert.Contains("Miner/descriptionText: Per tap: 8 > 11", output);
+        Assert.Contains("OfflineContainer/descriptionText: Storage: 1.2 K > 2.18 K", output);
+        Assert.Contains("MINER_LEVEL = 5", output);
+        Assert.Contains("BASE_BUILDING_LEVEL = 1", output);
+        Assert.Contains("OFFLINE_CONTAINER_LEVEL = 2", output);
+    }
+
+    [Fact]
+    public void J8_OfflineEarningsAfterAMinuteAway()
+    {
+        string dir = Save("\"INVESTMENT_1\":2,\"HIGHEST_INVESTMENT_LEVEL\":1,\"LAST_ACTIVE_TIME\":" + Now);
+        HostRun.Run("wait 1\nquit\n", dir);
+        // away for 100 s: the last active time the quit saved, moved back
+        string prefs = Path.Combine(dir, "prefs.json");
+        string json = File.ReadAllText(prefs);
+        int start = json.IndexOf("\"LAST_ACTIVE_TIME\": ") + "\"LAST_ACTIVE_TIME\": ".Length;
+        int end = json.IndexOfAny(new[] { ',', '\n', '}' }, start);
+        File.WriteAllText(prefs, json.Substring(0, start) + (long.Parse(json.Substring(start, end - start)) - 100) + json.Substring(end));
+
+        string output = HostRun.Run("wait 1\ntext PopupManager/OfflineBonus/OfflineBonusValue\nclick PopupManager/OfflineBonus/Button_Collect\nprefs\nquit\n", dir);
+        Assert.Matches("ActionController: Offline Claim has: 2[0-9][0-9]", output);
+        Assert.Matches("OfflineBonusValue: 2[0-9][0-9]", output);
+        Assert.Matches("ActionController: Offline claim collected: 2[0-9][0-9]", output);
+        Assert.Contains("IS_OFFLINE_CLAIM = 0", output);
+    }
+
+    [Fact]
+    public void J9_TimedBoostsResumeAfterARestartAndEnd()
+    {
+        // the save of a session that quit during a tap boost (x3) and an income boost (x2)
+        string output = HostRun.Run("wait 2\nclick ScrollInput\ntext CountDownController\nwait 6\nclick ScrollInput\nquit\n",
+            Save("\"TAP_EFFECT_PERIOD\":5,\"TAP_EFFECT_MODIFIER\":3,\"INVESTMENT_EFFECT_PERIOD\":5,\"INVESTMENT_EFFECT_MODIFIER\":2"));
+        Assert.Contains("Tap effect: cash +3", output);
+        Assert.Contains("Bar0/Text: Income x 2 - 00:03", output);
+        Assert.Contains("Bar1/Text: Tap 3x", output);
+        Assert.Contains("TapEffectPeriod: 0", output);
+        Assert.Contains("BonusEffectController: Stop Thread", output);
+        Assert.Contains("Tap effect: cash +1", output);
+    }
+
+    [Fact]
+    public void J26_ResetThePlanet()
+    {
+        string output = HostRun.Run("wait 1\nclick InvestmentView/ResetPlanet\nclick PopupManager/SimplePopup/confirmButton\nwait 2\nprefs\nquit\n",
+            Save("\"LAST_ACTIVE_TIME\":" + Now + ",\"HIGHEST_INVESTMENT_LEVEL\":10,\"INVESTMENT_10\":1,\"HIGHEST_PEOPLE_LEVEL\":1,\"PEOPLE_1\":2,\"PEOPLE_COUNT\":2", "\"GAME_CASH\":\"5000\""));
+        Assert.Contains("InvestmentView: Planet reset 1", output);
+        Assert.Contains("Tutorial GameSetting/Tutorial_Reset", output);
+        Assert.Contains("GAME_RESET = 1", output);
+        Assert.Contains("GAME_RESET_NUMBER = 1", output);
+        Assert.Contains("PERMANENT_PEOPLE_COUNT = 2", output);
+        Assert.Contains("GAME_CASH = 0", output);
+        Assert.DoesNotContain("INVESTMENT_10", output);
+    }
+
+    [Fact]
+    public void ResetIsNotOfferedBelowTheResetLevel()
+    {
+        string output = HostRun.Run("wait 1\nls InvestmentView\nquit\n", Save("\"HIGHEST_INVESTMENT_LEVEL\":9,\"INVESTMENT_9\":1"));
+        Assert.Contains("ResetPlanet (inactive)", output);
+    }
+
+    [Fact]
+    public void NoOfflineClaimWithinAMinute()
+    {
+        string output = HostRun.Run("wait 1\nquit\n", Save("\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1,\"LAST_ACTIVE_TIME\":" + (Now - 30)));
+        Assert.DoesNotContain("Offline Claim has", output);
+    }
+
+    [Fact]
+    public void NoIncomeWhilePaused()
+    {
+        List<double> cash = Cash(HostRun.Run("wait 2\npause\nprefs\nwait 5\nprefs\nquit\n", Save("\"INVESTMENT_2\":1,\"HIGHEST_INVESTMENT_LEVEL\":2,\"LAST_ACTIVE_TIME\":" + Now)));
+        Assert.True(cash[0] > 0);
+        Assert.Equal(cash[0], cash[1]);
+    }
+
+    [Fact]
+    public void NothingBoughtPastTheTopMiner()
+    {
+        string output = HostRun.Run("wait 1\nsend BaseUpgradeView/Miner OnClickBuy\ntext BaseUpgradeView/Miner\nprefs\nquit\n", Save("\"MINER_LEVEL\":90", "\"GAME_CASH\":\"1e30\""));
+        Assert.Contains("Miner/priceText: MAX", output);
+        Assert.Contains("MINER_LEVEL = 90", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void RandomIdFollowsTheWeights()
+    {
+        List<ProbabilitySet> list = new List<ProbabilitySet> { new ProbabilitySet(1, 0), new ProbabilitySet(2, 3), new ProbabilitySet(3, 1) };
+        int twos = 0;
+        for (int i = 0; i < 4000; i++)
+        {
+            int id = Calculation.GetRandomID(list);
+            Assert.NotEqual(1, id);
+            if (id == 2)
+                twos++;
+        }
+        Assert.InRange(twos, 2700, 3300);
+        Assert.Equal(0, Calculation.GetRandomID(new List<ProbabilitySet> { new ProbabilitySet(5, 0) }));
+    }
+
+    [Fact]
+    public void SignificantDisplayCutsToItsUnit()
+    {
+        string unit;
+        Assert.Equal("12.3", Calculation.GetSignificantDisplay(12399, out unit, 3));
+        Assert.Equal("K", unit);
+        Assert.Equal("999", Calculation.GetSignificantDisplay(999.9, out unit, 3));
+        Assert.Equal("", unit);
+        Assert.Equal("1.5 M", Calculation.GetSignificantDisplay(1500000, 3));
+    }
+}
