@@ -11,7 +11,7 @@ using CalviNor;
 /// Boss battle setup popup whose steps live in pageGroup. The last step starts the battle. Instance
 /// is set in Awake.
 /// </summary>
-public class BossFightEntryPopup : SimplePopup
+public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
 {
     private const int DISPLAY_CHORD_NO = 4;
     private const int PER_FRIEND_BONUS = 10;
@@ -30,6 +30,8 @@ public class BossFightEntryPopup : SimplePopup
     [SerializeField] private Text musicArtistText;
     [SerializeField] private Text musicMajorText;
     [SerializeField] private Text chordInfoText;
+    [SerializeField] private Tacticsoft.TableView songTable;
+    [SerializeField] private BossFightSongCell songCell;
 
     [SerializeField] private Text[] populationText;
     [SerializeField] private Text[] friendCountText;
@@ -100,6 +102,8 @@ public class BossFightEntryPopup : SimplePopup
         MusicPlayerNew.OnSongPlay += UpdateTotalForce;
         // Must run before UpdateTotalForce below, which uses the keyMatch this sets.
         UpdateSong();
+        // The song rows reload when the song page next updates.
+        songTable.dataSource = this;
 
         bossFightPatternCell.SetPattern(boss.PatternWeakness);
 
@@ -207,6 +211,30 @@ public class BossFightEntryPopup : SimplePopup
 
         OnNextClicked();
     }
+
+    #region Song list
+    public int GetNumberOfRowsForTableView(Tacticsoft.TableView tableView)
+    {
+        return MusicPlayerNew.Instance.Songs.Count;
+    }
+
+    public float GetHeightForRowInTableView(Tacticsoft.TableView tableView, int row)
+    {
+        return songCell.GetComponent<RectTransform>().rect.height;
+    }
+
+    public Tacticsoft.TableViewCell GetCellForRowInTableView(Tacticsoft.TableView tableView, int row)
+    {
+        Tacticsoft.TableViewCell cell = tableView.GetReusableCell(songCell.reuseIdentifier);
+        if (cell == null)
+        {
+            cell = (Tacticsoft.TableViewCell)Instantiate(songCell);
+        }
+        cell.gameObject.name = "BossFightSongCell_" + row;
+        cell.SetRowNumber(row);
+        return cell;
+    }
+    #endregion
 
     /// <summary>
     /// Counts each chord name and lists the DISPLAY_CHORD_NO most frequent as "name count" lines. A

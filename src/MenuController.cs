@@ -130,6 +130,17 @@ public class MenuController : MonoBehaviour
         storeViewSwitcher.SwitchViewByButton(0);
     }
 
+    /// <summary>
+    /// The boss button: once combos have readied the fight, it opens the boss fight entry popup.
+    /// </summary>
+    public void OnBossFightButtonClicked()
+    {
+        if (SceneInstance<BossFightController>.Instance.bossFightIsReady)
+        {
+            PopupManager.Instance.showPopup(new PopupParams(PopupManager.PopupPrefab.BossFightEntryPopup));
+        }
+    }
+
     public void UpdateBossFightReadyGroup()
     {
         if (SceneInstance<BossFightController>.Instance.IsBossFightUnlocked)

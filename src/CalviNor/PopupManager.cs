@@ -24,7 +24,8 @@ namespace CalviNor
             ItunesPreviewPopup,
             MusicPlayerPopup,
             BossFightResultPopup,
-            BossFightPausePopup
+            BossFightPausePopup,
+            BossFightEntryPopup
         }
 
         public static PopupManager Instance;
