@@ -154,6 +154,9 @@ public static class Program
 
     static void Click(GameObject go)
     {
+        // As in Unity, an object that is not active cannot be clicked.
+        if (!go.activeInHierarchy)
+            throw new ArgumentException(go.name + " is not active");
         Down(go);
         Up(go);
         foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())

@@ -94,7 +94,8 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
 
         rewardText.text = "x" + boss.Reward;
 
-        songBonusObject.GetComponentInChildren<Text>().text = "+" + 50.0f + "%";
+        // Inactive included: UpdateSong hides the bonus when the last showing's song missed the key.
+        songBonusObject.GetComponentInChildren<Text>(true).text = "+" + 50.0f + "%";
 
         // Delegates run in the order added, so UpdateSong sets keyMatch before UpdateTotalForce
         // reads it. CloseThisPopup removes both handlers.

@@ -76,7 +76,6 @@ public enum MenuContent
 public enum NowButton
 {
     None,
-    MainMenu,
     Setting,
     FortunePopUp
 }

@@ -24,8 +24,6 @@ public class InvestmentCell : MonoBehaviour
     private int investmentId = -1;
     private bool isRefreshed;
 
-    public int InvestmentId { get { return investmentId; } }
-
     void Awake()
     {
         buyButton.onClick.AddListener(OnClickBuy);

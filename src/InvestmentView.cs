@@ -14,16 +14,9 @@ public class InvestmentView : MonoBehaviour
     [SerializeField]
     private GameObject resetPlanetButton;
 
-    public static InvestmentView Instance;
-
     public bool CanResetPlanet
     {
         get { return GameSave.HighestInvestmentLevel >= GameSetting.EffectiveResetGameLevel; }
-    }
-
-    void Awake()
-    {
-        Instance = this;
     }
 
     void Start()

@@ -137,7 +137,7 @@ public class MenuController : MonoBehaviour
     {
         if (SceneInstance<BossFightController>.Instance.bossFightIsReady)
         {
-            PopupManager.Instance.showPopup(new PopupParams(PopupManager.PopupPrefab.BossFightEntryPopup));
+            PopupManager.Instance.AddPopupToQueueAndShow(new PopupParams(PopupManager.PopupPrefab.BossFightEntryPopup));
         }
     }
 

@@ -53,10 +53,10 @@ public class PlanetStyleController : MonoBehaviour
         {
             StopCoroutine(chordThread);
             chordThread = null;
-            BaseBuilding baseBuilding = PlanetController.Instance.CurrentBaseBuilding;
-            if (baseBuilding != null)
-                baseBuilding.SetMusicOff();
         }
+        BaseBuilding baseBuilding = PlanetController.Instance.CurrentBaseBuilding;
+        if (baseBuilding != null)
+            baseBuilding.SetMusicOff();
         SetColor(Color.white);
     }
 
@@ -83,8 +83,8 @@ public class PlanetStyleController : MonoBehaviour
     }
 
     /// <summary>
-    /// The color of a key or chord name such as "C", "F#m" or "Bb": its root's color, darker when
-    /// minor; white when the name has no root.
+    /// The color of a key or chord name such as "C", "F#m", "Bb major" or "A minor": its root's
+    /// color, darker when minor; white when the name has no root.
     /// </summary>
     public static Color KeyColor(string key)
     {
@@ -113,7 +113,7 @@ public class PlanetStyleController : MonoBehaviour
 
     static bool IsMinor(string key)
     {
-        string rest = key.Substring(1).TrimStart('#', 'b');
+        string rest = key.Substring(1).TrimStart('#', 'b', ' ');
         return rest.StartsWith("m") && !rest.StartsWith("maj");
     }
 

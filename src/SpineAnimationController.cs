@@ -62,16 +62,10 @@ public class SpineAnimationController : QueueObject
     #endregion
 
     /// <summary>
-    /// Places the saved people, spread around the planet, once per game start.
+    /// Places the saved people, spread around the planet.
     /// </summary>
     void InitPeople()
     {
-        for (int i = 0; i < peoples.Count; i++)
-        {
-            Destroy(peoples[i].pivot.gameObject);
-        }
-        peoples.Clear();
-
         int key = Mathf.Max(GameSave.HighestPeopleLevel, GameSave.HighestPermanentPeopleLevel);
         for (int i = 0; i <= key; i++)
         {

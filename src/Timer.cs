@@ -9,7 +9,7 @@ using CalviNor;
 /// </summary>
 public class Timer : InGameTimer
 {
-    public const int LowFrequencyPeriod = 5; //seconds
+    const int LowFrequencyPeriod = 5; //seconds
     const int SecondsPerDay = 86400;
 
     public event MethodVoid UpdateFunction;

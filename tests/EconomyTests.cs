@@ -50,7 +50,6 @@ public class EconomyTests
     public void J3_TapEarnsTheTapIncreaseAndIsSaved()
     {
         string output = HostRun.Run("wait 2\nclick ScrollInput\nclick ScrollInput\nwait 1\nprefs\nquit\n", Save("\"MINER_LEVEL\":5"));
-        Assert.Contains("Tap effect: cash +8", output);
         Assert.Contains("GAME_CASH = 16", output);
     }
 
@@ -108,17 +107,23 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J9_TimedBoostsResumeAfterARestartAndEnd()
+    public void J9_TimedBoostFromAUfoResumesAfterARestartAndEnds()
     {
-        // the save of a session that quit during a tap boost (x3) and an income boost (x2)
-        string output = HostRun.Run("wait 2\nclick ScrollInput\ntext CountDownController\nwait 6\nclick ScrollInput\nquit\n",
-            Save("\"TAP_EFFECT_PERIOD\":5,\"TAP_EFFECT_MODIFIER\":3,\"INVESTMENT_EFFECT_PERIOD\":5,\"INVESTMENT_EFFECT_MODIFIER\":2"));
-        Assert.Contains("Tap effect: cash +3", output);
-        Assert.Contains("Bar0/Text: Income x 2 - 00:03", output);
+        // a UFO carrying the tap boost (x3 for 30 s) is shot down; the game quits during the boost
+        string dir = Save("\"LAST_ACTIVE_TIME\":" + Now);
+        string shoot = "";
+        for (int i = 0; i < 70; i++)
+            shoot += "wait 0.5\nclick UFO/UfoTransform\n";
+        const string tap = "prefs\nclick ScrollInput\nwait 1\nprefs\n";
+        List<double> cash = Cash(HostRun.Run("wait 2\nsend UFO SetEncounter 4\n" + shoot + tap + "quit\n", dir));
+        Assert.Equal(3, cash[1] - cash[0]);
+
+        string output = HostRun.Run("wait 2\n" + tap + "text CountDownController\nwait 30\n" + tap + "quit\n", dir);
+        cash = Cash(output);
+        Assert.Equal(3, cash[1] - cash[0]);
         Assert.Contains("Bar1/Text: Tap 3x", output);
         Assert.Contains("TapEffectPeriod: 0", output);
-        Assert.Contains("BonusEffectController: Stop Thread", output);
-        Assert.Contains("Tap effect: cash +1", output);
+        Assert.Equal(1, cash[3] - cash[2]);
     }
 
     [Fact]

@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
+// Each job test starts the game as its own process; one at a time, so that they do not slow each other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Runs the built host (the game's start) as its own process with a save folder of its own and a
 /// command script on standard input, and returns what it printed.

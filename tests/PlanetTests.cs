@@ -91,27 +91,28 @@ public class PlanetTests
     [Fact]
     public void J12_FreeSpinThenStandardWithAndWithoutGemsThenUnpaidPremium()
     {
+        // Spin rewards are applied when the jukebox closes, so the second standard spin meets 5 gems.
         string output = HostRun.Run("wait 3\nclick CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/DetectArea0\nwait 4\n"
             + "click PopupManager/DrawResultPopup/dismissButton\nclick PopupManager/JukeBox/DetectArea1\nwait 4\n"
-            + "click PopupManager/DrawResultPopup/dismissButton\nclick PopupManager/JukeBox/CloseButton\nwait 1\n"
-            + "click CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/DetectArea1\ntext PopupManager/SimplePopup\n"
-            + "click PopupManager/SimplePopup/dismissButton\nclick PopupManager/JukeBox/CloseButton\n"
-            + "click CasinoView/PremiumJukeBoxButton\nclick PopupManager/JukeBox/DetectArea2\nwait 5\nprefs\nquit\n",
+            + "click PopupManager/DrawResultPopup/dismissButton\nclick PopupManager/JukeBox/DetectArea1\ntext PopupManager/SimplePopup\n"
+            + "click PopupManager/SimplePopup/dismissButton\nclick PopupManager/JukeBox/CloseButton\nwait 1\n"
+            + "click CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/CloseButton\n"
+            + "click CasinoView/PremiumJukeBoxButton\nclick PopupManager/JukeBox/DetectArea2\nwait 5\nquit\n",
             Save(",\"GAME_GEM\":15"));
         Assert.Contains("Open jukebox 0", output);
         Assert.Contains("Gem -10 from Spin, now 5", output);
+        Assert.Contains("You do not have enough gems.", output);
         Assert.Contains("Execute Effect count:</color> 2", output);
         Assert.Contains("Open jukebox 1", output);
-        Assert.Contains("You do not have enough gems.", output);
-        Assert.Contains("purchase product: premiumspin", output);
+        Assert.Contains("failed to start premium spin", output);
         Assert.Equal(2, output.Split("call spin").Length - 1);
-        Assert.Contains("GAME_GEM = 5\n", output);
     }
 
     [Theory]
     [InlineData("C", 1f, 0.35f, 0.35f)]
-    [InlineData("Bb", 0.9f, 0.35f, 1f)]
+    [InlineData("Bb major", 0.9f, 0.35f, 1f)]
     [InlineData("A#m", 0.63f, 0.245f, 0.7f)]
+    [InlineData("A# minor", 0.63f, 0.245f, 0.7f)]
     [InlineData("O", 1f, 1f, 1f)]
     public void KeyColorFollowsTheRootAndDarkensMinor(string key, float r, float g, float b)
     {

@@ -139,7 +139,7 @@ public static class PlanetArea
         BurstEffect burst = SceneBuilder.Add("BurstEffect", typeof(BurstEffect)).GetComponent<BurstEffect>();
         SceneBuilder.Set(burst, "particle", SceneBuilder.Add("BurstEffect/Particle", typeof(ParticleSystem)).GetComponent<ParticleSystem>());
 
-        SceneBuilder.Add("Main Camera", typeof(Camera), typeof(CameraShaker));
+        SceneBuilder.Add("Main Camera", typeof(Camera), typeof(CameraShaker)).tag = "MainCamera";
 
         // The glow and particles played when a good reward is taken.
         GeneralEffectWithParticle glow = SceneBuilder.Add("GeneralEffect", typeof(GeneralEffectWithParticle)).GetComponent<GeneralEffectWithParticle>();
@@ -321,9 +321,6 @@ public static class PlanetArea
         jukeBox.DetectArea = new[] { close, rewardList };
         jukeBox.GemText = Child(go, "GemText", typeof(Text)).GetComponent<Text>();
         SceneBuilder.Set(jukeBox, "PremiumSpinPriceTag", Child(go, "PremiumSpinPriceTag", typeof(Text)).GetComponent<Text>());
-        jukeBox.storeIconImage = Child(go, "StoreIcon", typeof(Image)).GetComponent<Image>();
-        jukeBox.RewardListIcon = new Image[0];
-        jukeBox.RewardListText = new Text[0];
         return go;
     }
     #endregion

@@ -125,6 +125,8 @@ public static class UiArea
             GameObject entry = new GameObject("BossFightTutorialEntry", typeof(RectTransform), typeof(BossFightTutorialEntry));
             AddGuideFinger(entry);
             SceneBuilder.AutoWire(entry);
+            // The highlight frame is placed over the step's target on the canvas.
+            ((GameObject)SceneBuilder.Get(entry.GetComponentInChildren<HighlightButton>(true), "frame")).AddComponent<RectTransform>();
             return entry;
         });
         Resources.RegisterPrefab("Tutorial/TapWithPatternsTutorialEntry", () =>

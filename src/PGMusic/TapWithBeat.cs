@@ -207,7 +207,7 @@ namespace PGMusic
             }
 
             BossFightController bossFight = SceneInstance<BossFightController>.Instance;
-            if (bossFight != null && bossFight.IsBattleStarted && !bossFight.IsPaused)
+            if (bossFight != null && bossFight.IsBattleStarted)
             {
                 if (onBeat)
                 {

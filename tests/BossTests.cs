@@ -1,0 +1,88 @@
+using System.IO;
+using System.Text;
+using Xunit;
+
+/// <summary>
+/// The boss fight (tutorial, entry popup, battle, pause and flee, result and its resume), run through the host.
+/// </summary>
+public class BossTests
+{
+    const string Tutorial = "MainUIController/MainCanvas/BossFightTutorialEntry/";
+    const string Entry = "PopupManager/BossFightEntryPopup/";
+    const string BossButton = "click MenuController/MenuBar/BossfightMenuButtonImage\n";
+    const string Claim = "wait 5\nclick PopupManager/BossFightResultPopup/confirmButton\n";
+
+    /// <summary>A returning player's save (490 people: power 500) with the given ints added.</summary>
+    static string Save(string ints)
+    {
+        string dir = HostRun.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,"
+            + "\"HAVE_DONE_PATTERN_TUTORIAL\":1,\"PEOPLE_COUNT\":490" + ints + "}}");
+        return dir;
+    }
+
+    static string Repeat(string line, int count)
+    {
+        StringBuilder script = new StringBuilder();
+        for (int i = 0; i < count; i++)
+            script.Append(line);
+        return script.ToString();
+    }
+
+    /// <summary>Taps on the beat of 0.5 s (a click is a 0.05 s frame).</summary>
+    static string Beats(string path, int count)
+    {
+        return Repeat("wait 0.45\nclick " + path + "\n", count);
+    }
+
+    /// <summary>From the entry popup's first page: the song at row, then start.</summary>
+    static string PickAndStart(int row)
+    {
+        return "click " + Entry + "nextButton\nwait 1\nclick " + Entry + "Song/Content/SongTable/BossFightSongCell_" + row + "\nclick " + Entry + "nextButton\n";
+    }
+
+    [Fact]
+    public void J16_TutorialFightWonAndClaimedThenTimeOutThenFleeResumedAfterRestart()
+    {
+        string dir = Save(",\"HIGHEST_INVESTMENT_LEVEL\":6");
+        string continueButton = "click " + Tutorial + "continueButton\n";
+        // the tutorial: combo 10 (after 8 calibration taps) readies the fight; its steps open the popup, pick song 0 and start
+        string script = "wait 2\nsend MusicPlayerNew ShowMusicPlayer\nwait 1\nclick PopupManager/MusicPlayerPopup/Library/Table/Content/LibraryMusicViewCell_0\nback\nwait 1\n"
+            + Repeat(continueButton, 3) + Beats(Tutorial + "continueButton", 18) + "click " + Tutorial + "BossfightMenuButtonImage\nwait 1\n"
+            + Repeat(continueButton, 3) + "click " + Tutorial + "nextButton\nwait 1\n" + continueButton + "click " + Tutorial + "BossFightSongCell_0\nwait 1\n"
+            + continueButton + "click " + Tutorial + "nextButton\nwait 6\n" + Repeat(continueButton, 3) + Beats(Tutorial + "continueButton", 12)
+            + "text BossFightUIController/InfoBar/HPInfo/CurrentHPText\n" + Beats("ScrollInput", 7)
+            + "wait 2\nsend BossFightController/VictoryObject SetActive False\n" + Claim
+            // a second fight left to time out, readied by the combo (8 calibration taps on the resumed song, one on the beat)
+            + Beats("ScrollInput", 9) + BossButton + PickAndStart(1) + "wait 320\nsend BossFightController/DefeatObject SetActive False\n" + Claim
+            // a third: a missed beat costs time, the pause stops the clock, then flee and quit before claiming
+            + Beats("ScrollInput", 9) + BossButton + PickAndStart(2) + "wait 6\n" + Beats("ScrollInput", 8) + "wait 0.2\nclick ScrollInput\n"
+            + "click BossFightUIController/InfoBar/PauseButton\ntext BossFightUIController/InfoBar/Timer\nwait 10\ntext BossFightUIController/InfoBar/Timer\n"
+            + "click PopupManager/BossFightPausePopup/MainPage/FleeButton\nclick PopupManager/BossFightPausePopup/FleePage/YesButton\nwait 3\nprefs\nquit\n";
+        string output = HostRun.Run(script, dir);
+        Assert.Contains("Tutorial GameSetting/TutorialBossFight", output);
+        Assert.Contains("[TapWithBeat] Boss fight ready at combo 10", output);
+        Assert.Contains("Tutorial finished", output);
+        // power 500 at the screen's middle: 700 a hit, 1050 when the song's key is the boss's (random) weakness
+        Assert.Matches("CurrentHPText: (4.30|3.95) K", output);
+        Assert.Contains("ActionController: Gem 5 from Gift, now 5", output);
+        Assert.Contains("Boss fight result claimed: reward 5, bosses defeated 1", output);
+        Assert.Contains("Boss fight result claimed: reward -1, bosses defeated 1", output);
+        Assert.Contains("MissTimePunishment(Clone)/Time: -6s", output);
+        Assert.Equal(3, output.Split("TimeLimitSecText: 49\n").Length);
+        Assert.Contains("UNCLAIMED_BOSSFIGHT_REWARD = -1", output);
+        Assert.DoesNotMatch("Exception|Error:", output);
+
+        string restart = HostRun.Run("wait 5\nsend BossFightController/DefeatObject SetActive False\n" + Claim + "prefs\nquit\n", dir);
+        Assert.Contains("Boss fight result claimed: reward -1, bosses defeated 1", restart);
+        Assert.Contains("UNCLAIMED_BOSSFIGHT_REWARD = 0", restart);
+    }
+
+    [Fact]
+    public void BossButtonOpensNothingUntilTheComboReadiesTheFight()
+    {
+        string output = HostRun.Run("wait 3\ntext MenuController/MenuBar/BossfightMenuButtonImage\n" + BossButton + "ls PopupManager\nquit\n", Save(",\"BOSS_MODE_UNLOCKED\":1"));
+        Assert.Contains("BossfightMenuButtonImage/ComboLeft: Combos left: 10", output);
+        Assert.DoesNotContain("BossFightEntryPopup", output);
+    }
+}
