@@ -137,6 +137,9 @@ public static class Program
 
     static void Down(GameObject go)
     {
+        // As in Unity, an object that is not active cannot be pressed.
+        if (!go.activeInHierarchy)
+            throw new ArgumentException(go.name + " is not active");
         pressed = go;
         foreach (IPointerEnterHandler handler in go.GetComponents<IPointerEnterHandler>())
             handler.OnPointerEnter(Pointer(Vector2.zero));
@@ -154,9 +157,6 @@ public static class Program
 
     static void Click(GameObject go)
     {
-        // As in Unity, an object that is not active cannot be clicked.
-        if (!go.activeInHierarchy)
-            throw new ArgumentException(go.name + " is not active");
         Down(go);
         Up(go);
         foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())

@@ -79,8 +79,9 @@ public class PlanetTests
     [Fact]
     public void J10_FortuneCardTakenThenDoubled()
     {
+        // The next card waits out a tap boost the first one may give (30 s).
         string output = HostRun.Run("wait 11\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk1 0 100\nclick FortunePopUp/OkayButton\n"
-            + "wait 12\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk0 0 100\nclick FortunePopUp/FreeButton\nwait 1\n"
+            + "wait 45\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk0 0 100\nclick FortunePopUp/FreeButton\nwait 1\n"
             + "click PopupManager/SimplePopup/dismissButton\nwait 1\nquit\n", Save(""));
         Assert.Contains("fortune_accept_", output);
         Assert.Contains("; x 1", output);

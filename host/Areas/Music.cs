@@ -17,7 +17,10 @@ public static class MusicArea
         SceneBuilder.Add("MusicPlayerNew", typeof(MusicPlayerNew));
         SceneBuilder.Add("LoadBundles", typeof(LoadBundles));
         SceneBuilder.Add("MusicDataAPIWrapper", typeof(MusicDataAPIWrapper));
-        SceneBuilder.Add("TapWithBeat", typeof(TapWithBeat));
+        TapWithBeat tapWithBeat = SceneBuilder.Add("TapWithBeat", typeof(TapWithBeat)).GetComponent<TapWithBeat>();
+        // The beat icon and its frame are UI objects: the pattern tutorial highlights the frame.
+        tapWithBeat.IconCalibrated = SceneBuilder.Add("TapWithBeat/IconCalibrated", typeof(RectTransform));
+        tapWithBeat.IconCalibratedFrame = SceneBuilder.Add("TapWithBeat/IconCalibratedFrame", typeof(RectTransform));
         SceneBuilder.Add("TapWithPatternMarquee", typeof(TapWithPatternMarqueeController));
 
         // The tip bar's text, localized by key.
