@@ -36,11 +36,13 @@ public static class Scenes
             typeof(GPGSController), typeof(PluginWrapper), typeof(GameAchievement), typeof(InformationBarController),
             typeof(BonusEffectController), typeof(BossFightController), typeof(BossFightEffectController),
             typeof(BossFightUIController), typeof(RelativePoints), typeof(BaseUpgradeView),
-            typeof(AchievementViewSwitcher), typeof(AssetBundleHandler), typeof(MusicIdentify), typeof(NotifyUser),
+            typeof(AssetBundleHandler), typeof(MusicIdentify), typeof(NotifyUser),
             typeof(SpriteDictionary), typeof(GameInfoController), typeof(EasterEggHandler),
         };
         foreach (Type type in controllers)
             SceneBuilder.Add(type.Name, type);
+        // The achievement page's tab strip, which the pattern tutorial finds by name under the canvas.
+        SceneBuilder.Add("MainUIController/MainCanvas/Toggles", typeof(AchievementViewSwitcher));
 
         EconomyArea.BuildInGame();
         UiArea.BuildInGame();

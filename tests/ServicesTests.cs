@@ -106,6 +106,41 @@ public class ServicesTests
     }
 
     /// <summary>
+    /// Only a test's own call makes billing pay, so the host's start runs here in this process, with a
+    /// script file: a gem package bought from the store cell, then a supercharge through PluginWrapper.
+    /// </summary>
+    [Fact]
+    public void J20_PaidPurchaseGrantsTheGemsAndTheSupercharge()
+    {
+        string dir = ReturningPlayer("\"GAME_GEM\":15");
+        string script = Path.Combine(dir, "script.txt");
+        File.WriteAllText(script, "wait 2\nclick MenuController/MenuBar/PurchaseButton\nwait 1\n"
+            + "click " + StoreTabs + "/GemsView/Table/StoreCell_0/buyButton\nwait 1\n"
+            + "send PluginWrapper PurchaseProduct supercharge04\nwait 1\nprefs\nquit\n");
+        string oldDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR"), oldApi = Environment.GetEnvironmentVariable("GAME_API_URL");
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        Muneris.Virtualgood.VirtualGoods.PayForTests = true;
+        Console.SetOut(output);
+        try
+        {
+            Program.Main(new[] { script });
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Muneris.Virtualgood.VirtualGoods.PayForTests = false;
+            // the host's subprocesses of the other tests start their own server and use their own folder
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", oldDir);
+            Environment.SetEnvironmentVariable("GAME_API_URL", oldApi);
+        }
+        Assert.Contains("purchase package01: paid", output.ToString());
+        Assert.Contains("GAME_GEM = 35", output.ToString());
+        Assert.Contains("Execute Effect ID: 37", output.ToString());
+    }
+
+    /// <summary>
     /// The reminder is scheduled only between 10:00 and 22:00 local time, so the host runs at noon
     /// of a time zone chosen from the clock.
     /// </summary>

@@ -49,6 +49,26 @@ public class UiTests
     }
 
     [Fact]
+    public void J15_PatternTutorialCalibratesUnlocksAPatternAndHandsBackToTheGame()
+    {
+        const string pattern = "MainUIController/MainCanvas/TapWithPatternsTutorialEntry";
+        string tap = "click " + pattern + "/continueButton\n";
+        string script = "wait 2\n" + tap + tap;
+        for (int i = 0; i < 8; i++)
+            script += tap + "wait 0.5\n";
+        // Steps 3 and 4, then the pattern (tap, tap, rest, tap, tap) one beat (0.55 s) a step.
+        script += "wait 3\n" + tap + tap + "wait 0.25\n" + tap + "wait 0.5\n" + tap + "wait 1.05\n" + tap + "wait 0.5\n" + tap
+            + "wait 3\nclick " + pattern + "/PatternsTab\n" + tap + tap + "wait 1\nprefs\nquit\n";
+        string output = HostRun.Run(script, SaveWith("\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HIGHEST_INVESTMENT_LEVEL\":3"));
+        Assert.Contains("Tutorial GameSetting/TutorialTapWithPatterns: 9 steps", output);
+        Assert.Contains("Pattern 2 unlocked", output);
+        Assert.Contains("Tutorial finished", output);
+        Assert.Contains("HAVE_DONE_PATTERN_TUTORIAL = 1", output);
+        Assert.Contains("GAME_TUTORIAL = 0", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
     public void QueuedPopupsShowOneAfterTheOtherAndBackDismisses()
     {
         string output = HostRun.Run("wait 2\nsend GameStartController ShowXMasGift\nsend PopupManager ShowLikeFacebookPage\nwait 1\n"

@@ -95,19 +95,24 @@ public static class ServicesArea
     }
 
     /// <summary>
-    /// The achievements page's two tabs on Scenes' AchievementViewSwitcher: achievements, patterns.
+    /// The achievements page's two tabs on Scenes' AchievementViewSwitcher (the canvas's Toggles): achievements, patterns.
     /// </summary>
     static void BuildAchievements()
     {
-        AchievementViewSwitcher switcher = SceneBuilder.Add("AchievementViewSwitcher").GetComponent<AchievementViewSwitcher>();
+        const string strip = "MainUIController/MainCanvas/Toggles";
+        AchievementViewSwitcher switcher = SceneBuilder.Add(strip).GetComponent<AchievementViewSwitcher>();
         AchievementView.AchievementContent[] contents = { AchievementView.AchievementContent.Achievements, AchievementView.AchievementContent.Patterns };
         Toggle[] toggles = new Toggle[contents.Length];
         GameObject[] views = new GameObject[contents.Length];
+        // Tabs first: the pattern tutorial takes the strip's first two children as its toggles.
         for (int i = 0; i < contents.Length; i++)
         {
-            toggles[i] = SceneBuilder.Add("AchievementViewSwitcher/" + contents[i] + "Tab", typeof(RectTransform), typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
+            toggles[i] = SceneBuilder.Add(strip + "/" + contents[i] + "Tab", typeof(RectTransform), typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
             toggles[i].isOn = i == 0;
-            views[i] = TableTab<AchievementView, AchievementCell>("AchievementViewSwitcher/" + contents[i] + "View", "achievementCell");
+        }
+        for (int i = 0; i < contents.Length; i++)
+        {
+            views[i] = TableTab<AchievementView, AchievementCell>(strip + "/" + contents[i] + "View", "achievementCell");
             SceneBuilder.Set(views[i].GetComponent<AchievementView>(), "content", contents[i]);
             views[i].SetActive(i == 0);
         }

@@ -143,6 +143,7 @@ public static class UiArea
             }
             SceneBuilder.Set(entry.GetComponent<TapWithPatternsTutorialEntry>(), "tapCountAnimation", indicators);
             SceneBuilder.AutoWire(entry);
+            ((GameObject)SceneBuilder.Get(entry.GetComponentInChildren<HighlightButton>(true), "frame")).AddComponent<RectTransform>();
             return entry;
         });
     }
