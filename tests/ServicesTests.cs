@@ -107,7 +107,7 @@ public class ServicesTests
 
     /// <summary>
     /// Only a test's own call makes billing pay, so the host's start runs here in this process, with a
-    /// script file: a gem package bought from the store cell, then a supercharge through PluginWrapper.
+    /// script file: a gem package, then a supercharge, bought from their store cells.
     /// </summary>
     [Fact]
     public void J20_PaidPurchaseGrantsTheGemsAndTheSupercharge()
@@ -116,7 +116,7 @@ public class ServicesTests
         string script = Path.Combine(dir, "script.txt");
         File.WriteAllText(script, "wait 2\nclick MenuController/MenuBar/PurchaseButton\nwait 1\n"
             + "click " + StoreTabs + "/GemsView/Table/StoreCell_0/buyButton\nwait 1\n"
-            + "send PluginWrapper PurchaseProduct supercharge04\nwait 1\nprefs\nquit\n");
+            + "click " + StoreTabs + "/SuperChargesTab\nwait 1\nclick " + StoreTabs + "/SuperChargesView/Table/StoreCell_0/buyButton\nwait 1\nback\nprefs\nquit\n");
         string oldDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR"), oldApi = Environment.GetEnvironmentVariable("GAME_API_URL");
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
@@ -137,7 +137,8 @@ public class ServicesTests
         }
         Assert.Contains("purchase package01: paid", output.ToString());
         Assert.Contains("GAME_GEM = 35", output.ToString());
-        Assert.Contains("Execute Effect ID: 37", output.ToString());
+        // supercharge04 is effect 37, which doubles the daily gem reward (25)
+        Assert.Contains("MAX_DAILY_GEM_REWARD = 50", output.ToString());
     }
 
     /// <summary>
