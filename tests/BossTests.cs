@@ -13,26 +13,10 @@ public class BossTests
     const string Claim = "wait 5\nclick PopupManager/BossFightResultPopup/confirmButton\n";
 
     /// <summary>A returning player's save (490 people: power 500) with the given ints added.</summary>
-    static string Save(string ints)
-    {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,"
-            + "\"HAVE_DONE_PATTERN_TUTORIAL\":1,\"PEOPLE_COUNT\":490" + ints + "}}");
-        return dir;
-    }
-
-    static string Repeat(string line, int count)
-    {
-        StringBuilder script = new StringBuilder();
-        for (int i = 0; i < count; i++)
-            script.Append(line);
-        return script.ToString();
-    }
-
     /// <summary>Taps on the beat of 0.5 s (a click is a 0.05 s frame).</summary>
     static string Beats(string path, int count)
     {
-        return Repeat("wait 0.45\nclick " + path + "\n", count);
+        return HostRun.Repeat("wait 0.45\nclick " + path + "\n", count);
     }
 
     /// <summary>From the entry popup's first page: the song at row, then start.</summary>
@@ -44,13 +28,13 @@ public class BossTests
     [Fact]
     public void J16_TutorialFightWonAndClaimedThenTimeOutThenFleeResumedAfterRestart()
     {
-        string dir = Save(",\"HIGHEST_INVESTMENT_LEVEL\":6");
+        string dir = HostRun.ReturningPlayer("\"PEOPLE_COUNT\":490,\"HIGHEST_INVESTMENT_LEVEL\":6");
         string continueButton = "click " + Tutorial + "continueButton\n";
         // the tutorial: combo 10 (after 8 calibration taps) readies the fight; its steps open the popup, pick song 0 and start
         string script = "wait 2\nsend MusicPlayerNew ShowMusicPlayer\nwait 1\nclick PopupManager/MusicPlayerPopup/Library/Table/Content/LibraryMusicViewCell_0\nback\nwait 1\n"
-            + Repeat(continueButton, 3) + Beats(Tutorial + "continueButton", 18) + "click " + Tutorial + "BossfightMenuButtonImage\nwait 1\n"
-            + Repeat(continueButton, 3) + "click " + Tutorial + "nextButton\nwait 1\n" + continueButton + "click " + Tutorial + "BossFightSongCell_0\nwait 1\n"
-            + continueButton + "click " + Tutorial + "nextButton\nwait 6\n" + Repeat(continueButton, 3) + Beats(Tutorial + "continueButton", 12)
+            + HostRun.Repeat(continueButton, 3) + Beats(Tutorial + "continueButton", 18) + "click " + Tutorial + "BossfightMenuButtonImage\nwait 1\n"
+            + HostRun.Repeat(continueButton, 3) + "click " + Tutorial + "nextButton\nwait 1\n" + continueButton + "click " + Tutorial + "BossFightSongCell_0\nwait 1\n"
+            + continueButton + "click " + Tutorial + "nextButton\nwait 6\n" + HostRun.Repeat(continueButton, 3) + Beats(Tutorial + "continueButton", 12)
             + "text BossFightUIController/InfoBar/HPInfo/CurrentHPText\n" + Beats("ScrollInput", 7)
             + "wait 2\nsend BossFightController/VictoryObject SetActive False\n" + Claim
             // a second fight left to time out, readied by the combo (8 calibration taps on the resumed song, one on the beat)
@@ -81,7 +65,7 @@ public class BossTests
     [Fact]
     public void BossButtonOpensNothingUntilTheComboReadiesTheFight()
     {
-        string output = HostRun.Run("wait 3\ntext MenuController/MenuBar/BossfightMenuButtonImage\n" + BossButton + "ls PopupManager\nquit\n", Save(",\"BOSS_MODE_UNLOCKED\":1"));
+        string output = HostRun.Run("wait 3\ntext MenuController/MenuBar/BossfightMenuButtonImage\n" + BossButton + "ls PopupManager\nquit\n", HostRun.ReturningPlayer("\"PEOPLE_COUNT\":490,\"BOSS_MODE_UNLOCKED\":1"));
         Assert.Contains("BossfightMenuButtonImage/ComboLeft: Combos left: 10", output);
         Assert.DoesNotContain("BossFightEntryPopup", output);
     }

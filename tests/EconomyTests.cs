@@ -10,15 +10,6 @@ using Xunit;
 public class EconomyTests
 {
     /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints and strings given.</summary>
-    static string Save(string ints = "", string strings = "")
-    {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "prefs.json"),
-            "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HAVE_DONE_PATTERN_TUTORIAL\":1" + (ints.Length > 0 ? "," + ints : "")
-            + "},\"strings\":{\"PLANET_NAME\":\"Groovy\"" + (strings.Length > 0 ? "," + strings : "") + "}}");
-        return dir;
-    }
-
     /// <summary>The GAME_CASH values that the prefs commands printed, in order.</summary>
     static List<double> Cash(string output)
     {
@@ -49,14 +40,14 @@ public class EconomyTests
     [Fact]
     public void J3_TapEarnsTheTapIncreaseAndIsSaved()
     {
-        string output = HostRun.Run("wait 2\nclick ScrollInput\nclick ScrollInput\nwait 1\nprefs\nquit\n", Save("\"MINER_LEVEL\":5"));
+        string output = HostRun.Run("wait 2\nclick ScrollInput\nclick ScrollInput\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("\"MINER_LEVEL\":5"));
         Assert.Contains("GAME_CASH = 16", output);
     }
 
     [Fact]
     public void J5_InvestmentIncomeEachSecond()
     {
-        List<double> cash = Cash(HostRun.Run("wait 2\nprefs\nwait 10\nprefs\nquit\n", Save("\"INVESTMENT_2\":1,\"HIGHEST_INVESTMENT_LEVEL\":2,\"LAST_ACTIVE_TIME\":" + Now)));
+        List<double> cash = Cash(HostRun.Run("wait 2\nprefs\nwait 10\nprefs\nquit\n", HostRun.ReturningPlayer("\"INVESTMENT_2\":1,\"HIGHEST_INVESTMENT_LEVEL\":2,\"LAST_ACTIVE_TIME\":" + Now)));
         Assert.Equal(60, cash[1] - cash[0]);
     }
 
@@ -64,7 +55,7 @@ public class EconomyTests
     public void J6_BuyABuildingAndNotWithTooLittleCash()
     {
         string output = HostRun.Run("wait 1\nclick InvestmentView/Investment1/buyButton\nwait 1\ntext InvestmentView/Investment1\n"
-            + "click InvestmentView/Investment2/buyButton\nsend InvestmentView/Investment2 OnClickBuy\nwait 1\nprefs\nquit\n", Save("", "\"GAME_CASH\":\"50\""));
+            + "click InvestmentView/Investment2/buyButton\nsend InvestmentView/Investment2 OnClickBuy\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"50\""));
         Assert.Contains("ActionController: Investment 1 bought for 10, owned 1", output);
         Assert.Contains("Investment1/priceText: 11.5", output);
         Assert.Contains("Add people: 1", output);
@@ -78,7 +69,7 @@ public class EconomyTests
     {
         string output = HostRun.Run("wait 1\n" + "click BaseUpgradeView/Miner/buyButton\n" + "click BaseUpgradeView/Miner/buyButton\n"
             + "click BaseUpgradeView/Miner/buyButton\n" + "click BaseUpgradeView/Miner/buyButton\n"
-            + "click BaseUpgradeView/OfflineContainer/buyButton\nwait 1\ntext BaseUpgradeView\nprefs\nquit\n", Save("", "\"GAME_CASH\":\"300\""));
+            + "click BaseUpgradeView/OfflineContainer/buyButton\nwait 1\ntext BaseUpgradeView\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"300\""));
         Assert.Contains("ActionController: Miner 5 bought for 76, tap increase 8", output);
         Assert.Contains("Miner/descriptionText: Per tap: 8 > 11", output);
         Assert.Contains("OfflineContainer/descriptionText: Storage: 1.2 K > 2.18 K", output);
@@ -90,7 +81,7 @@ public class EconomyTests
     [Fact]
     public void J8_OfflineEarningsAfterAMinuteAway()
     {
-        string dir = Save("\"INVESTMENT_1\":2,\"HIGHEST_INVESTMENT_LEVEL\":1,\"LAST_ACTIVE_TIME\":" + Now);
+        string dir = HostRun.ReturningPlayer("\"INVESTMENT_1\":2,\"HIGHEST_INVESTMENT_LEVEL\":1,\"LAST_ACTIVE_TIME\":" + Now);
         HostRun.Run("wait 1\nquit\n", dir);
         // away for 100 s: the last active time the quit saved, moved back
         string prefs = Path.Combine(dir, "prefs.json");
@@ -110,7 +101,7 @@ public class EconomyTests
     public void J9_TimedBoostFromAUfoResumesAfterARestartAndEnds()
     {
         // a UFO carrying the tap boost (x3 for 30 s) is shot down; the game quits during the boost
-        string dir = Save("\"LAST_ACTIVE_TIME\":" + Now);
+        string dir = HostRun.ReturningPlayer("\"LAST_ACTIVE_TIME\":" + Now);
         string shoot = "";
         for (int i = 0; i < 70; i++)
             shoot += "wait 0.5\nclick UFO/UfoTransform\n";
@@ -130,7 +121,7 @@ public class EconomyTests
     public void J26_ResetThePlanet()
     {
         string output = HostRun.Run("wait 1\nclick InvestmentView/ResetPlanet\nclick PopupManager/SimplePopup/confirmButton\nwait 2\nprefs\nquit\n",
-            Save("\"LAST_ACTIVE_TIME\":" + Now + ",\"HIGHEST_INVESTMENT_LEVEL\":10,\"INVESTMENT_10\":1,\"HIGHEST_PEOPLE_LEVEL\":1,\"PEOPLE_1\":2,\"PEOPLE_COUNT\":2", "\"GAME_CASH\":\"5000\""));
+            HostRun.ReturningPlayer("\"LAST_ACTIVE_TIME\":" + Now + ",\"HIGHEST_INVESTMENT_LEVEL\":10,\"INVESTMENT_10\":1,\"HIGHEST_PEOPLE_LEVEL\":1,\"PEOPLE_1\":2,\"PEOPLE_COUNT\":2", "\"GAME_CASH\":\"5000\""));
         Assert.Contains("InvestmentView: Planet reset 1", output);
         Assert.Contains("Tutorial GameSetting/Tutorial_Reset", output);
         Assert.Contains("GAME_RESET = 1", output);
@@ -143,21 +134,21 @@ public class EconomyTests
     [Fact]
     public void ResetIsNotOfferedBelowTheResetLevel()
     {
-        string output = HostRun.Run("wait 1\nls InvestmentView\nquit\n", Save("\"HIGHEST_INVESTMENT_LEVEL\":9,\"INVESTMENT_9\":1"));
+        string output = HostRun.Run("wait 1\nls InvestmentView\nquit\n", HostRun.ReturningPlayer("\"HIGHEST_INVESTMENT_LEVEL\":9,\"INVESTMENT_9\":1"));
         Assert.Contains("ResetPlanet (inactive)", output);
     }
 
     [Fact]
     public void NoOfflineClaimWithinAMinute()
     {
-        string output = HostRun.Run("wait 1\nquit\n", Save("\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1,\"LAST_ACTIVE_TIME\":" + (Now - 30)));
+        string output = HostRun.Run("wait 1\nquit\n", HostRun.ReturningPlayer("\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1,\"LAST_ACTIVE_TIME\":" + (Now - 30)));
         Assert.DoesNotContain("Offline Claim has", output);
     }
 
     [Fact]
     public void NoIncomeWhilePaused()
     {
-        List<double> cash = Cash(HostRun.Run("wait 2\npause\nprefs\nwait 5\nprefs\nquit\n", Save("\"INVESTMENT_2\":1,\"HIGHEST_INVESTMENT_LEVEL\":2,\"LAST_ACTIVE_TIME\":" + Now)));
+        List<double> cash = Cash(HostRun.Run("wait 2\npause\nprefs\nwait 5\nprefs\nquit\n", HostRun.ReturningPlayer("\"INVESTMENT_2\":1,\"HIGHEST_INVESTMENT_LEVEL\":2,\"LAST_ACTIVE_TIME\":" + Now)));
         Assert.True(cash[0] > 0);
         Assert.Equal(cash[0], cash[1]);
     }
@@ -165,7 +156,7 @@ public class EconomyTests
     [Fact]
     public void NothingBoughtPastTheTopMiner()
     {
-        string output = HostRun.Run("wait 1\nsend BaseUpgradeView/Miner OnClickBuy\ntext BaseUpgradeView/Miner\nprefs\nquit\n", Save("\"MINER_LEVEL\":90", "\"GAME_CASH\":\"1e30\""));
+        string output = HostRun.Run("wait 1\nsend BaseUpgradeView/Miner OnClickBuy\ntext BaseUpgradeView/Miner\nprefs\nquit\n", HostRun.ReturningPlayer("\"MINER_LEVEL\":90", "\"GAME_CASH\":\"1e30\""));
         Assert.Contains("Miner/priceText: MAX", output);
         Assert.Contains("MINER_LEVEL = 90", output);
         Assert.DoesNotContain("Exception", output);

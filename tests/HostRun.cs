@@ -18,6 +18,24 @@ public static class HostRun
         return dir;
     }
 
+    /// <summary>A new save folder of a player past the tutorial, with the given prefs added.</summary>
+    public static string ReturningPlayer(string ints = "", string strings = "")
+    {
+        string dir = NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "prefs.json"),
+            "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HAVE_DONE_PATTERN_TUTORIAL\":1" + (ints.Length > 0 ? "," + ints : "")
+            + "},\"strings\":{\"PLANET_NAME\":\"Groovy\"" + (strings.Length > 0 ? "," + strings : "") + "}}");
+        return dir;
+    }
+
+    public static string Repeat(string lines, int count)
+    {
+        System.Text.StringBuilder script = new System.Text.StringBuilder();
+        for (int i = 0; i < count; i++)
+            script.Append(lines);
+        return script.ToString();
+    }
+
     public static string Run(string script, string dataDir = null)
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + HostDll() + "\"");

@@ -17,9 +17,7 @@ public class MusicTests
     /// <summary>A save folder of a returning player (no tutorial); its music folder holds the WAV files named.</summary>
     static string ReturningPlayer(params string[] librarySongs)
     {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "prefs.json"),
-            "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HAVE_DONE_PATTERN_TUTORIAL\":1}}");
+        string dir = HostRun.ReturningPlayer();
         Directory.CreateDirectory(Path.Combine(dir, "music"));
         foreach (string song in librarySongs)
             WriteWav(Path.Combine(dir, "music", song + ".wav"), 90);

@@ -8,28 +8,12 @@ using Xunit;
 /// </summary>
 public class PlanetTests
 {
-    static string Save(string ints, string cash = "0")
-    {
-        string dir = HostRun.NewDataDir();
-        File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"ints\":{\"GAME_TUTORIAL\":0,\"HAVE_DONE_PATTERN_TUTORIAL\":1" + ints
-            + "},\"floats\":{},\"strings\":{\"GAME_CASH\":\"" + cash + "\"}}");
-        return dir;
-    }
-
-    static string Repeat(string lines, int times)
-    {
-        StringBuilder script = new StringBuilder();
-        for (int i = 0; i < times; i++)
-            script.Append(lines);
-        return script.ToString();
-    }
-
     [Fact]
     public void J4_DraggingThePlanetTurnsItsBuildings()
     {
         string output = HostRun.Run("wait 5\ndrag ScrollInput -150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\n"
             + "drag ScrollInput 150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\nquit\n",
-            Save(",\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1"));
+            HostRun.ReturningPlayer("\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1"));
         int back = output.IndexOf("> drag ScrollInput 150");
         Assert.Contains("Tier_1(Clone) (inactive)", output.Substring(0, back));
         Assert.Contains("FOCUSING_BUILDING = -2", output.Substring(0, back));
@@ -41,7 +25,7 @@ public class PlanetTests
     public void J6_BoughtBuildingSpawnsWithItsPeople()
     {
         string output = HostRun.Run("wait 5\nclick InvestmentView/Investment2/buyButton\nwait 2\nls PlanetController/Planet\nprefs\nquit\n",
-            Save(",\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1", "100000"));
+            HostRun.ReturningPlayer("\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1", "\"GAME_CASH\":\"100000\""));
         Assert.Contains("Add people: 2", output);
         Assert.Contains("    Tier_2(Clone) [", output);
         Assert.Contains("People_2", output);
@@ -52,7 +36,7 @@ public class PlanetTests
     public void J7_MinerOfHigherLevelUpgradesTheBaseBuilding()
     {
         string output = HostRun.Run("wait 5\nclick BaseUpgradeView/Miner/buyButton\nwait 1\nls PlanetController/Planet/BuildingGroup\nquit\n",
-            Save(",\"MINER_LEVEL\":4", "100000"));
+            HostRun.ReturningPlayer("\"MINER_LEVEL\":4", "\"GAME_CASH\":\"100000\""));
         Assert.Contains("Tier_0_2(Clone) [", output);
         Assert.DoesNotContain("Tier_0_1(Clone)", output);
     }
@@ -61,8 +45,8 @@ public class PlanetTests
     public void J11_ClickedUfoPaysItsRewardOrOffersAVideo()
     {
         // Clicked as soon as it shows; the video kind (one UFO in seven) is taken and watched.
-        string output = HostRun.Run(Repeat("click UFO/UfoTransform\nclick PopupManager/VideoOfferPopup/confirmButton\n"
-            + "click PopupManager/SimplePopup/dismissButton\nwait 1\n", 1200) + "quit\n", Save(""));
+        string output = HostRun.Run(HostRun.Repeat("click UFO/UfoTransform\nclick PopupManager/VideoOfferPopup/confirmButton\n"
+            + "click PopupManager/SimplePopup/dismissButton\nwait 1\n", 1200) + "quit\n", HostRun.ReturningPlayer());
         Assert.Contains("Source: UFO Reward", output);
         Assert.Contains("get reward from satellite", output);
     }
@@ -70,7 +54,7 @@ public class PlanetTests
     [Fact]
     public void J11_UfoLeftAloneKidnapsAPersonAndFliesOff()
     {
-        string output = HostRun.Run("wait 70\nprefs\nquit\n", Save(",\"PEOPLE_1\":20,\"PEOPLE_COUNT\":20,\"HIGHEST_PEOPLE_LEVEL\":1"));
+        string output = HostRun.Run("wait 70\nprefs\nquit\n", HostRun.ReturningPlayer("\"PEOPLE_1\":20,\"PEOPLE_COUNT\":20,\"HIGHEST_PEOPLE_LEVEL\":1"));
         // The first one taken is the base's person (not saved) or one of the 20.
         Assert.Matches("People kidnapped: (0, total 20|1, total 19)", output);
         Assert.Contains("Start Go Away", output);
@@ -82,7 +66,7 @@ public class PlanetTests
         // The next card waits out a tap boost the first one may give (30 s).
         string output = HostRun.Run("wait 11\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk1 0 100\nclick FortunePopUp/OkayButton\n"
             + "wait 45\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk0 0 100\nclick FortunePopUp/FreeButton\nwait 1\n"
-            + "click PopupManager/SimplePopup/dismissButton\nwait 1\nquit\n", Save(""));
+            + "click PopupManager/SimplePopup/dismissButton\nwait 1\nquit\n", HostRun.ReturningPlayer());
         Assert.Contains("fortune_accept_", output);
         Assert.Contains("; x 1", output);
         Assert.Contains("video ad: incentivized_result_complete", output);
@@ -99,7 +83,7 @@ public class PlanetTests
             + "click PopupManager/SimplePopup/dismissButton\nclick PopupManager/JukeBox/CloseButton\nwait 1\n"
             + "click CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/CloseButton\n"
             + "click CasinoView/PremiumJukeBoxButton\nclick PopupManager/JukeBox/DetectArea2\nwait 5\nquit\n",
-            Save(",\"GAME_GEM\":15"));
+            HostRun.ReturningPlayer("\"GAME_GEM\":15"));
         Assert.Contains("Open jukebox 0", output);
         Assert.Contains("Gem -10 from Spin, now 5", output);
         Assert.Contains("You do not have enough gems.", output);

@@ -10,31 +10,14 @@ using Xunit;
 public class ServicesTests
 {
     /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints given.</summary>
-    static string ReturningPlayer(string ints = "")
-    {
-        string dir = HostRun.NewDataDir();
-        string json = "{\"ints\":{\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HAVE_DONE_PATTERN_TUTORIAL\":1"
-            + (ints.Length > 0 ? "," + ints : "") + "},\"strings\":{\"PLANET_NAME\":\"Groovy\"}}";
-        File.WriteAllText(Path.Combine(dir, "prefs.json"), json);
-        return dir;
-    }
-
-    static string Repeat(string line, int count)
-    {
-        StringBuilder script = new StringBuilder();
-        for (int i = 0; i < count; i++)
-            script.Append(line).Append('\n');
-        return script.ToString();
-    }
-
     const string StoreTabs = "MenuController/Pages/Purchase/StoreTabs";
 
     [Fact]
     public void J13_TapTaskCompletesAndCollectingDrawsTheNext()
     {
         // the first preset task is tapping MinerLevel * 25 times
-        string output = HostRun.Run("wait 2\n" + Repeat("click ScrollInput", 25) + "click ServicesUI/TaskButton\nwait 1\nprefs\nquit\n",
-            ReturningPlayer("\"MINER_LEVEL\":1"));
+        string output = HostRun.Run("wait 2\n" + HostRun.Repeat("click ScrollInput\n", 25) + "click ServicesUI/TaskButton\nwait 1\nprefs\nquit\n",
+            HostRun.ReturningPlayer("\"MINER_LEVEL\":1"));
         Assert.Contains("TaksController: Task Completed", output);
         Assert.Contains("taskCompleted = 1", output);
         Assert.Contains("CURRENT_TASK = 1", output);
@@ -45,7 +28,7 @@ public class ServicesTests
     {
         // one tap short of the tap achievement (27, a live one), signed in to game services
         string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/SignIn\nwait 1\nclick ScrollInput\nwait 6\nprefs\nquit\n",
-            ReturningPlayer("\"tapAllTime\":999"));
+            HostRun.ReturningPlayer("\"tapAllTime\":999"));
         Assert.Contains("Achievement Unlocked - 27", output);
         Assert.Contains("ACHIEVEMENT_27 = 1", output);
         Assert.Contains("POSTED_ACHIEVEMENT_27 = 0", output);
@@ -59,7 +42,7 @@ public class ServicesTests
             + "click ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick " + cloud + "Save\nwait 1\n"
             + "click MenuController/MenuBar/PurchaseButton\nclick " + StoreTabs + "/ExchangeTab\nclick " + StoreTabs + "/ExchangeView/Table/StoreCell_0/buyButton\nwait 1\n"
             + "click " + cloud + "Load\nwait 3\nprefs\nquit\n",
-            ReturningPlayer("\"GAME_GEM\":100"));
+            HostRun.ReturningPlayer("\"GAME_GEM\":100"));
         Assert.Contains("report score success,code: YOUR_LEADERBOARD_ID_PEOPLE", output);
         Assert.Contains("#Cloud: Saved in cloud", output);
         Assert.Contains("Exchanged 10 gems", output);
@@ -71,7 +54,7 @@ public class ServicesTests
     public void J22_MusicSwitchIsSavedAndFollowed()
     {
         string output = HostRun.Run("wait 2\nclick ServicesUI/SettingButton\nwait 1\nclick PopupManager/SettingPopup/SettingView/Music\n"
-            + "text PopupManager/SettingPopup/SettingView/Music\nprefs\nquit\n", ReturningPlayer());
+            + "text PopupManager/SettingPopup/SettingView/Music\nprefs\nquit\n", HostRun.ReturningPlayer());
         Assert.Contains("SettingView/Music/Status: Off", output);
         Assert.Contains("Music = 0", output);
     }
@@ -81,7 +64,7 @@ public class ServicesTests
     {
         string output = HostRun.Run("wait 2\nclick ServicesUI/LeaderBoard/InviteFriendButton\nwait 2\n"
             + "click ServicesUI/LeaderBoard/RewardButton\nwait 2\nclick ServicesUI/LeaderBoard/RewardButton\nwait 2\nprefs\nquit\n",
-            ReturningPlayer("\"GAME_GEM\":0"));
+            HostRun.ReturningPlayer("\"GAME_GEM\":0"));
         Assert.Contains("score 0 published", output);
         Assert.Contains("LeaderBoard: daily reward 25", output);
         Assert.Contains("GAME_GEM = 25", output);
@@ -96,7 +79,7 @@ public class ServicesTests
             + "click " + StoreTabs + "/ExchangeTab\nwait 1\n"
             + "click " + StoreTabs + "/ExchangeView/Table/StoreCell_0/buyButton\nwait 1\n"
             + "click " + StoreTabs + "/ExchangeView/Table/StoreCell_0/buyButton\nwait 1\nprefs\nquit\n",
-            ReturningPlayer("\"GAME_GEM\":15"));
+            HostRun.ReturningPlayer("\"GAME_GEM\":15"));
         Assert.Contains("purchase package01: Payment declined", output);
         Assert.Contains("ActionController: Purchase failed", output);
         Assert.Contains("restore: 0 good(s) owned", output);
@@ -112,7 +95,7 @@ public class ServicesTests
     [Fact]
     public void J20_PaidPurchaseGrantsTheGemsAndTheSupercharge()
     {
-        string dir = ReturningPlayer("\"GAME_GEM\":15");
+        string dir = HostRun.ReturningPlayer("\"GAME_GEM\":15");
         string script = Path.Combine(dir, "script.txt");
         File.WriteAllText(script, "wait 2\nclick MenuController/MenuBar/PurchaseButton\nwait 1\n"
             + "click " + StoreTabs + "/GemsView/Table/StoreCell_0/buyButton\nwait 1\n"
@@ -154,7 +137,7 @@ public class ServicesTests
         string output;
         try
         {
-            output = HostRun.Run("wait 2\npause\nresume\nquit\n", ReturningPlayer());
+            output = HostRun.Run("wait 2\npause\nresume\nquit\n", HostRun.ReturningPlayer());
         }
         finally
         {
@@ -168,7 +151,7 @@ public class ServicesTests
     public void J24_ShareSelfieHandsThePictureOverAndBringsTheUiBack()
     {
         string output = HostRun.Run("wait 2\nclick ServicesUI/ShareButton\nwait 1\ntext ServicesUI/ShareSelfieContainer\nls ServicesUI/ShareSelfieContainer\nwait 3\nls ServicesUI/ShareSelfieContainer\nquit\n",
-            ReturningPlayer());
+            HostRun.ReturningPlayer());
         Assert.Contains("PlanetName: Groovy", output);
         Assert.Contains("[Share stand-in] shared selfie.png", output);
         // the frame's dissolve ends by bringing the main UI back and destroying the frame
@@ -180,7 +163,7 @@ public class ServicesTests
     public void CloudLoadWithNoSavedGameTellsThePlayer()
     {
         string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick PopupManager/SettingPopup/CloudView/Load\nwait 2\nprefs\nquit\n",
-            ReturningPlayer("\"GAME_GEM\":7"));
+            HostRun.ReturningPlayer("\"GAME_GEM\":7"));
         Assert.Contains("#Cloud: load cancelled UserClosedUI", output);
         Assert.Contains("GAME_GEM = 7", output);
     }
