@@ -14,8 +14,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    static GameObject pressed;
-
     public static int Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -131,7 +129,6 @@ public static class Program
         data.position = Input.mousePosition;
         data.pressPosition = Input.mousePosition;
         data.delta = delta;
-        data.pointerPress = pressed;
         return data;
     }
 
@@ -140,7 +137,6 @@ public static class Program
         // As in Unity, an object that is not active cannot be pressed.
         if (!go.activeInHierarchy)
             throw new ArgumentException(go.name + " is not active");
-        pressed = go;
         foreach (IPointerEnterHandler handler in go.GetComponents<IPointerEnterHandler>())
             handler.OnPointerEnter(Pointer(Vector2.zero));
         foreach (IPointerDownHandler handler in go.GetComponents<IPointerDownHandler>())

@@ -51,7 +51,7 @@ public static class Scenes
         ServicesArea.BuildInGame();
         BossArea.BuildInGame();
 
-        foreach (GameObject root in new System.Collections.Generic.List<GameObject>(EngineLoop.RootObjects))
+        foreach (GameObject root in EngineLoop.RootObjects)
             SceneBuilder.AutoWire(root);
     }
 }

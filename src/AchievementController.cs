@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using CalviNor;
 
 /// <summary>
-/// Achievement controller.
-/// 
 /// Checks every achievement of DataCenter.AchievementList against the counter it names and unlocks
 /// it once the counter reaches its condition amount. Also counts the taps that the tap achievement
 /// and leaderboard read.
@@ -75,7 +73,7 @@ public class AchievementController : QueueObject
 	/// </summary>
 	public void CheckAchievements()
 	{
-		if (DataCenter.Instance == null || DataCenter.Instance.AchievementList == null)
+		if (DataCenter.Instance.AchievementList == null)
 		{
 			return;
 		}
@@ -125,7 +123,7 @@ public class AchievementController : QueueObject
 		Debug.Log("Achievement Controller: Achievement Unlocked - " + achievement.Id + " " + achievement.Name);
 
 		// live ones go to game services; GPGSController keeps them pending while signed out
-		if (System.Array.IndexOf(liveAchievementList, achievement.Id) >= 0 && GPGSController.Instance != null)
+		if (System.Array.IndexOf(liveAchievementList, achievement.Id) >= 0)
 		{
 			GPGSController.Instance.PostAchievement(achievement.Id);
 		}

@@ -124,7 +124,6 @@ public abstract class BasicEncounter : CalviNor.QueueObject
 
     public virtual void End()
     {
-        // EncounterController starts the next cycle on its next tick.
         encounterStatus = EncunterStatus.EndProcessing;
     }
 }

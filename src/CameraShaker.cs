@@ -10,7 +10,6 @@ public class CameraShaker : SceneInstance<CameraShaker>
     const float magnitude = 0.2f;
 
     Vector3 restPosition;
-    bool isShaking;
     IEnumerator shakeThread;
 
     void Awake()
@@ -21,12 +20,11 @@ public class CameraShaker : SceneInstance<CameraShaker>
 
     public void Shake(int count)
     {
-        if (isShaking)
+        if (shakeThread != null)
         {
             StopCoroutine(shakeThread);
             transform.localPosition = restPosition;
         }
-        isShaking = true;
         shakeThread = Shaking(count);
         StartCoroutine(shakeThread);
     }
@@ -41,6 +39,6 @@ public class CameraShaker : SceneInstance<CameraShaker>
             yield return new WaitForSeconds(stepTime);
         }
         transform.localPosition = restPosition;
-        isShaking = false;
+        shakeThread = null;
     }
 }

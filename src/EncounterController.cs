@@ -90,7 +90,6 @@ public class EncounterController : QueueObject, TimerCallback {
 	public void ResumeEncounter()
 	{
 		Debug.Log("Resume Encounter");
-		// Both encounters start counting to their first appearance.
 		ufo.SetEncounter(-1);
 		fortune.SetEncounter(-1);
 	}

@@ -69,11 +69,7 @@ public class InvestmentView : MonoBehaviour
     /// </summary>
     public void OnClickResetPlanet()
     {
-        if (!CanResetPlanet)
-            return;
-        PopupParams popupParams = new PopupParams(PopupManager.PopupPrefab.SimplePopup);
-        popupParams.title = "txt_reset_planet";
-        popupParams.description = "txt_reset_planet_desc";
+        PopupParams popupParams = PopupManager.Instance.MessageParams("txt_reset_planet", "txt_reset_planet_desc");
         popupParams.confirmText = "txt_reset_planet";
         popupParams.simpleConfirmAction = ResetPlanet;
         popupParams.dismissText = "txt_cancel";
@@ -86,8 +82,6 @@ public class InvestmentView : MonoBehaviour
     /// </summary>
     public void ResetPlanet()
     {
-        if (!CanResetPlanet)
-            return;
         GameSave.ResetSave();
         TaskController.ResetTaskRecord();
         GameSave.IsResetGame = true;

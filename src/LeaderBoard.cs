@@ -122,7 +122,7 @@ public class LeaderBoard : MonoBehaviour
 		{
 			return null;
 		}
-		return friends[UnityEngine.Random.Range(0, friends.Count)];
+		return friends.GetRandomValue();
 	}
 	#endregion
 

@@ -30,7 +30,8 @@ public class SettingMenu : SimplePopup
 	[SerializeField]
 	private Text lastCloudUpdate;
 
-	public GameObject[] ButtonGlowEffect;
+	[SerializeField]
+	private GeneralGlow glow;
 
 	protected override void Awake()
 	{
@@ -182,30 +183,19 @@ public class SettingMenu : SimplePopup
 	#endregion
 
 	#region SettingEventListener
-	// Same press rules as GeneralGlow: the first button pressed holds the press until released.
 	public void SetDownButton(NowButton nowbutton)
 	{
-		if (MainUIController.Instance.CheckNowButtonEmpty())
-		{
-			MainUIController.Instance.nowButton = nowbutton;
-		}
+		glow.SetDownButton(nowbutton);
 	}
 
 	public void ButtonGlow(NowButton nowbutton, int objectIndex, bool status)
 	{
-		if (MainUIController.Instance.CheckPreButton(nowbutton))
-		{
-			if (objectIndex < ButtonGlowEffect.Length)
-				ButtonGlowEffect[objectIndex].SetActive(status);
-		}
+		glow.ButtonGlow(nowbutton, objectIndex, status);
 	}
 
 	public void SetUpButton(NowButton nowbutton)
 	{
-		if (!MainUIController.Instance.CheckNowButtonEmpty() && MainUIController.Instance.nowButton == nowbutton)
-		{
-			MainUIController.Instance.nowButton = NowButton.None;
-		}
+		glow.SetUpButton(nowbutton);
 	}
 
 	/// <summary>

@@ -40,7 +40,6 @@ public class SpineAnimationController : QueueObject
     People candidate;
     MethodVoid onCaught;
     IEnumerator catchThread;
-    bool isCatching;
 
     void Awake()
     {
@@ -114,9 +113,9 @@ public class SpineAnimationController : QueueObject
     /// </summary>
     public float RandomCatch()
     {
-        if (isCatching || peoples.Count == 0)
+        if (catchTarget != null || peoples.Count == 0)
             return -1;
-        candidate = peoples[Random.Range(0, peoples.Count)];
+        candidate = peoples.GetRandomValue();
         return WorldAngle(candidate);
     }
 
@@ -131,13 +130,12 @@ public class SpineAnimationController : QueueObject
     /// </summary>
     public void StartCatch(MethodVoid onCaught, float height, float angle)
     {
-        if (isCatching || peoples.Count == 0)
+        if (catchTarget != null || peoples.Count == 0)
             return;
         catchTarget = candidate;
         if (catchTarget == null || !peoples.Contains(catchTarget))
             catchTarget = Nearest(angle);
         this.onCaught = onCaught;
-        isCatching = true;
         catchTarget.skeleton.state.SetAnimation(0, catchAnimation, true);
         catchThread = Catching(height);
         StartCoroutine(catchThread);
@@ -175,9 +173,8 @@ public class SpineAnimationController : QueueObject
     /// </summary>
     public void CatchEnd(bool success)
     {
-        if (!isCatching)
+        if (catchTarget == null)
             return;
-        isCatching = false;
         StopCoroutine(catchThread);
         People people = catchTarget;
         catchTarget = null;

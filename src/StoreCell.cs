@@ -84,11 +84,7 @@ public class StoreCell : TableViewCell
 		{
 			// the product details are asked again; the player may try again once they come
 			PluginWrapper.Instance.RequestProductDetail(PluginSetting.ProductIds);
-			PopupParams popupParams = new PopupParams(PopupManager.Instance.GetPopupPrefab(PopupManager.PopupPrefab.SimplePopup));
-			popupParams.title = "txt_oops";
-			popupParams.description = "txt_store_unavailable";
-			popupParams.dismissText = "txt_ok";
-			PopupManager.Instance.showPopup(popupParams);
+			PopupManager.Instance.showPopup(PopupManager.Instance.MessageParams("txt_oops", "txt_store_unavailable"));
 		}
 		else
 		{

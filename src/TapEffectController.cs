@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 using CalviNor;
 
 /// <summary>
@@ -28,9 +27,6 @@ public class TapEffectController : MonoBehaviour
     Vector3 gemRefPoint;
     bool hasRefPoint;
 
-    List<GameObject> effects = new List<GameObject>();
-    List<GameObject> gemEffects = new List<GameObject>();
-
     void Awake()
     {
         Instance = this;
@@ -52,32 +48,14 @@ public class TapEffectController : MonoBehaviour
     public void PlayEffect(string text, Vector3 position, MethodVoid callback, bool isGem)
     {
         GetRefPoint(false);
-        GameObject effect = GetEffect(isGem);
-        effect.transform.position = position;
-        if (!isGem)
-        {
-            TextMesh textMesh = effect.GetComponentInChildren<TextMesh>();
-            if (textMesh != null)
-                textMesh.text = string.IsNullOrEmpty(text) ? string.Empty : "+" + text;
-        }
-        effect.SetActive(true);
-        Debug.Log("Tap effect: " + (isGem ? "gem" : "cash") + (string.IsNullOrEmpty(text) ? "" : " +" + text));
-        StartCoroutine(Flying(effect, position, isGem ? gemRefPoint : cashRefPoint, callback));
-    }
-
-    GameObject GetEffect(bool isGem)
-    {
-        List<GameObject> pool = isGem ? gemEffects : effects;
-        for (int i = 0; i < pool.Count; i++)
-        {
-            if (!pool[i].activeSelf)
-                return pool[i];
-        }
-        GameObject effect = Instantiate(isGem ? gemEffectPrefab : effectPrefab) as GameObject;
+        GameObject effect = ReuseableObjectManager.Instantiate(isGem ? gemEffectPrefab : effectPrefab, position, Quaternion.identity);
         effect.transform.SetParent(transform);
         effect.transform.localScale = Vector3.one;
-        pool.Add(effect);
-        return effect;
+        effect.transform.position = position;
+        if (!isGem)
+            effect.GetComponentInChildren<TextMesh>().text = string.IsNullOrEmpty(text) ? string.Empty : "+" + text;
+        Debug.Log("Tap effect: " + (isGem ? "gem" : "cash") + (string.IsNullOrEmpty(text) ? "" : " +" + text));
+        StartCoroutine(Flying(effect, position, isGem ? gemRefPoint : cashRefPoint, callback));
     }
 
     IEnumerator Flying(GameObject effect, Vector3 from, Vector3 to, MethodVoid callback)

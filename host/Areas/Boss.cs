@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using CalviNor;
 using CalviNor.UIAnimation;
 
-/// <summary>
-/// The boss fight's objects in the InGame scene and its prefabs, plainest form (blank art).
-/// </summary>
+/// <summary>The boss fight's objects in the InGame scene and its prefabs, plainest form (blank art).</summary>
 public static class BossArea
 {
     public static void BuildInGame()
@@ -16,8 +14,8 @@ public static class BossArea
         GameObject button = SceneBuilder.Add("MenuController/MenuBar/BossfightMenuButtonImage", typeof(Image), typeof(Button));
         button.GetComponent<Button>().onClick.AddListener(menu.OnBossFightButtonClicked);
         menu.BossfightMenuButtonImage = button.GetComponent<Image>();
-        menu.BossfightMenuButtonComboLeft = Add(button, "ComboLeft", typeof(Text)).GetComponent<Text>();
-        menu.BossfightMenuButtonExclumationMark = Add(button, "ExclamationMark", typeof(UITweenScale)).GetComponent<UITweenScale>();
+        menu.BossfightMenuButtonComboLeft = SceneBuilder.Add(button, "ComboLeft", typeof(Text)).GetComponent<Text>();
+        menu.BossfightMenuButtonExclumationMark = SceneBuilder.Add(button, "ExclamationMark", typeof(UITweenScale)).GetComponent<UITweenScale>();
 
         // Victory and defeat screens wait, hidden, until the fight ends; their button hides them.
         BossFightController controller = SceneBuilder.Add("BossFightController").GetComponent<BossFightController>();
@@ -32,16 +30,16 @@ public static class BossArea
         BossFightUIController ui = SceneBuilder.Add("BossFightUIController").GetComponent<BossFightUIController>();
         GameObject bar = SceneBuilder.Add("BossFightUIController/InfoBar", typeof(RectTransform), typeof(UITweenPosition));
         SceneBuilder.Set(ui, "BossFightInfoBars", new[] { bar.GetComponent<UITweenPosition>() });
-        GameObject hp = Add(bar, "HPInfo", typeof(RectTransform));
-        GameObject timer = Add(bar, "Timer", typeof(RectTransform));
+        GameObject hp = SceneBuilder.Add(bar, "HPInfo", typeof(RectTransform));
+        GameObject timer = SceneBuilder.Add(bar, "Timer", typeof(RectTransform));
         Texts(ui, hp, "CurrentHPText", "MaxHPText", "BossNameText");
         Texts(ui, timer, "TimeLimitMinText", "TimeLimitSecText");
-        SceneBuilder.Set(ui, "HPBarFilling", Add(hp, "HPBarFilling", typeof(Image)).GetComponent<Image>());
-        Add(bar, "PauseButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(controller.OnPauseButtonPressed);
+        SceneBuilder.Set(ui, "HPBarFilling", SceneBuilder.Add(hp, "HPBarFilling", typeof(Image)).GetComponent<Image>());
+        SceneBuilder.Add(bar, "PauseButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(controller.OnPauseButtonPressed);
         bar.SetActive(false);
         GameObject pointer = SceneBuilder.Add("BossFightUIController/BossLocationPointer");
         SceneBuilder.Set(ui, "BossLocationPointer", pointer);
-        SceneBuilder.Set(ui, "Pointers", Array.ConvertAll(new[] { "0", "1", "2" }, n => Add(pointer, n, typeof(Image)).GetComponent<Image>()));
+        SceneBuilder.Set(ui, "Pointers", Array.ConvertAll(new[] { "0", "1", "2" }, n => SceneBuilder.Add(pointer, n, typeof(Image)).GetComponent<Image>()));
         pointer.SetActive(false);
         SceneBuilder.Set(ui, "BackgroundObjects", new[] { SceneBuilder.Add("BossFightUIController/Background0"), SceneBuilder.Add("BossFightUIController/Background1") });
         GameObject message = SceneBuilder.Add("BossFightUIController/ResultMessage", typeof(RectTransform), typeof(GeneralPopupAnimation));
@@ -65,7 +63,7 @@ public static class BossArea
             Resources.RegisterPrefab("Prefab/Boss/" + name, () =>
             {
                 GameObject ufo = new GameObject(name);
-                Animator animator = Add(ufo, "Body", typeof(SpriteRenderer), typeof(Animator)).GetComponent<Animator>();
+                Animator animator = SceneBuilder.Add(ufo, "Body", typeof(SpriteRenderer), typeof(Animator)).GetComponent<Animator>();
                 animator.AddState("ufo_arrive", 1);
                 animator.AddState("ufo_idle", 1);
                 animator.AddState("ufo_hurt", 0.3f);
@@ -88,8 +86,8 @@ public static class BossArea
         Resources.RegisterPrefab("Prefab/BossFight/MissTimePunishment", () =>
         {
             GameObject go = new GameObject("MissTimePunishment", typeof(RectTransform), typeof(UITweenPosition));
-            Add(go, "Icon", typeof(Text));
-            Add(go, "Time", typeof(Text));
+            SceneBuilder.Add(go, "Icon", typeof(Text));
+            SceneBuilder.Add(go, "Time", typeof(Text));
             return go;
         });
 
@@ -105,13 +103,13 @@ public static class BossArea
         {
             GameObject popup = new GameObject("BossFightPausePopup", typeof(RectTransform), typeof(BossFightPausePopup));
             BossFightPausePopup pause = popup.GetComponent<BossFightPausePopup>();
-            GameObject main = Add(popup, "MainPage", typeof(RectTransform));
-            GameObject flee = Add(popup, "FleePage", typeof(RectTransform));
+            GameObject main = SceneBuilder.Add(popup, "MainPage", typeof(RectTransform));
+            GameObject flee = SceneBuilder.Add(popup, "FleePage", typeof(RectTransform));
             SceneBuilder.Set(pause, "mainPageGroup", main);
             SceneBuilder.Set(pause, "fleePageGroup", flee);
-            Add(main, "FleeButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(pause.DisplayFleePage);
-            Add(flee, "YesButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => BossFightController.Instance.BossSurvived());
-            Add(flee, "NoButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(pause.DisplayMainPage);
+            SceneBuilder.Add(main, "FleeButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(pause.DisplayFleePage);
+            SceneBuilder.Add(flee, "YesButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => BossFightController.Instance.BossSurvived());
+            SceneBuilder.Add(flee, "NoButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(pause.DisplayMainPage);
             flee.SetActive(false);
             SceneBuilder.AutoWire(popup);
             return popup;
@@ -129,34 +127,34 @@ public static class BossArea
         GameObject[] pages = new GameObject[3];
         string[] names = { "Info", "Song", "Force" };
         for (int i = 0; i < pages.Length; i++)
-            pages[i] = Add(Add(popup, names[i], typeof(RectTransform)), "Content", typeof(RectTransform));
+            pages[i] = SceneBuilder.Add(SceneBuilder.Add(popup, names[i], typeof(RectTransform)), "Content", typeof(RectTransform));
         SceneBuilder.Set(entry, "pageGroup", new[] { pages[0].transform.parent.gameObject, pages[1].transform.parent.gameObject, pages[2].transform.parent.gameObject });
         Texts(entry, pages[0], "stageText", "bossNameText", "hpText", "timeText", "rewardText");
-        SceneBuilder.Set(entry, "weaknessText", Add(pages[0], "Weakness", typeof(Text)).GetComponent<Text>());
-        GameObject songBonus = Add(pages[0], "songBonusObject");
-        Add(songBonus, "Text", typeof(Text));
+        SceneBuilder.Set(entry, "weaknessText", SceneBuilder.Add(pages[0], "Weakness", typeof(Text)).GetComponent<Text>());
+        GameObject songBonus = SceneBuilder.Add(pages[0], "songBonusObject");
+        SceneBuilder.Add(songBonus, "Text", typeof(Text));
         SceneBuilder.Set(entry, "songBonusObject", songBonus);
 
         Texts(entry, pages[1], "musicTitleText", "musicArtistText", "musicMajorText");
-        GameObject cell = Add(popup, "SongCellTemplate", typeof(RectTransform), typeof(Button), typeof(BossFightSongCell));
+        GameObject cell = SceneBuilder.Add(popup, "SongCellTemplate", typeof(RectTransform), typeof(Button), typeof(BossFightSongCell));
         cell.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 100);
         cell.GetComponent<Button>().onClick.AddListener(cell.GetComponent<BossFightSongCell>().SelectSong);
         cell.SetActive(false);
         SceneBuilder.Set(entry, "songCell", cell.GetComponent<BossFightSongCell>());
-        SceneBuilder.Set(entry, "songTable", Add(pages[1], "SongTable", typeof(RectTransform), typeof(Tacticsoft.TableView)).GetComponent<Tacticsoft.TableView>());
+        SceneBuilder.Set(entry, "songTable", SceneBuilder.Add(pages[1], "SongTable", typeof(RectTransform), typeof(Tacticsoft.TableView)).GetComponent<Tacticsoft.TableView>());
 
-        Add(pages[2], "PopulationIcon", typeof(RectTransform));
-        SceneBuilder.Set(entry, "populationText", new[] { Add(pages[2], "Population0", typeof(Text)).GetComponent<Text>(), Add(pages[2], "Population1", typeof(Text)).GetComponent<Text>() });
+        SceneBuilder.Add(pages[2], "PopulationIcon", typeof(RectTransform));
+        SceneBuilder.Set(entry, "populationText", new[] { SceneBuilder.Add(pages[2], "Population0", typeof(Text)).GetComponent<Text>(), SceneBuilder.Add(pages[2], "Population1", typeof(Text)).GetComponent<Text>() });
 
-        GameObject next = Add(popup, "nextButton", typeof(Image), typeof(Button));
+        GameObject next = SceneBuilder.Add(popup, "nextButton", typeof(Image), typeof(Button));
         next.GetComponent<Button>().onClick.AddListener(entry.OnNextClicked);
         SceneBuilder.Set(entry, "nextButton", next.GetComponent<Button>());
-        SceneBuilder.Set(entry, "nextButtonText", Add(next, "Text", typeof(Text), typeof(Localize)).GetComponent<Localize>());
-        GameObject back = Add(popup, "backButton", typeof(Image), typeof(Button));
+        SceneBuilder.Set(entry, "nextButtonText", SceneBuilder.Add(next, "Text", typeof(Text), typeof(Localize)).GetComponent<Localize>());
+        GameObject back = SceneBuilder.Add(popup, "backButton", typeof(Image), typeof(Button));
         back.GetComponent<Button>().onClick.AddListener(entry.OnPreviousClicked);
         SceneBuilder.Set(entry, "backButton", back);
         SceneBuilder.Set(entry, "buttonSprite", new[] { Resources.Load<Sprite>("Sprites/BossFight/button_0"), Resources.Load<Sprite>("Sprites/BossFight/button_1") });
-        SceneBuilder.Set(entry, "RecordButtonIcons", new[] { Add(popup, "RecordOn"), Add(popup, "RecordOff") });
+        SceneBuilder.Set(entry, "RecordButtonIcons", new[] { SceneBuilder.Add(popup, "RecordOn"), SceneBuilder.Add(popup, "RecordOff") });
         SceneBuilder.AutoWire(popup);
         return popup;
     }
@@ -169,13 +167,6 @@ public static class BossArea
     static void Texts(Component owner, GameObject parent, params string[] fields)
     {
         foreach (string field in fields)
-            SceneBuilder.Set(owner, field, Add(parent, field, typeof(Text)).GetComponent<Text>());
-    }
-
-    static GameObject Add(GameObject parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name, components);
-        go.transform.SetParent(parent.transform, false);
-        return go;
+            SceneBuilder.Set(owner, field, SceneBuilder.Add(parent, field, typeof(Text)).GetComponent<Text>());
     }
 }

@@ -2,12 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// The Economy area's objects in the InGame scene and its prefabs, plainest form (blank art):
-/// ActionController (with its three tap points), the game Timer, SoundManager, the tap boost's
-/// stat texts and countdown bars, the base upgrade rows, the investment view with a cell per
-/// building and the planet reset button, the offline bonus popup.
-/// </summary>
+/// <summary>The Economy area's objects in the InGame scene and its prefabs, plainest form (blank art).</summary>
 public static class EconomyArea
 {
     public const string OfflineBonusPrefab = "Popups/OfflineBonus";
@@ -89,11 +84,9 @@ public static class EconomyArea
         {
             GameObject popup = new GameObject("OfflineBonus");
             OfflineBonus offlineBonus = popup.AddComponent<OfflineBonus>();
-            GameObject collect = new GameObject("Button_Collect");
-            collect.transform.SetParent(popup.transform, false);
-            offlineBonus.Button_Collect = collect.AddComponent<RectTransform>();
-            collect.AddComponent<Image>();
-            collect.AddComponent<Button>().onClick.AddListener(offlineBonus.CollectOfflineBonus);
+            GameObject collect = SceneBuilder.Add(popup, "Button_Collect", typeof(RectTransform), typeof(Image), typeof(Button));
+            offlineBonus.Button_Collect = collect.GetComponent<RectTransform>();
+            collect.GetComponent<Button>().onClick.AddListener(offlineBonus.CollectOfflineBonus);
             SceneBuilder.AutoWire(popup);
             return popup;
         });

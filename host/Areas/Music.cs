@@ -4,14 +4,9 @@ using Tacticsoft;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// The Music area's objects in the InGame scene and its prefabs, plainest form (blank art).
-/// </summary>
+/// <summary>The Music area's objects in the InGame scene and its prefabs, plainest form (blank art).</summary>
 public static class MusicArea
 {
-    public const string MusicPlayerPopupPath = "Popups/MusicPlayerPopup";
-    public const string ItunesPreviewPopupPath = "Popups/ItunesPreviewPopup";
-
     public static void BuildInGame()
     {
         SceneBuilder.Add("MusicPlayerNew", typeof(MusicPlayerNew));
@@ -44,14 +39,11 @@ public static class MusicArea
         button.GetComponent<Button>().onClick.AddListener(delegate { MusicPlayerNew.Instance.ShowMusicPlayer(); });
     }
 
-    /// <summary>
-    /// The two music popups, under the paths PopupManager's prefabs are loaded from (these builders
-    /// replace the plain ones registered before).
-    /// </summary>
+    /// <summary>The two music popups, under the paths PopupManager's prefabs are loaded from.</summary>
     public static void RegisterPrefabs()
     {
-        Resources.RegisterPrefab(MusicPlayerPopupPath, BuildMusicPlayerPopup);
-        Resources.RegisterPrefab(ItunesPreviewPopupPath, BuildItunesPreviewPopup);
+        Resources.RegisterPrefab("Popups/MusicPlayerPopup", BuildMusicPlayerPopup);
+        Resources.RegisterPrefab("Popups/ItunesPreviewPopup", BuildItunesPreviewPopup);
     }
 
     /// <summary>
@@ -67,7 +59,7 @@ public static class MusicArea
         SceneBuilder.Set(popup, "_strSongTable", Table(root, "TopSongs"));
         SceneBuilder.Set(popup, "_recommendedSongTable", Table(root, "HotTracks"));
 
-        GameObject cells = Child(root, "Cells");
+        GameObject cells = SceneBuilder.Add(root, "Cells");
         cells.SetActive(false);
         SceneBuilder.Set(popup, "_libSongTableCell", Cell(cells, "LibraryCell", typeof(LibraryMusicViewCell)));
         SceneBuilder.Set(popup, "_strSongTableCell", Cell(cells, "TopSongCell", typeof(ItunesMusicViewCell)));
@@ -80,13 +72,13 @@ public static class MusicArea
         SceneBuilder.Set(popup, "ourLikesButton", TabButton(root, "HotTracksButton", popup.ShowHotTracks));
 
         // The tabs show once the player taps the decoration that stands in their place.
-        GameObject decoration = Child(root, "decoration");
+        GameObject decoration = SceneBuilder.Add(root, "decoration");
         decoration.AddComponent<Toggle>().onValueChanged.AddListener(popup.ShowTopButtons);
         SceneBuilder.Set(popup, "decoration", decoration);
 
-        GameObject search = Child(root, "Search");
-        popup.SearchBar = Child(search, "SearchBar").AddComponent<InputField>();
-        popup.SearchBar.textComponent = Child(popup.SearchBar.gameObject, "Text").AddComponent<Text>();
+        GameObject search = SceneBuilder.Add(root, "Search");
+        popup.SearchBar = SceneBuilder.Add(search, "SearchBar").AddComponent<InputField>();
+        popup.SearchBar.textComponent = SceneBuilder.Add(popup.SearchBar.gameObject, "Text").AddComponent<Text>();
 
         SceneBuilder.AutoWire(root);
         return root;
@@ -94,17 +86,17 @@ public static class MusicArea
 
     static TableView Table(GameObject root, string name)
     {
-        GameObject table = Child(Child(root, name), "Table");
+        GameObject table = SceneBuilder.Add(root, name + "/Table");
         table.AddComponent<RectTransform>().sizeDelta = new Vector2(600, 800);
         ScrollRect scrollRect = table.AddComponent<ScrollRect>();
-        GameObject content = Child(table, "Content");
+        GameObject content = SceneBuilder.Add(table, "Content");
         scrollRect.content = content.AddComponent<RectTransform>();
         return table.AddComponent<TableView>();
     }
 
     static TableViewCell Cell(GameObject parent, string name, System.Type type)
     {
-        GameObject cell = Child(parent, name);
+        GameObject cell = SceneBuilder.Add(parent, name);
         cell.AddComponent<RectTransform>().sizeDelta = new Vector2(600, 100);
         TableViewCell component = (TableViewCell)cell.AddComponent(type);
         KeyField(component, cell);
@@ -119,9 +111,9 @@ public static class MusicArea
             // The chart ranks inside their badges.
             foreach (string badge in new[] { "starBadge", "triangleBadge" })
             {
-                GameObject badgeObject = Child(cell, badge);
+                GameObject badgeObject = SceneBuilder.Add(cell, badge);
                 SceneBuilder.Set(component, badge, badgeObject);
-                SceneBuilder.Set(component, badge + "Rank", Child(badgeObject, badge + "Rank").AddComponent<Text>());
+                SceneBuilder.Set(component, badge + "Rank", SceneBuilder.Add(badgeObject, badge + "Rank").AddComponent<Text>());
             }
         }
         return component;
@@ -129,53 +121,39 @@ public static class MusicArea
 
     static GameObject TabButton(GameObject root, string name, UnityEngine.Events.UnityAction action)
     {
-        GameObject button = Child(Child(root, "Tabs"), name);
+        GameObject button = SceneBuilder.Add(root, "Tabs/" + name);
         button.AddComponent<Button>().onClick.AddListener(action);
         return button;
     }
 
-    /// <summary>
-    /// The song's name, artist, cover and key, and the back button.
-    /// </summary>
+    /// <summary>The song's name, artist, cover and key, and the back button.</summary>
     static GameObject BuildItunesPreviewPopup()
     {
         GameObject root = new GameObject("ItunesPreviewPopup");
         ItunesPreviewPopup popup = root.AddComponent<ItunesPreviewPopup>();
         SceneBuilder.Set(popup, "songNameTransform", TextChild(root, "SongName"));
         SceneBuilder.Set(popup, "artistNameTransform", TextChild(root, "ArtistName"));
-        GameObject album = Child(root, "AlbumImage");
+        GameObject album = SceneBuilder.Add(root, "AlbumImage");
         album.AddComponent<Image>();
         SceneBuilder.Set(popup, "albumImage", album.GetComponent<RectTransform>());
         KeyField(popup, root);
-        Child(root, "BackButton").AddComponent<Button>().onClick.AddListener(popup.OnBackButtonPress);
+        SceneBuilder.Add(root, "BackButton").AddComponent<Button>().onClick.AddListener(popup.OnBackButtonPress);
         SceneBuilder.AutoWire(root);
         return root;
     }
 
-    /// <summary>
-    /// The key's label ("major") inside the field that shows or hides it.
-    /// </summary>
+    /// <summary>The key's label ("major") inside the field that shows or hides it.</summary>
     static void KeyField(Component component, GameObject parent)
     {
-        GameObject keyField = Child(parent, "keyField");
+        GameObject keyField = SceneBuilder.Add(parent, "keyField");
         SceneBuilder.Set(component, "keyField", keyField);
-        SceneBuilder.Set(component, "major", Child(keyField, "major").AddComponent<Text>());
+        SceneBuilder.Set(component, "major", SceneBuilder.Add(keyField, "major").AddComponent<Text>());
     }
 
     static RectTransform TextChild(GameObject root, string name)
     {
-        GameObject child = Child(root, name);
+        GameObject child = SceneBuilder.Add(root, name);
         child.AddComponent<Text>();
         return child.GetComponent<RectTransform>();
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        Transform existing = parent.transform.Find(name);
-        if (existing != null)
-            return existing.gameObject;
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -69,9 +68,7 @@ public static class PlanetArea
         SceneBuilder.Set(style, "styleRenderers", new[] { body.GetComponent<SpriteRenderer>() });
     }
 
-    /// <summary>
-    /// A building's Animator: idle first (the default), spawn/start/upgrade go back to idle at their end.
-    /// </summary>
+    /// <summary>A building's Animator: idle first (the default), spawn/start/upgrade go back to idle at their end.</summary>
     static Animator BuildingAnimator(GameObject go)
     {
         Animator animator = go.AddComponent<Animator>();
@@ -98,8 +95,8 @@ public static class PlanetArea
     {
         GameObject go = BuildingPrefab(name);
         BaseBuilding building = go.AddComponent<BaseBuilding>();
-        building.baseChord = Child(go, "BaseChord");
-        building.chordTextObject = Child(building.baseChord, "ChordText", typeof(TextMesh));
+        building.baseChord = SceneBuilder.Add(go, "BaseChord");
+        building.chordTextObject = SceneBuilder.Add(building.baseChord, "ChordText", typeof(TextMesh));
         building.chordText = building.chordTextObject.GetComponent<TextMesh>();
         building.baseChord.SetActive(false);
         building.chordTextObject.SetActive(false);
@@ -109,7 +106,7 @@ public static class PlanetArea
     static GameObject UpgradeEffectPrefab()
     {
         GameObject go = new GameObject("UpgradeEffect");
-        GameObject effect = Child(go, "Effect", typeof(SpriteRenderer));
+        GameObject effect = SceneBuilder.Add(go, "Effect", typeof(SpriteRenderer));
         Animator animator = effect.AddComponent<Animator>();
         animator.AddState("Finished", 0f);
         animator.AddState("Animation_Upgrade", 1f);
@@ -120,7 +117,7 @@ public static class PlanetArea
     static GameObject PeoplePrefab()
     {
         GameObject go = new GameObject("People");
-        Child(go, "Body", typeof(SkeletonAnimation));
+        SceneBuilder.Add(go, "Body", typeof(SkeletonAnimation));
         return go;
     }
     #endregion
@@ -152,14 +149,14 @@ public static class PlanetArea
         WarningController warning = SceneBuilder.Add("WarningController", typeof(WarningController)).GetComponent<WarningController>();
         SceneBuilder.Set(warning, "warning", SceneBuilder.Add("WarningController/Warning"));
         SceneBuilder.Set(warning, "icon", SceneBuilder.Add("WarningController/Warning/Icon", typeof(Image)).GetComponent<Image>());
-        SceneBuilder.Set(warning, "sprites", Sprites("Sprites/UFO/Warning_", 2));
+        SceneBuilder.Set(warning, "sprites", SceneBuilder.Sprites("Sprites/UFO/Warning_", 2));
         SceneBuilder.Find("WarningController/Warning").SetActive(false);
     }
 
     static GameObject TapEffectPrefab(string name)
     {
         GameObject go = new GameObject(name, typeof(SpriteRenderer));
-        Child(go, "Text", typeof(TextMesh));
+        SceneBuilder.Add(go, "Text", typeof(TextMesh));
         return go;
     }
     #endregion
@@ -178,8 +175,8 @@ public static class PlanetArea
         SceneBuilder.Set(ufo, "glow", SceneBuilder.Add("UFO/UfoTransform/Glow"));
         SceneBuilder.Set(ufo, "ufoPictureObject", SceneBuilder.Add("UFO/UfoTransform/UfoImage/Picture", typeof(SpriteRenderer)));
         SceneBuilder.Set(ufo, "ufoPicture", SceneBuilder.Find("UFO/UfoTransform/UfoImage/Picture").GetComponent<SpriteRenderer>());
-        SceneBuilder.Set(ufo, "uiSprites", Sprites("Sprites/UFO/UFO_", 2));
-        ufo.rewardIcons = Sprites("Sprites/UFO/Reward_", 6);
+        SceneBuilder.Set(ufo, "uiSprites", SceneBuilder.Sprites("Sprites/UFO/UFO_", 2));
+        ufo.rewardIcons = SceneBuilder.Sprites("Sprites/UFO/Reward_", 6);
         // The saucer bobs up and down once a second; it flees ever faster.
         ufo.animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
         ufo.fleeCurve = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 2, 2));
@@ -197,7 +194,7 @@ public static class PlanetArea
     static void BuildFortune()
     {
         Fortune fortune = SceneBuilder.Add("Fortune", typeof(Fortune)).GetComponent<Fortune>();
-        fortune.DiskIconSprite = Sprites("Sprites/Fortune/Disk_", EventCardIcons);
+        fortune.DiskIconSprite = SceneBuilder.Sprites("Sprites/Fortune/Disk_", EventCardIcons);
 
         // The fortune button: pressing it opens the popup and hides the button.
         GameObject button = SceneBuilder.Add("FortuneButton", typeof(Image), typeof(Button));
@@ -269,11 +266,7 @@ public static class PlanetArea
         SceneBuilder.Add("CasinoView/PremiumJukeBoxButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(casino.OpenPremiumJukeBox);
     }
 
-    /// <summary>
-    /// The jukebox popup: three boxes (free, standard, premium), each with its Animator (idle, draw,
-    /// drawing, reward), its disk and its pressable area, and a close button that is hidden while a
-    /// spin runs.
-    /// </summary>
+    /// <summary>The jukebox popup: three boxes (free, standard, premium), each with its Animator, disk and pressable area.</summary>
     static GameObject JukeBoxPrefab()
     {
         GameObject go = new GameObject("JukeBox", typeof(RectTransform));
@@ -283,13 +276,13 @@ public static class PlanetArea
         jukeBox.DiskIconImage = new Image[JukeBoxes];
         jukeBox.Anim = new Animator[JukeBoxes];
         jukeBox.BoxRandom = new JukeBoxRandom[JukeBoxes];
-        jukeBox.DiskIconSprite = Sprites("Sprites/JukeBox/Disk_", 4);
-        jukeBox.FreeSpin = Sprites("Sprites/JukeBox/FreeSpin_", SpinIcons);
-        jukeBox.PremiumSpin = Sprites("Sprites/JukeBox/PremiumSpin_", SpinIcons);
+        jukeBox.DiskIconSprite = SceneBuilder.Sprites("Sprites/JukeBox/Disk_", 4);
+        jukeBox.FreeSpin = SceneBuilder.Sprites("Sprites/JukeBox/FreeSpin_", SpinIcons);
+        jukeBox.PremiumSpin = SceneBuilder.Sprites("Sprites/JukeBox/PremiumSpin_", SpinIcons);
         for (int i = 0; i < JukeBoxes; i++)
         {
             string prefix = "Animation_jukebox0" + (i + 1);
-            GameObject box = Child(go, "JukeBox" + i, typeof(RectTransform));
+            GameObject box = SceneBuilder.Add(go, "JukeBox" + i, typeof(RectTransform));
             Animator animator = box.AddComponent<Animator>();
             animator.AddState(prefix + "_idle", 1f);
             animator.AddState(prefix + "_draw", 1f);
@@ -299,48 +292,33 @@ public static class PlanetArea
             animator.AddState(prefix + "_reward", 0.5f);
             JukeBoxRandom random = box.AddComponent<JukeBoxRandom>();
             random.DiskIconSprite = jukeBox.DiskIconSprite;
-            random.DiskIconImage = Child(box, "SideDisk", typeof(Image)).GetComponent<Image>();
-            jukeBox.DiskIconImage[i] = Child(box, "Disk", typeof(Image)).GetComponent<Image>();
+            random.DiskIconImage = SceneBuilder.Add(box, "SideDisk", typeof(Image)).GetComponent<Image>();
+            jukeBox.DiskIconImage[i] = SceneBuilder.Add(box, "Disk", typeof(Image)).GetComponent<Image>();
             jukeBox.Anim[i] = animator;
             jukeBox.BoxRandom[i] = random;
             jukeBox.JukeBoxObject[i] = box;
             box.SetActive(false);
 
-            GameObject area = Child(go, "DetectArea" + i, typeof(RectTransform), typeof(Image), typeof(JukeBoxEventListener));
+            GameObject area = SceneBuilder.Add(go, "DetectArea" + i, typeof(RectTransform), typeof(Image), typeof(JukeBoxEventListener));
             JukeBoxEventListener listener = area.GetComponent<JukeBoxEventListener>();
             listener.juke = jukeBox;
-            listener.shadow = Child(area, "Shadow", typeof(Image));
+            listener.shadow = SceneBuilder.Add(area, "Shadow", typeof(Image));
             listener.shadow.SetActive(false);
             jukeBox.JukeBoxDetectArea[i] = area;
             area.SetActive(false);
         }
-        GameObject close = Child(go, "CloseButton", typeof(Image), typeof(Button));
+        GameObject close = SceneBuilder.Add(go, "CloseButton", typeof(Image), typeof(Button));
         close.GetComponent<Button>().onClick.AddListener(jukeBox.CloseThisPopup);
-        GameObject rewardList = Child(go, "RewardListButton", typeof(Image), typeof(Button));
+        GameObject rewardList = SceneBuilder.Add(go, "RewardListButton", typeof(Image), typeof(Button));
         rewardList.GetComponent<Button>().onClick.AddListener(jukeBox.OpenRewardList);
         jukeBox.DetectArea = new[] { close, rewardList };
-        jukeBox.GemText = Child(go, "GemText", typeof(Text)).GetComponent<Text>();
-        SceneBuilder.Set(jukeBox, "PremiumSpinPriceTag", Child(go, "PremiumSpinPriceTag", typeof(Text)).GetComponent<Text>());
+        jukeBox.GemText = SceneBuilder.Add(go, "GemText", typeof(Text)).GetComponent<Text>();
+        SceneBuilder.Set(jukeBox, "PremiumSpinPriceTag", SceneBuilder.Add(go, "PremiumSpinPriceTag", typeof(Text)).GetComponent<Text>());
         return go;
     }
     #endregion
 
     #region Helpers
-    static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name, components);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static Sprite[] Sprites(string path, int count)
-    {
-        Sprite[] sprites = new Sprite[count];
-        for (int i = 0; i < count; i++)
-            sprites[i] = Resources.Load(path + i, typeof(Sprite)) as Sprite;
-        return sprites;
-    }
-
     static Image[] Images(string path, int count)
     {
         Image[] images = new Image[count];

@@ -2,21 +2,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-/// <summary>
-/// The Services area's objects in the InGame scene and its prefabs, plainest form (blank art):
-/// tasks and achievements, game services and cloud save, Facebook's leaderboard and daily reward,
-/// the store's tabs, settings, notifications and sharing.
-/// </summary>
+/// <summary>The Services area's objects in the InGame scene and its prefabs, plainest form (blank art).</summary>
 public static class ServicesArea
 {
-    public const string SettingPopupPath = "Popups/SettingPopup";
-    public const string ShareSelfiePath = "Prefab/ShareSelfie";
-
     public static void BuildInGame()
     {
-        NativeNotification.Install();
-        NativeShare.Install();
-
         // queued by GameController at start (the scene's other service controllers are roots of
         // their own, made by Scenes)
         SceneBuilder.Add("AchievementController", typeof(AchievementController));
@@ -31,14 +21,12 @@ public static class ServicesArea
         BuildSharing();
         BuildAchievements();
         BuildStore();
-
-        SceneBuilder.AutoWire(SceneBuilder.Find("ServicesUI"));
     }
 
     public static void RegisterPrefabs()
     {
-        Resources.RegisterPrefab(SettingPopupPath, BuildSettingPopup);
-        Resources.RegisterPrefab(ShareSelfiePath, BuildShareSelfie);
+        Resources.RegisterPrefab("Popups/SettingPopup", BuildSettingPopup);
+        Resources.RegisterPrefab("Prefab/ShareSelfie", BuildShareSelfie);
     }
 
     #region Scene
@@ -64,27 +52,25 @@ public static class ServicesArea
         LeaderBoard leaderBoard = board.GetComponent<LeaderBoard>();
 
         GameObject cell = SceneBuilder.Add("ServicesUI/LeaderBoard/RankingCell", typeof(PlayerRankingCell));
-        SceneBuilder.Set(cell.GetComponent<PlayerRankingCell>(), "cellStyle", Sprites("Ranking/CellStyle", 3));
+        SceneBuilder.Set(cell.GetComponent<PlayerRankingCell>(), "cellStyle", SceneBuilder.Sprites("Ranking/CellStyle_", 3));
         cell.SetActive(false);
         SceneBuilder.Set(leaderBoard, "rankingCell", cell.GetComponent<PlayerRankingCell>());
         SceneBuilder.Set(leaderBoard, "rankingContent", SceneBuilder.Add("ServicesUI/LeaderBoard/RankingContent").transform);
 
         GameObject reward = SceneBuilder.Add("ServicesUI/LeaderBoard/RewardButton", typeof(Image), typeof(RewardButton));
         SceneBuilder.Set(reward.GetComponent<RewardButton>(), "button", reward.GetComponent<Image>());
-        SceneBuilder.Set(reward.GetComponent<RewardButton>(), "sprites", Sprites("Ranking/RewardButton", 2));
+        SceneBuilder.Set(reward.GetComponent<RewardButton>(), "sprites", SceneBuilder.Sprites("Ranking/RewardButton_", 2));
         SceneBuilder.Set(leaderBoard, "rewardButton", reward.GetComponent<RewardButton>());
 
         GameObject invite = AddButton("ServicesUI/LeaderBoard/InviteFriendButton", () => leaderBoard.OnClickInviteButton());
         invite.AddComponent<InviteFriendButton>();
-        SceneBuilder.Set(invite.GetComponent<InviteFriendButton>(), "iconSprites", Sprites("Ranking/InviteIcon", 2));
+        SceneBuilder.Set(invite.GetComponent<InviteFriendButton>(), "iconSprites", SceneBuilder.Sprites("Ranking/InviteIcon_", 2));
         GameObject inviteLabel = SceneBuilder.Add("ServicesUI/LeaderBoard/InviteFriendButton/Label", typeof(Text), typeof(CalviNor.Localize));
         SceneBuilder.Set(invite.GetComponent<InviteFriendButton>(), "localizeScript", inviteLabel.GetComponent<CalviNor.Localize>());
         SceneBuilder.Set(leaderBoard, "inviteFriendButton", invite.GetComponent<InviteFriendButton>());
     }
 
-    /// <summary>
-    /// The share button is the one GameStartController shows with the main interface.
-    /// </summary>
+    /// <summary>The share button is the one GameStartController shows with the main interface.</summary>
     static void BuildSharing()
     {
         SceneBuilder.Add("ServicesUI/SocialNetworkWrapper", typeof(SocialNetworkWrapper));
@@ -94,72 +80,52 @@ public static class ServicesArea
         shareButton.SetActive(false);
     }
 
-    /// <summary>
-    /// The achievements page's two tabs on Scenes' AchievementViewSwitcher (the canvas's Toggles): achievements, patterns.
-    /// </summary>
+    /// <summary>The achievements page's tabs on Scenes' AchievementViewSwitcher (the canvas's Toggles).</summary>
     static void BuildAchievements()
     {
-        const string strip = "MainUIController/MainCanvas/Toggles";
-        AchievementViewSwitcher switcher = SceneBuilder.Add(strip).GetComponent<AchievementViewSwitcher>();
-        AchievementView.AchievementContent[] contents = { AchievementView.AchievementContent.Achievements, AchievementView.AchievementContent.Patterns };
-        Toggle[] toggles = new Toggle[contents.Length];
-        GameObject[] views = new GameObject[contents.Length];
-        // Tabs first: the pattern tutorial takes the strip's first two children as its toggles.
-        for (int i = 0; i < contents.Length; i++)
-        {
-            toggles[i] = SceneBuilder.Add(strip + "/" + contents[i] + "Tab", typeof(RectTransform), typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
-            toggles[i].isOn = i == 0;
-        }
-        for (int i = 0; i < contents.Length; i++)
-        {
-            views[i] = TableTab<AchievementView, AchievementCell>(strip + "/" + contents[i] + "View", "achievementCell");
-            SceneBuilder.Set(views[i].GetComponent<AchievementView>(), "content", contents[i]);
-            views[i].SetActive(i == 0);
-        }
-        switcher.Toggles = toggles;
-        SceneBuilder.Set(switcher, "Views", views);
+        Tabs<AchievementView, AchievementCell>("MainUIController/MainCanvas/Toggles", "achievementCell", new[] { "Achievements", "Patterns" },
+            AchievementView.AchievementContent.Achievements, AchievementView.AchievementContent.Patterns);
+    }
+
+    /// <summary>The store page's tabs on Ui's switcher; the gems tab has the restore button.</summary>
+    static void BuildStore()
+    {
+        const string strip = "MenuController/Pages/Purchase/StoreTabs";
+        GameObject[] views = Tabs<StoreView, StoreCell>(strip, "storeCell", new[] { "Gems", "SuperCharges", "Exchange" },
+            StoreView.StoreContent.Gems, StoreView.StoreContent.SuperCharge, StoreView.StoreContent.Exchange);
+        StoreView gems = views[0].GetComponent<StoreView>();
+        AddButton(strip + "/GemsView/Restore", () => gems.RestorePurchase());
     }
 
     /// <summary>
-    /// The store page's tabs (Ui's switcher): gem packages with the restore button, supercharges,
-    /// and the exchanges tab added here.
+    /// The switcher's tabs, the first one on: the toggles first (the pattern tutorial takes the strip's first two
+    /// children as its toggles), then per tab a view: its data source V showing contents[i], a TableView and
+    /// the cell template C (inactive).
     /// </summary>
-    static void BuildStore()
+    static GameObject[] Tabs<V, C>(string strip, string cellField, string[] names, params object[] contents) where V : Component where C : Component
     {
-        const string tabs = "MenuController/Pages/Purchase/StoreTabs";
-        TableViewSwitcher switcher = SceneBuilder.Add(tabs).GetComponent<TableViewSwitcher>();
-        string[] names = { "Gems", "SuperCharges", "Exchange" };
-        StoreView.StoreContent[] contents = { StoreView.StoreContent.Gems, StoreView.StoreContent.SuperCharge, StoreView.StoreContent.Exchange };
+        TableViewSwitcher switcher = SceneBuilder.Find(strip).GetComponent<TableViewSwitcher>();
         Toggle[] toggles = new Toggle[names.Length];
         GameObject[] views = new GameObject[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
-            toggles[i] = SceneBuilder.Add(tabs + "/" + names[i] + "Tab", typeof(RectTransform), typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
+            toggles[i] = SceneBuilder.Add(strip + "/" + names[i] + "Tab", typeof(RectTransform), typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
             toggles[i].isOn = i == 0;
-            views[i] = TableTab<StoreView, StoreCell>(tabs + "/" + names[i] + "View", "storeCell");
-            SceneBuilder.Set(views[i].GetComponent<StoreView>(), "content", contents[i]);
+        }
+        for (int i = 0; i < names.Length; i++)
+        {
+            string path = strip + "/" + names[i] + "View";
+            views[i] = SceneBuilder.Add(path, typeof(V));
+            SceneBuilder.Set(views[i].GetComponent<V>(), "content", contents[i]);
+            SceneBuilder.Set(views[i].GetComponent<V>(), "tableView", SceneBuilder.Add(path + "/Table", typeof(Tacticsoft.TableView)).GetComponent<Tacticsoft.TableView>());
+            GameObject cell = SceneBuilder.Add(path + "/CellTemplate", typeof(RectTransform), typeof(C));
+            cell.SetActive(false);
+            SceneBuilder.Set(views[i].GetComponent<V>(), cellField, cell.GetComponent<C>());
             views[i].SetActive(i == 0);
         }
         switcher.Toggles = toggles;
         SceneBuilder.Set(switcher, "Views", views);
-        StoreView gems = views[0].GetComponent<StoreView>();
-        AddButton(tabs + "/GemsView/Restore", () => gems.RestorePurchase());
-    }
-
-    /// <summary>
-    /// A tab: its data source V, a TableView and the cell template C (inactive) with its buy or
-    /// status parts.
-    /// </summary>
-    static GameObject TableTab<V, C>(string path, string cellField) where V : Component where C : Component
-    {
-        GameObject view = SceneBuilder.Add(path, typeof(V));
-        GameObject table = SceneBuilder.Add(path + "/Table", typeof(Tacticsoft.TableView));
-        SceneBuilder.Set(view.GetComponent<V>(), "tableView", table.GetComponent<Tacticsoft.TableView>());
-        GameObject cell = SceneBuilder.Add(path + "/CellTemplate", typeof(RectTransform), typeof(C));
-        SceneBuilder.AutoWire(cell);
-        cell.SetActive(false);
-        SceneBuilder.Set(view.GetComponent<V>(), cellField, cell.GetComponent<C>());
-        return view;
+        return views;
     }
     #endregion
 
@@ -168,11 +134,11 @@ public static class ServicesArea
     {
         GameObject popup = new GameObject("SettingPopup");
         popup.AddComponent<SettingMenu>();
-        GameObject settingView = Child(popup, "SettingView");
+        GameObject settingView = SceneBuilder.Add(popup, "SettingView");
         AddButton(settingView, "Sfx", () => SettingMenu.instance.SwitchSfx());
         AddButton(settingView, "Music", () => SettingMenu.instance.SwitchMusic());
         AddButton(settingView, "Notification", () => SettingMenu.instance.SwitchNotification());
-        SettingEventListener support = Child(settingView, "Support").AddComponent<SettingEventListener>();
+        SettingEventListener support = SceneBuilder.Add(settingView, "Support").AddComponent<SettingEventListener>();
         support.nowButton = NowButton.Setting;
         support.objectIndex = 0;
         AddButton(settingView, "Privacy", () => SettingMenu.instance.ShowPrivacyPolicy());
@@ -181,9 +147,9 @@ public static class ServicesArea
         AddButton(settingView, "FacebookPage", () => SettingMenu.instance.ShowFacebookPage());
         AddButton(settingView, "Guide", () => SettingMenu.instance.ShowGuideFromShortCut());
         AddButton(settingView, "Cloud", () => SettingMenu.instance.ShowCloudPageFromShortCut());
-        GameObject guideView = Child(popup, "GuideView");
+        GameObject guideView = SceneBuilder.Add(popup, "GuideView");
         AddButton(guideView, "Back", () => SettingMenu.instance.BackToSettingView());
-        GameObject cloudView = Child(popup, "CloudView");
+        GameObject cloudView = SceneBuilder.Add(popup, "CloudView");
         AddButton(cloudView, "Save", () => SettingMenu.instance.SaveToCloud());
         AddButton(cloudView, "Load", () => SettingMenu.instance.LoadFromCloud());
         AddButton(cloudView, "Back", () => SettingMenu.instance.BackToSettingView());
@@ -192,10 +158,10 @@ public static class ServicesArea
         SceneBuilder.Set(menu, "settingView", settingView);
         SceneBuilder.Set(menu, "guideView", guideView);
         SceneBuilder.Set(menu, "cloudView", cloudView);
-        SceneBuilder.Set(menu, "sfxStatus", Child(settingView, "Sfx/Status").AddComponent<Text>());
-        SceneBuilder.Set(menu, "musicStatus", Child(settingView, "Music/Status").AddComponent<Text>());
-        SceneBuilder.Set(menu, "notificationStatus", Child(settingView, "Notification/Status").AddComponent<Text>());
-        SceneBuilder.Set(menu, "lastCloudUpdate", Child(cloudView, "LastUpdate").AddComponent<Text>());
+        SceneBuilder.Set(menu, "sfxStatus", SceneBuilder.Add(settingView, "Sfx/Status").AddComponent<Text>());
+        SceneBuilder.Set(menu, "musicStatus", SceneBuilder.Add(settingView, "Music/Status").AddComponent<Text>());
+        SceneBuilder.Set(menu, "notificationStatus", SceneBuilder.Add(settingView, "Notification/Status").AddComponent<Text>());
+        SceneBuilder.Set(menu, "lastCloudUpdate", SceneBuilder.Add(cloudView, "LastUpdate").AddComponent<Text>());
         SceneBuilder.AutoWire(popup);
         guideView.SetActive(false);
         cloudView.SetActive(false);
@@ -207,12 +173,12 @@ public static class ServicesArea
         GameObject share = new GameObject("ShareSelfie");
         share.AddComponent<RectTransform>();
         ShareSelfieController controller = share.AddComponent<ShareSelfieController>();
-        GameObject frame = Child(share, "Frame");
-        SceneBuilder.Set(controller, "nameTextfield", Child(frame, "PlanetName").AddComponent<Text>());
-        SceneBuilder.Set(controller, "frameDissolve", Dissolve(Child(frame, "FrameDissolve")));
-        SceneBuilder.Set(controller, "flashScreen", Dissolve(Child(share, "Flash")));
+        GameObject frame = SceneBuilder.Add(share, "Frame");
+        SceneBuilder.Set(controller, "nameTextfield", SceneBuilder.Add(frame, "PlanetName").AddComponent<Text>());
+        SceneBuilder.Set(controller, "frameDissolve", Dissolve(SceneBuilder.Add(frame, "FrameDissolve")));
+        SceneBuilder.Set(controller, "flashScreen", Dissolve(SceneBuilder.Add(share, "Flash")));
         SceneBuilder.Set(controller, "frameObject", frame);
-        GameObject loading = Child(share, "Loading");
+        GameObject loading = SceneBuilder.Add(share, "Loading");
         SceneBuilder.Set(controller, "loadingObject", loading);
         frame.SetActive(false);
         loading.SetActive(false);
@@ -241,36 +207,9 @@ public static class ServicesArea
 
     static GameObject AddButton(GameObject parent, string name, UnityAction action)
     {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Image>();
-        go.AddComponent<Button>().onClick.AddListener(action);
+        GameObject go = SceneBuilder.Add(parent, name, typeof(Image), typeof(Button));
+        go.GetComponent<Button>().onClick.AddListener(action);
         return go;
-    }
-
-    /// <summary>The child at a '/'-path under parent, made with its parents if missing.</summary>
-    static GameObject Child(GameObject parent, string path)
-    {
-        Transform t = parent.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = t.Find(name);
-            if (child == null)
-            {
-                GameObject go = new GameObject(name);
-                go.transform.SetParent(t, false);
-                child = go.transform;
-            }
-            t = child;
-        }
-        return t.gameObject;
-    }
-
-    static Sprite[] Sprites(string path, int count)
-    {
-        Sprite[] sprites = new Sprite[count];
-        for (int i = 0; i < count; i++)
-            sprites[i] = Resources.Load(path + "_" + i, typeof(Sprite)) as Sprite;
-        return sprites;
     }
     #endregion
 }

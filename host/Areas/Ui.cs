@@ -4,12 +4,7 @@ using UnityEngine.UI;
 using CalviNor;
 using CalviNor.UIAnimation;
 
-/// <summary>
-/// The Ui area's objects in the InGame scene and its prefabs, plainest form (blank art): the main
-/// canvas (where tutorials show), the popup manager with the popup prefabs, the main menu with its
-/// pages, the top panel and right buttons that show and hide with the main interface, the touch
-/// blocker, and the tutorial entries.
-/// </summary>
+/// <summary>The Ui area's objects in the InGame scene and its prefabs, plainest form (blank art).</summary>
 public static class UiArea
 {
     public static void BuildInGame()
@@ -77,28 +72,8 @@ public static class UiArea
         SceneBuilder.Set(menu, "menuButtons", buttons);
         SceneBuilder.Set(menu, "menuAnimations", animations);
 
-        // The store page's tabs (gem packages first).
-        SceneBuilder.Set(menu, "storeViewSwitcher", BuildSwitcher("MenuController/Pages/Purchase/StoreTabs", "Gems", "SuperCharges"));
-    }
-
-    /// <summary>
-    /// A TableViewSwitcher on path: its toggles under it, and one view per toggle.
-    /// </summary>
-    static TableViewSwitcher BuildSwitcher(string path, params string[] tabs)
-    {
-        TableViewSwitcher switcher = SceneBuilder.Add(path, typeof(RectTransform), typeof(TableViewSwitcher)).GetComponent<TableViewSwitcher>();
-        Toggle[] toggles = new Toggle[tabs.Length];
-        GameObject[] views = new GameObject[tabs.Length];
-        for (int i = 0; i < tabs.Length; i++)
-        {
-            toggles[i] = SceneBuilder.Add(path + "/" + tabs[i] + "Tab", typeof(RectTransform), typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
-            toggles[i].isOn = i == 0;
-            views[i] = SceneBuilder.Add(path + "/" + tabs[i] + "View", typeof(RectTransform));
-            views[i].SetActive(i == 0);
-        }
-        switcher.Toggles = toggles;
-        SceneBuilder.Set(switcher, "Views", views);
-        return switcher;
+        // The store page's tab strip (Services adds the tabs).
+        SceneBuilder.Set(menu, "storeViewSwitcher", SceneBuilder.Add("MenuController/Pages/Purchase/StoreTabs", typeof(RectTransform), typeof(TableViewSwitcher)).GetComponent<TableViewSwitcher>());
     }
 
     static void SetTween(UITweener tween, Vector3 from, Vector3 to)
@@ -110,16 +85,12 @@ public static class UiArea
 
     public static void RegisterPrefabs()
     {
-        // Popups: the message popups are SimplePopups; the others carry their own popup class.
+        // Popups: the message popups are SimplePopups (the setting, music, preview and boss popups are other areas').
         foreach (string name in new[] { "SimplePopup", "DrawResultPopup", "RewardListPopup", "VideoOfferPopup", "BossFightResultPopup" })
-            RegisterPopup(name, typeof(SimplePopup));
-        RegisterPopup("SettingPopup", typeof(SettingMenu));
-        RegisterPopup("ItunesPreviewPopup", typeof(ItunesPreviewPopup));
-        RegisterPopup("MusicPlayerPopup", typeof(MusicPlayerPopUp));
-        RegisterPopup("BossFightPausePopup", typeof(BossFightPausePopup));
+            RegisterPlain("Popups/", name, typeof(SimplePopup));
 
         // Tutorial entries: dialog text, continue button, highlight (frame and arrow).
-        RegisterTutorialEntry("SimpleTutorialEntry", typeof(SimpleTutorialEntry));
+        RegisterPlain("Tutorial/", "SimpleTutorialEntry", typeof(SimpleTutorialEntry));
         Resources.RegisterPrefab("Tutorial/BossFightTutorialEntry", () =>
         {
             GameObject entry = new GameObject("BossFightTutorialEntry", typeof(RectTransform), typeof(BossFightTutorialEntry));
@@ -136,11 +107,7 @@ public static class UiArea
             // One tap indicator per step of the entry's pattern (8).
             TapCountAnimation[] indicators = new TapCountAnimation[8];
             for (int i = 0; i < indicators.Length; i++)
-            {
-                GameObject indicator = new GameObject("TapCount" + i, typeof(RectTransform), typeof(Image), typeof(TapCountAnimation));
-                indicator.transform.SetParent(entry.transform, false);
-                indicators[i] = indicator.GetComponent<TapCountAnimation>();
-            }
+                indicators[i] = SceneBuilder.Add(entry, "TapCount" + i, typeof(RectTransform), typeof(Image), typeof(TapCountAnimation)).GetComponent<TapCountAnimation>();
             SceneBuilder.Set(entry.GetComponent<TapWithPatternsTutorialEntry>(), "tapCountAnimation", indicators);
             SceneBuilder.AutoWire(entry);
             ((GameObject)SceneBuilder.Get(entry.GetComponentInChildren<HighlightButton>(true), "frame")).AddComponent<RectTransform>();
@@ -151,28 +118,17 @@ public static class UiArea
     /// <summary>The guide finger template the tap tutorials place on the canvas (a UI object).</summary>
     static void AddGuideFinger(GameObject entry)
     {
-        GameObject finger = new GameObject("tapWithBeatGuiding", typeof(RectTransform), typeof(Image));
-        finger.transform.SetParent(entry.transform, false);
-        SceneBuilder.Set(entry.GetComponent<SimpleTutorialEntry>(), "tapWithBeatGuiding", finger);
+        SceneBuilder.Set(entry.GetComponent<SimpleTutorialEntry>(), "tapWithBeatGuiding", SceneBuilder.Add(entry, "tapWithBeatGuiding", typeof(RectTransform), typeof(Image)));
     }
 
-    static void RegisterPopup(string name, Type popupType)
+    /// <summary>A prefab at folder + name: a UI object with the component, its references auto-wired.</summary>
+    static void RegisterPlain(string folder, string name, Type component)
     {
-        Resources.RegisterPrefab("Popups/" + name, () =>
+        Resources.RegisterPrefab(folder + name, () =>
         {
-            GameObject popup = new GameObject(name, typeof(RectTransform), popupType);
-            SceneBuilder.AutoWire(popup);
-            return popup;
-        });
-    }
-
-    static void RegisterTutorialEntry(string name, Type entryType)
-    {
-        Resources.RegisterPrefab("Tutorial/" + name, () =>
-        {
-            GameObject entry = new GameObject(name, typeof(RectTransform), entryType);
-            SceneBuilder.AutoWire(entry);
-            return entry;
+            GameObject go = new GameObject(name, typeof(RectTransform), component);
+            SceneBuilder.AutoWire(go);
+            return go;
         });
     }
 }

@@ -135,11 +135,7 @@ namespace CalviNor
 
         private void ShowResult(string title, string description)
         {
-            PopupParams popupParams = new PopupParams(PopupManager.Instance.GetPopupPrefab(PopupManager.PopupPrefab.SimplePopup));
-            popupParams.title = title;
-            popupParams.description = description;
-            popupParams.dismissText = "txt_ok";
-            PopupManager.Instance.AddPopupToQueueAndShow(popupParams);
+            PopupManager.Instance.AddPopupToQueueAndShow(PopupManager.Instance.MessageParams(title, description));
         }
     }
 }

@@ -131,7 +131,10 @@ namespace CalviNor
         #endregion
 
         #region Ready-made popups
-        private PopupParams MessageParams(string title, string description)
+        /// <summary>
+        /// A simple popup with a title, a description and an OK button.
+        /// </summary>
+        public PopupParams MessageParams(string title, string description)
         {
             PopupParams parameters = new PopupParams(GetPopupPrefab(PopupPrefab.SimplePopup));
             parameters.title = title;

@@ -421,10 +421,7 @@ namespace PGMusic
                 audioSource.Pause();
             }
             // A new song has its own beat.
-            if (TapWithBeat.instance != null)
-            {
-                TapWithBeat.instance.CalibrationMode = true;
-            }
+            TapWithBeat.instance.CalibrationMode = true;
             StartPlanetStyle(song);
             Debug.Log("[MusicPlayer] Playing " + song.name + " by " + song.artist + " (" + song.key + ")");
             if (OnSongPlay != null)
@@ -435,10 +432,6 @@ namespace PGMusic
 
         void StartPlanetStyle(Song song)
         {
-            if (PlanetStyleController.Instance == null)
-            {
-                return;
-            }
             PlanetStyleController.Instance.StopEffect();
             PlanetStyleController.Instance.StartEffect(song.key == Song.UnknownKey ? PlanetStyleController.NoKey : song.key, song.chords);
         }
@@ -454,10 +447,7 @@ namespace PGMusic
             }
             Debug.Log("[MusicPlayer] Stopped " + songs[songIndex].name);
             songIndex = -1;
-            if (PlanetStyleController.Instance != null)
-            {
-                PlanetStyleController.Instance.StopEffect();
-            }
+            PlanetStyleController.Instance.StopEffect();
             if (OnSongStop != null)
             {
                 OnSongStop();

@@ -11,21 +11,9 @@ namespace PGMusic
     /// </summary>
     public class TapWithBeat : MonoBehaviour
     {
-        private static TapWithBeat s_instance;
-
-        /// <summary>
-        /// Set in Awake; looked up in the scene when asked for before that.
-        /// </summary>
         public static TapWithBeat instance
         {
-            get
-            {
-                if (s_instance == null)
-                {
-                    s_instance = (TapWithBeat)FindObjectOfType(typeof(TapWithBeat));
-                }
-                return s_instance;
-            }
+            get { return SceneInstance<TapWithBeat>.Instance; }
         }
 
         public const int NumberOfTapsForCalibration = 8;
@@ -117,31 +105,20 @@ namespace PGMusic
                     GameSave.MaxCombo = combo;
                 }
                 BossFightController bossFight = SceneInstance<BossFightController>.Instance;
-                if (bossFight != null && bossFight.IsBossFightUnlocked && !bossFight.IsBattleStarted && !bossFight.bossFightIsReady
+                if (bossFight.IsBossFightUnlocked && !bossFight.IsBattleStarted && !bossFight.bossFightIsReady
                     && combo >= bossFight.ComboUnlockBossFight)
                 {
                     bossFight.bossFightIsReady = true;
                     Debug.Log("[TapWithBeat] Boss fight ready at combo " + combo);
                 }
-                if (MenuController.Instance != null)
-                {
-                    MenuController.Instance.UpdateBossFightReadyGroup();
-                }
+                MenuController.Instance.UpdateBossFightReadyGroup();
             }
         }
         #endregion
 
-        void Awake()
-        {
-            s_instance = this;
-        }
-
         void Start()
         {
-            if (IconCalibrated != null)
-            {
-                IconCalibrated.SetActive(isCalibrated);
-            }
+            IconCalibrated.SetActive(isCalibrated);
         }
 
         /// <summary>
@@ -201,13 +178,13 @@ namespace PGMusic
                 Combo = 0;
             }
 
-            if (TapWithPatternMode && TapWithPatternMarqueeController.Instance != null)
+            if (TapWithPatternMode)
             {
                 TapWithPatternMarqueeController.Instance.AddSymbol(x, y, onBeat);
             }
 
             BossFightController bossFight = SceneInstance<BossFightController>.Instance;
-            if (bossFight != null && bossFight.IsBattleStarted)
+            if (bossFight.IsBattleStarted)
             {
                 if (onBeat)
                 {
@@ -254,10 +231,7 @@ namespace PGMusic
             calibrationMode = false;
             lastBeatTap = -1;
             tapIntervals.Clear();
-            if (IconCalibrated != null)
-            {
-                IconCalibrated.SetActive(true);
-            }
+            IconCalibrated.SetActive(true);
             Debug.Log("[TapWithBeat] Calibrated: beat " + beatLength.ToString("0.000") + " s");
         }
 
@@ -302,10 +276,7 @@ namespace PGMusic
                     Debug.Log("[TapWithBeat] Pattern " + patterns[i].Id + " unlocked");
                 }
                 Debug.Log("[TapWithBeat] Pattern " + patterns[i].Id + " tapped, bonus x" + DataCenter.Instance.PatternTapBonus);
-                if (TapWithPatternMarqueeController.Instance != null)
-                {
-                    TapWithPatternMarqueeController.Instance.ShowPattern(patterns[i]);
-                }
+                TapWithPatternMarqueeController.Instance.ShowPattern(patterns[i]);
                 return patterns[i].Id;
             }
             return -1;

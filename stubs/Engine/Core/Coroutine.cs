@@ -17,11 +17,10 @@ namespace UnityEngine
         internal Coroutine m_Child;
         internal int m_LastStepFrame = -1;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
             m_Routine = routine;
-            m_MethodName = methodName;
         }
 
         internal void Stop()
@@ -73,7 +72,7 @@ namespace UnityEngine
                 IEnumerator nested = current as IEnumerator;
                 if (nested != null && !(current is CustomYieldInstruction))
                 {
-                    Coroutine child = new Coroutine(m_Owner, nested, null);
+                    Coroutine child = new Coroutine(m_Owner, nested);
                     EngineLoop.s_Coroutines.Add(child);
                     child.Step();
                     if (m_Done) return;

@@ -15,7 +15,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine coroutine = new Coroutine(this, routine, null);
+            Coroutine coroutine = new Coroutine(this, routine);
             EngineLoop.s_Coroutines.Add(coroutine);
             coroutine.Step();
             return coroutine;
@@ -38,11 +38,6 @@ namespace UnityEngine
         {
             foreach (Coroutine coroutine in EngineLoop.s_Coroutines)
                 if (coroutine.m_Owner == this && coroutine.m_Routine == routine && routine != null) coroutine.Stop();
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this) routine.Stop();
         }
 
         // Stops the coroutines started by this name.

@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         static readonly System.Random s_Generator = new System.Random();
 
-        public static float value { get { return (float)s_Generator.NextDouble(); } }
-
         public static int Range(int min, int max) { return max <= min ? min : s_Generator.Next(min, max); }
 
         public static float Range(float min, float max) { return min + (float)s_Generator.NextDouble() * (max - min); }

@@ -125,8 +125,6 @@ namespace UnityEngine
 
         public string text { get { return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
 
-        public byte[] bytes { get { return m_Bytes; } }
-
         public override string ToString() { return text; }
     }
 }

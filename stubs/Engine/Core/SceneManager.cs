@@ -7,15 +7,13 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
         static string s_PendingName;
-        static LoadSceneMode s_PendingMode;
         static AsyncOperation s_PendingOperation;
 
         // Stand-in: the builder that makes the scene's objects.
@@ -31,7 +29,6 @@ namespace UnityEngine.SceneManagement
                 return null;
             }
             s_PendingName = sceneName;
-            s_PendingMode = mode;
             s_PendingOperation = new AsyncOperation();
             return s_PendingOperation;
         }
@@ -41,13 +38,10 @@ namespace UnityEngine.SceneManagement
             if (s_PendingName == null) return;
             Action build = s_Builders[s_PendingName];
             AsyncOperation operation = s_PendingOperation;
-            if (s_PendingMode == LoadSceneMode.Single)
-            {
-                List<GameObject> unloaded = new List<GameObject>();
-                foreach (GameObject root in EngineLoop.s_Roots)
-                    if (!root.m_DontDestroyOnLoad) unloaded.Add(root);
-                EngineLoop.DestroyTogether(unloaded.ToArray());
-            }
+            List<GameObject> unloaded = new List<GameObject>();
+            foreach (GameObject root in EngineLoop.s_Roots)
+                if (!root.m_DontDestroyOnLoad) unloaded.Add(root);
+            EngineLoop.DestroyTogether(unloaded.ToArray());
             s_PendingName = null;
             EngineLoop.BeginBuild();
             try

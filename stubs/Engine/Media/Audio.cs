@@ -1,21 +1,15 @@
 // Stand-in for Unity's AudioSource and AudioClip: no sound is made, but a source knows what plays: its time
 // runs with the frames and it stops at the clip's end unless it loops. Clips are silent; an asset placeholder
-// lasts AudioClip.PlaceholderLength seconds. (AudioSource is a MonoBehaviour here so that it gets Update.)
+// lasts 120 seconds. (AudioSource is a MonoBehaviour here so that it gets Update.)
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        /// <summary>Stand-in setting: the length in seconds of placeholder clips.</summary>
-        public static float PlaceholderLength = 120f;
+        internal float m_Length = 120f;
 
-        internal float m_Length;
-
-        private AudioClip()
-        {
-            m_Length = PlaceholderLength;
-        }
+        private AudioClip() { }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {

@@ -1,14 +1,11 @@
-// Stand-in for Unity's Renderer, SpriteRenderer, TrailRenderer and Material: they keep the sprite, colour,
-// sorting layer and material colours the game sets; nothing is drawn.
-using System.Collections.Generic;
+// Stand-in for Unity's Renderer, SpriteRenderer, TrailRenderer and Material: they keep the sprite, colour and
+// sorting layer the game sets; nothing is drawn.
 
 namespace UnityEngine
 {
     public class Material : Object
     {
-        private Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-
-        public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
+        public void SetColor(string propertyName, Color color) { }
     }
 
     public class Renderer : Component
@@ -27,7 +24,6 @@ namespace UnityEngine
                     m_Material = new Material();
                 return m_Material;
             }
-            set { m_Material = value; }
         }
 
         public string sortingLayerName { get; set; } = "Default";

@@ -36,7 +36,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
-        void Authenticate(ILocalUser user, Action<bool> callback);
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
         void ReportScore(long score, string board, Action<bool> callback);
         void LoadScores(string leaderboardID, Action<IScore[]> callback);
@@ -46,7 +45,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IUserProfile
     {
-        string userName { get; }
         string id { get; }
     }
 
@@ -58,15 +56,12 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; set; }
-        long value { get; set; }
         string userID { get; }
         DateTime date { get; }
         string formattedValue { get; }
-        int rank { get; }
     }
 
-    /// <summary>Unity's platform where there is no game service: it signs in the local user "Lerpz".</summary>
+    /// <summary>Unity's platform where there is no game service: it signs in a local user.</summary>
     public class Local : ISocialPlatform
     {
         private LocalUser m_User;
@@ -82,10 +77,9 @@ namespace UnityEngine.SocialPlatforms
             }
         }
 
-        public void Authenticate(ILocalUser user, Action<bool> callback)
+        private void Authenticate(Action<bool> callback)
         {
             m_User.authenticated = true;
-            m_User.userName = "Lerpz";
             m_User.id = "1000";
             callback(true);
         }
@@ -123,8 +117,6 @@ namespace UnityEngine.SocialPlatforms
         {
             List<Score> board = m_Scores.FindAll(s => s.leaderboardID == leaderboardID);
             board.Sort((a, b) => b.value.CompareTo(a.value));
-            for (int i = 0; i < board.Count; i++)
-                board[i].rank = i + 1;
             callback(board.ToArray());
         }
 
@@ -137,9 +129,8 @@ namespace UnityEngine.SocialPlatforms
 
             public LocalUser(Local platform) { m_Platform = platform; }
 
-            public void Authenticate(Action<bool> callback) { m_Platform.Authenticate(this, callback); }
+            public void Authenticate(Action<bool> callback) { m_Platform.Authenticate(callback); }
             public bool authenticated { get; set; }
-            public string userName { get; set; } = "Uninitialized";
             public string id { get; set; } = "0";
         }
 
@@ -150,7 +141,6 @@ namespace UnityEngine.SocialPlatforms
             public string userID { get; set; }
             public DateTime date { get; set; }
             public string formattedValue { get { return value.ToString(); } }
-            public int rank { get; set; }
         }
     }
 }

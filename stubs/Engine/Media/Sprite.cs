@@ -35,8 +35,6 @@ namespace UnityEngine
     {
         private Color32[] m_Pixels;
 
-        private Texture2D() : this(100, 100) { }
-
         public Texture2D(int width, int height)
         {
             m_Width = width;

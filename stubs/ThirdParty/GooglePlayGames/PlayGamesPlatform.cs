@@ -39,7 +39,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         bool IsOpen { get; }
         string Filename { get; }
-        TimeSpan TotalTimePlayed { get; }
         DateTime LastModifiedTimestamp { get; }
     }
 
@@ -201,13 +200,10 @@ namespace GooglePlayGames
         public ILocalUser localUser { get { return this; } }
         public bool authenticated { get { return signedIn; } }
         public string id { get { return signedIn ? "local-player" : ""; } }
-        public string userName { get { return signedIn ? "Local Player" : ""; } }
 
         public bool IsAuthenticated() { return signedIn; }
 
         public void Authenticate(Action<bool> callback) { Authenticate(callback, false); }
-
-        public void Authenticate(ILocalUser user, Action<bool> callback) { Authenticate(callback, false); }
 
         public void Authenticate(Action<bool> callback, bool silent)
         {
@@ -257,7 +253,7 @@ namespace GooglePlayGames
         /// <summary>The player's best score on the board, if any (the player is alone on it).</summary>
         public void LoadScores(string leaderboardID, Action<IScore[]> callback)
         {
-            IScore[] result = signedIn && scores.ContainsKey(leaderboardID) ? new IScore[] { new Score(leaderboardID, scores[leaderboardID]) } : new IScore[0];
+            IScore[] result = signedIn && scores.ContainsKey(leaderboardID) ? new IScore[] { new Score(scores[leaderboardID]) } : new IScore[0];
             SdkCallbackQueue.Post(() => callback(result));
         }
 
@@ -275,13 +271,11 @@ namespace GooglePlayGames
 
         private class Score : IScore
         {
-            public Score(string board, long score) { leaderboardID = board; value = score; date = DateTime.Now; }
-            public string leaderboardID { get; set; }
+            public Score(long score) { value = score; date = DateTime.Now; }
             public long value { get; set; }
             public string userID { get { return "local-player"; } }
             public DateTime date { get; private set; }
             public string formattedValue { get { return value.ToString(); } }
-            public int rank { get { return 1; } }
         }
         #endregion
     }

@@ -4,16 +4,9 @@ using UnityEngine;
 
 namespace Spine
 {
-    public class TrackEntry
-    {
-        private string animationName;
-        internal TrackEntry(string animationName) { this.animationName = animationName; }
-        public override string ToString() { return animationName; }
-    }
-
     public class AnimationState
     {
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) { return new TrackEntry(animationName); }
+        public void SetAnimation(int trackIndex, string animationName, bool loop) { }
     }
 }
 
