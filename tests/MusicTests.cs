@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Text;
 using Xunit;
@@ -91,6 +92,22 @@ public class MusicTests
         Assert.Contains("LibraryMusicViewCell_15 [", output);
         Assert.DoesNotContain("LibraryMusicViewCell_14 [", output);
         Assert.Contains("[MusicPlayer] Stopped Cosmic Cruise", output);
+    }
+
+    [Fact]
+    public void J18_WithoutNetworkTheStoreListsShowTheNoInternetPopup()
+    {
+        Environment.SetEnvironmentVariable("GAME_NETWORK", "off");
+        try
+        {
+            string output = HostRun.Run(OpenPlayer + "click " + Player + "Tabs/TopSongsButton\nwait 1\ntext PopupManager/SimplePopup\nquit\n", ReturningPlayer());
+            Assert.Contains("SimplePopup/descriptionText: No internet connection.", output);
+            Assert.DoesNotContain("[MusicDataAPI]", output);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_NETWORK", null);
+        }
     }
 
     [Fact]

@@ -21,7 +21,8 @@ namespace UnityEngine
             }
         }
 
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        // The device's network: the setting GAME_NETWORK=off takes it away.
+        public static NetworkReachability internetReachability { get; } = System.Environment.GetEnvironmentVariable("GAME_NETWORK") == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
     }
 
     public enum NetworkReachability
