@@ -394,7 +394,7 @@ public static class GameSave
 
 	public static int LastActiveTime
 	{
-		get{ return PlayerPrefs.GetInt("LAST_ACTIVE_TIME",0);}
+		get{ return PlayerPrefs.GetInt("LAST_ACTIVE_TIME",-1);}
 		set{ PlayerPrefs.SetInt("LAST_ACTIVE_TIME",value);}
 	}
 
