@@ -165,7 +165,10 @@ public static class Program
             handler.OnPointerExit(Pointer(Vector2.zero));
     }
 
-    /// <summary>Pointer down, ten moves of a tenth of the distance a frame each, then up.</summary>
+    /// <summary>
+    /// Pointer down, ten moves of a tenth of the distance a frame each, then up and, as Unity raises it
+    /// when the press and the drag are on the same object, the pointer click.
+    /// </summary>
     static void Drag(GameObject go, float dx, float dy)
     {
         Down(go);
@@ -178,6 +181,8 @@ public static class Program
                 handler.OnDrag(Pointer(step));
         }
         Up(go);
+        foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())
+            handler.OnPointerClick(Pointer(Vector2.zero));
     }
 
     /// <summary>Calls a public method of a component on the object, or of the object itself.</summary>

@@ -36,9 +36,9 @@ public class BossTests
             + HostRun.Repeat(continueButton, 3) + "click " + Tutorial + "nextButton\nwait 1\n" + continueButton + "click " + Tutorial + "BossFightSongCell_0\nwait 1\n"
             + continueButton + "click " + Tutorial + "nextButton\nwait 6\n" + HostRun.Repeat(continueButton, 3) + Beats(Tutorial + "continueButton", 12)
             + "text BossFightUIController/InfoBar/HPInfo/CurrentHPText\n" + Beats("ScrollInput", 7)
-            + "wait 2\nsend BossFightController/VictoryObject SetActive False\n" + Claim
+            + "wait 2\nclick BossFightController/VictoryObject/Button\n" + Claim
             // a second fight left to time out, readied by the combo (8 calibration taps on the resumed song, one on the beat)
-            + Beats("ScrollInput", 9) + BossButton + PickAndStart(1) + "wait 320\nsend BossFightController/DefeatObject SetActive False\n" + Claim
+            + Beats("ScrollInput", 9) + BossButton + PickAndStart(1) + "wait 320\nclick BossFightController/DefeatObject/Button\n" + Claim
             // a third: a missed beat costs time, the pause stops the clock, then flee and quit before claiming
             + Beats("ScrollInput", 9) + BossButton + PickAndStart(2) + "wait 6\n" + Beats("ScrollInput", 8) + "wait 0.2\nclick ScrollInput\n"
             + "click BossFightUIController/InfoBar/PauseButton\ntext BossFightUIController/InfoBar/Timer\nwait 10\ntext BossFightUIController/InfoBar/Timer\n"
@@ -57,7 +57,7 @@ public class BossTests
         Assert.Contains("UNCLAIMED_BOSSFIGHT_REWARD = -1", output);
         Assert.DoesNotMatch("Exception|Error:", output);
 
-        string restart = HostRun.Run("wait 5\nsend BossFightController/DefeatObject SetActive False\n" + Claim + "prefs\nquit\n", dir);
+        string restart = HostRun.Run("wait 5\nclick BossFightController/DefeatObject/Button\n" + Claim + "prefs\nquit\n", dir);
         Assert.Contains("Boss fight result claimed: reward -1, bosses defeated 1", restart);
         Assert.Contains("UNCLAIMED_BOSSFIGHT_REWARD = 0", restart);
     }

@@ -9,6 +9,10 @@ using Xunit;
 /// </summary>
 public class EconomyTests
 {
+    /// <summary>Opens the menu's investment page; its view's path.</summary>
+    const string OpenInvestments = "click MenuController/MenuBar/InvestmentButton\n";
+    const string Investments = "MenuController/Pages/Investment/InvestmentView/";
+
     /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints and strings given.</summary>
     /// <summary>The GAME_CASH values that the prefs commands printed, in order.</summary>
     static List<double> Cash(string output)
@@ -40,7 +44,8 @@ public class EconomyTests
     [Fact]
     public void J3_TapEarnsTheTapIncreaseAndIsSaved()
     {
-        string output = HostRun.Run("wait 2\nclick ScrollInput\nclick ScrollInput\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("\"MINER_LEVEL\":5"));
+        // the first tap after turning the planet pays too
+        string output = HostRun.Run("wait 2\ndrag ScrollInput -150\nclick ScrollInput\nclick ScrollInput\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("\"MINER_LEVEL\":5"));
         Assert.Contains("GAME_CASH = 16", output);
     }
 
@@ -54,8 +59,8 @@ public class EconomyTests
     [Fact]
     public void J6_BuyABuildingAndNotWithTooLittleCash()
     {
-        string output = HostRun.Run("wait 1\nclick InvestmentView/Investment1/buyButton\nwait 1\ntext InvestmentView/Investment1\n"
-            + "click InvestmentView/Investment2/buyButton\nsend InvestmentView/Investment2 OnClickBuy\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"50\""));
+        string output = HostRun.Run("wait 1\n" + OpenInvestments + "click " + Investments + "Investment1/buyButton\nwait 1\ntext " + Investments + "Investment1\n"
+            + "click " + Investments + "Investment2/buyButton\nsend " + Investments + "Investment2 OnClickBuy\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"50\""));
         Assert.Contains("ActionController: Investment 1 bought for 10, owned 1", output);
         Assert.Contains("Investment1/priceText: 11.5", output);
         Assert.Contains("Add people: 1", output);
@@ -120,7 +125,7 @@ public class EconomyTests
     [Fact]
     public void J26_ResetThePlanet()
     {
-        string output = HostRun.Run("wait 1\nclick InvestmentView/ResetPlanet\nclick PopupManager/SimplePopup/confirmButton\nwait 2\nprefs\nquit\n",
+        string output = HostRun.Run("wait 1\n" + OpenInvestments + "click " + Investments + "ResetPlanet\nclick PopupManager/SimplePopup/confirmButton\nwait 2\nprefs\nquit\n",
             HostRun.ReturningPlayer("\"LAST_ACTIVE_TIME\":" + Now + ",\"HIGHEST_INVESTMENT_LEVEL\":10,\"INVESTMENT_10\":1,\"HIGHEST_PEOPLE_LEVEL\":1,\"PEOPLE_1\":2,\"PEOPLE_COUNT\":2", "\"GAME_CASH\":\"5000\""));
         Assert.Contains("InvestmentView: Planet reset 1", output);
         Assert.Contains("Tutorial GameSetting/Tutorial_Reset", output);
@@ -134,7 +139,7 @@ public class EconomyTests
     [Fact]
     public void ResetIsNotOfferedBelowTheResetLevel()
     {
-        string output = HostRun.Run("wait 1\nls InvestmentView\nquit\n", HostRun.ReturningPlayer("\"HIGHEST_INVESTMENT_LEVEL\":9,\"INVESTMENT_9\":1"));
+        string output = HostRun.Run("wait 1\n" + OpenInvestments + "ls " + Investments + "\nquit\n", HostRun.ReturningPlayer("\"HIGHEST_INVESTMENT_LEVEL\":9,\"INVESTMENT_9\":1"));
         Assert.Contains("ResetPlanet (inactive)", output);
     }
 

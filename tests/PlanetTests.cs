@@ -8,6 +8,8 @@ using Xunit;
 /// </summary>
 public class PlanetTests
 {
+    const string Casino = "MenuController/Pages/Casino/CasinoView/";
+
     [Fact]
     public void J4_DraggingThePlanetTurnsItsBuildings()
     {
@@ -24,7 +26,7 @@ public class PlanetTests
     [Fact]
     public void J6_BoughtBuildingSpawnsWithItsPeople()
     {
-        string output = HostRun.Run("wait 5\nclick InvestmentView/Investment2/buyButton\nwait 2\nls PlanetController/Planet\nprefs\nquit\n",
+        string output = HostRun.Run("wait 5\nclick MenuController/MenuBar/InvestmentButton\nclick MenuController/Pages/Investment/InvestmentView/Investment2/buyButton\nwait 2\nls PlanetController/Planet\nprefs\nquit\n",
             HostRun.ReturningPlayer("\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1", "\"GAME_CASH\":\"100000\""));
         Assert.Contains("Add people: 2", output);
         Assert.Contains("    Tier_2(Clone) [", output);
@@ -77,12 +79,12 @@ public class PlanetTests
     public void J12_FreeSpinThenStandardWithAndWithoutGemsThenUnpaidPremium()
     {
         // Spin rewards are applied when the jukebox closes, so the second standard spin meets 5 gems.
-        string output = HostRun.Run("wait 3\nclick CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/DetectArea0\nwait 4\n"
+        string output = HostRun.Run("wait 3\nclick MenuController/MenuBar/CasinoButton\nclick " + Casino + "JukeBoxButton\nclick PopupManager/JukeBox/DetectArea0\nwait 4\n"
             + "click PopupManager/DrawResultPopup/dismissButton\nclick PopupManager/JukeBox/DetectArea1\nwait 4\n"
             + "click PopupManager/DrawResultPopup/dismissButton\nclick PopupManager/JukeBox/DetectArea1\ntext PopupManager/SimplePopup\n"
             + "click PopupManager/SimplePopup/dismissButton\nclick PopupManager/JukeBox/CloseButton\nwait 1\n"
-            + "click CasinoView/JukeBoxButton\nclick PopupManager/JukeBox/CloseButton\n"
-            + "click CasinoView/PremiumJukeBoxButton\nclick PopupManager/JukeBox/DetectArea2\nwait 5\nquit\n",
+            + "click " + Casino + "JukeBoxButton\nclick PopupManager/JukeBox/CloseButton\n"
+            + "click " + Casino + "PremiumJukeBoxButton\nclick PopupManager/JukeBox/DetectArea2\nwait 5\nquit\n",
             HostRun.ReturningPlayer("\"GAME_GEM\":15"));
         Assert.Contains("Open jukebox 0", output);
         Assert.Contains("Gem -10 from Spin, now 5", output);

@@ -11,6 +11,7 @@ public class ServicesTests
 {
     /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints given.</summary>
     const string StoreTabs = "MenuController/Pages/Purchase/StoreTabs";
+    const string GameServices = "click MenuController/MenuBar/GameServiceButton\nclick ServicesUI/GameServiceMenu/";
 
     [Fact]
     public void J13_TapTaskCompletesAndCollectingDrawsTheNext()
@@ -26,24 +27,27 @@ public class ServicesTests
     [Fact]
     public void J14_ReachedAchievementIsUnlockedSavedAndPosted()
     {
-        // one tap short of the tap achievement (27, a live one), signed in to game services
-        string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/SignIn\nwait 1\nclick ScrollInput\nwait 6\nprefs\nquit\n",
+        // one tap short of the tap achievement (27, a live one), signed in to game services; then the page opened
+        string output = HostRun.Run("wait 2\n" + GameServices + "SignIn\nwait 1\nclick ScrollInput\nwait 6\nprefs\n"
+            + "click MainUIController/MainCanvas/Toggles/AchievementsTab\nls MainUIController/MainCanvas/Toggles/AchievementsView/Table\nquit\n",
             HostRun.ReturningPlayer("\"tapAllTime\":999"));
         Assert.Contains("Achievement Unlocked - 27", output);
         Assert.Contains("ACHIEVEMENT_27 = 1", output);
         Assert.Contains("POSTED_ACHIEVEMENT_27 = 0", output);
+        Assert.Contains("AchievementCell_28 [", output);
     }
 
     [Fact]
     public void J21_CloudSaveAndLoadRestoresTheSave()
     {
         string cloud = "PopupManager/SettingPopup/CloudView/";
-        string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/SignIn\nwait 1\nwait 61\n"
-            + "click ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick " + cloud + "Save\nwait 1\n"
+        string output = HostRun.Run("wait 2\n" + GameServices + "SignIn\nwait 1\nwait 61\n"
+            + "click MenuController/MenuBar/GameServiceButton\ntext ServicesUI/GameServiceMenu\nclick ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick " + cloud + "Save\nwait 1\n"
             + "click MenuController/MenuBar/PurchaseButton\nclick " + StoreTabs + "/ExchangeTab\nclick " + StoreTabs + "/ExchangeView/Table/StoreCell_0/buyButton\nwait 1\n"
             + "click " + cloud + "Load\nwait 3\nprefs\nquit\n",
             HostRun.ReturningPlayer("\"GAME_GEM\":100"));
         Assert.Contains("report score success,code: YOUR_LEADERBOARD_ID_PEOPLE", output);
+        Assert.Contains("SignIn/Label: Sign out", output);
         Assert.Contains("#Cloud: Saved in cloud", output);
         Assert.Contains("Exchanged 10 gems", output);
         Assert.Contains("#Cloud: save restored, restarting", output);
@@ -162,7 +166,7 @@ public class ServicesTests
     [Fact]
     public void CloudLoadWithNoSavedGameTellsThePlayer()
     {
-        string output = HostRun.Run("wait 2\nclick ServicesUI/GameServiceMenu/Cloud\nwait 1\nclick PopupManager/SettingPopup/CloudView/Load\nwait 2\nprefs\nquit\n",
+        string output = HostRun.Run("wait 2\n" + GameServices + "Cloud\nwait 1\nclick PopupManager/SettingPopup/CloudView/Load\nwait 2\nprefs\nquit\n",
             HostRun.ReturningPlayer("\"GAME_GEM\":7"));
         Assert.Contains("#Cloud: load cancelled UserClosedUI", output);
         Assert.Contains("GAME_GEM = 7", output);

@@ -27,8 +27,9 @@ public class UiTests
     public void J2_NewSaveRunsTheTutorialThenTheGameAndTheNextStartSkipsIt()
     {
         string dir = HostRun.NewDataDir();
-        string output = HostRun.Run("wait 2\ntext " + Entry + "\n" + Presses(5) + "wait 1\nprefs\nquit\n", dir);
+        string output = HostRun.Run("wait 2\ntext " + Entry + "\nls GameStartController\n" + Presses(5) + "wait 1\nprefs\nquit\n", dir);
         Assert.Contains(Entry + "/dialogText: Welcome to your own little planet!", output);
+        Assert.Contains("MusicPlayerButton (inactive)", output);
         Assert.Contains("Tutorial step 4", output);
         Assert.Contains("Tutorial finished", output);
         Assert.Contains("GAME_TUTORIAL = 0", output);

@@ -23,6 +23,7 @@ public static class BossArea
         {
             GameObject go = SceneBuilder.Add("BossFightController/" + screen);
             SceneBuilder.Set(controller, screen, go);
+            SceneBuilder.Add(go, "Button", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => go.SetActive(false));
             go.SetActive(false);
         }
 

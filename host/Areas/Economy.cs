@@ -6,6 +6,8 @@ using UnityEngine.UI;
 public static class EconomyArea
 {
     public const string OfflineBonusPrefab = "Popups/OfflineBonus";
+    // Inside the menu's Investment page, which MenuController.SwitchMenu opens.
+    const string InvestmentPage = "MenuController/Pages/Investment/InvestmentView";
 
     public static void BuildInGame()
     {
@@ -56,12 +58,12 @@ public static class EconomyArea
             SceneBuilder.Add("BaseUpgradeView/Miner", typeof(UpgradeCell)).GetComponent<UpgradeCell>(),
             SceneBuilder.Add("BaseUpgradeView/OfflineContainer", typeof(UpgradeCell)).GetComponent<UpgradeCell>() });
 
-        InvestmentView investmentView = SceneBuilder.Add("InvestmentView", typeof(InvestmentView)).GetComponent<InvestmentView>();
+        InvestmentView investmentView = SceneBuilder.Add(InvestmentPage, typeof(InvestmentView)).GetComponent<InvestmentView>();
         List<InvestmentCell> cells = new List<InvestmentCell>();
         for (int id = 1; id <= GameSetting.MaxBuildingCount; id++)
-            cells.Add(SceneBuilder.Add("InvestmentView/Investment" + id, typeof(InvestmentCell)).GetComponent<InvestmentCell>());
+            cells.Add(SceneBuilder.Add(InvestmentPage + "/Investment" + id, typeof(InvestmentCell)).GetComponent<InvestmentCell>());
         SceneBuilder.Set(investmentView, "cellList", cells);
-        GameObject resetButton = SceneBuilder.Add("InvestmentView/ResetPlanet", typeof(Image), typeof(Button));
+        GameObject resetButton = SceneBuilder.Add(InvestmentPage + "/ResetPlanet", typeof(Image), typeof(Button));
         resetButton.GetComponent<Button>().onClick.AddListener(investmentView.OnClickResetPlanet);
         SceneBuilder.Set(investmentView, "resetPlanetButton", resetButton);
     }

@@ -32,11 +32,12 @@ public static class MusicArea
             (Sprite)Resources.Load("AlbumArt/Emerald", typeof(Sprite)),
         });
 
-        // The music player button opens the player.
+        // The music player button opens the player; hidden until GameStartController shows it.
         GameObject button = SceneBuilder.Add("GameStartController/MusicPlayerButton", typeof(ImageDissolve), typeof(Button));
         SceneBuilder.Set(SceneBuilder.Find("GameStartController").GetComponent<GameStartController>(), "musicPlayerButtonAnimation",
             button.GetComponent<ImageDissolve>());
         button.GetComponent<Button>().onClick.AddListener(delegate { MusicPlayerNew.Instance.ShowMusicPlayer(); });
+        button.SetActive(false);
     }
 
     /// <summary>The two music popups, under the paths PopupManager's prefabs are loaded from.</summary>

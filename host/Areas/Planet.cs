@@ -257,13 +257,15 @@ public static class PlanetArea
     #region Casino
     public const int JukeBoxes = 3;
     public const int SpinIcons = 6;
+    // Inside the menu's Casino page, which MenuController.SwitchMenu opens.
+    const string CasinoPage = "MenuController/Pages/Casino/CasinoView";
 
     static void BuildCasino()
     {
-        CasinoView casino = SceneBuilder.Add("CasinoView", typeof(CasinoView)).GetComponent<CasinoView>();
+        CasinoView casino = SceneBuilder.Add(CasinoPage, typeof(CasinoView)).GetComponent<CasinoView>();
         SceneBuilder.Set(casino, "jukeBoxPopup", Resources.Load("Popups/JukeBox") as GameObject);
-        SceneBuilder.Add("CasinoView/JukeBoxButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(casino.OpenJukeBox);
-        SceneBuilder.Add("CasinoView/PremiumJukeBoxButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(casino.OpenPremiumJukeBox);
+        SceneBuilder.Add(CasinoPage + "/JukeBoxButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(casino.OpenJukeBox);
+        SceneBuilder.Add(CasinoPage + "/PremiumJukeBoxButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(casino.OpenPremiumJukeBox);
     }
 
     /// <summary>The jukebox popup: three boxes (free, standard, premium), each with its Animator, disk and pressable area.</summary>

@@ -13,8 +13,7 @@ public static class ServicesArea
 
         // the task's collect button and the settings button
         AddButton("ServicesUI/TaskButton", () => TaskController.Instance.CollectReward());
-        AddButton("ServicesUI/SettingButton", () => CalviNor.PopupManager.Instance.showPopup(
-            new CalviNor.PopupParams(CalviNor.PopupManager.PopupPrefab.SettingPopup)));
+        AddButton("ServicesUI/SettingButton", SceneBuilder.Find("PopupManager").GetComponent<CalviNor.PopupManager>().ShowSettingPopup);
 
         BuildGameServiceMenu();
         BuildLeaderBoard();
@@ -38,12 +37,16 @@ public static class ServicesArea
         for (int i = 0; i < buttons.Length; i++)
         {
             int index = i;
-            AddButton("ServicesUI/GameServiceMenu/" + buttons[i], () => gameServiceMenu.OnClickGameServiceButton(index));
+            AddButton("ServicesUI/GameServiceMenu/" + buttons[i], () => { menu.SetActive(false); gameServiceMenu.OnClickGameServiceButton(index); });
         }
         GameObject label = SceneBuilder.Add("ServicesUI/GameServiceMenu/SignIn/Label", typeof(Text), typeof(CalviNor.Localize));
         SceneBuilder.Set(gameServiceMenu, "SignOutButtonLabel", label.GetComponent<CalviNor.Localize>());
         SceneBuilder.Set(gameServiceMenu, "SignOutButton", SceneBuilder.Find("ServicesUI/GameServiceMenu/SignIn"));
         SceneBuilder.Set(gameServiceMenu, "CloudSaveButton", SceneBuilder.Find("ServicesUI/GameServiceMenu/Cloud"));
+        // Hidden until its button on the menu bar opens it; a choice hides it again.
+        SceneBuilder.Set(SceneBuilder.Find("MenuController").GetComponent<MenuController>(), "GameServiceButton",
+            AddButton("MenuController/MenuBar/GameServiceButton", () => menu.SetActive(true)));
+        menu.SetActive(false);
     }
 
     static void BuildLeaderBoard()
@@ -80,11 +83,16 @@ public static class ServicesArea
         shareButton.SetActive(false);
     }
 
-    /// <summary>The achievements page's tabs on Scenes' AchievementViewSwitcher (the canvas's Toggles).</summary>
+    /// <summary>
+    /// The achievements page's tabs on Scenes' AchievementViewSwitcher (the canvas's Toggles), closed until
+    /// the player opens a tab: a view reloads its table as it opens, once the achievements are loaded.
+    /// </summary>
     static void BuildAchievements()
     {
-        Tabs<AchievementView, AchievementCell>("MainUIController/MainCanvas/Toggles", "achievementCell", new[] { "Achievements", "Patterns" },
+        GameObject[] views = Tabs<AchievementView, AchievementCell>("MainUIController/MainCanvas/Toggles", "achievementCell", new[] { "Achievements", "Patterns" },
             AchievementView.AchievementContent.Achievements, AchievementView.AchievementContent.Patterns);
+        views[0].SetActive(false);
+        SceneBuilder.Find("MainUIController/MainCanvas/Toggles/AchievementsTab").GetComponent<Toggle>().isOn = false;
     }
 
     /// <summary>The store page's tabs on Ui's switcher; the gems tab has the restore button.</summary>

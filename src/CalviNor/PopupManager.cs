@@ -193,6 +193,11 @@ namespace CalviNor
         {
             showPopup(new PopupParams(GetPopupPrefab(PopupPrefab.BossFightPausePopup)));
         }
+
+        public void ShowSettingPopup()
+        {
+            showPopup(new PopupParams(GetPopupPrefab(PopupPrefab.SettingPopup)));
+        }
         #endregion
 
         #region Loading
