@@ -65,19 +65,32 @@ public class MusicTests
         return Taps(0.45, 0.45, 0.45, 0.45, 0.45, 0.45, 0.45, 0.45);
     }
 
+    /// <summary>The shipped patterns' notes in beats (PatternConfiguration), by id.</summary>
+    static readonly string[] Patterns = { "112", "211", "121", "2211", "1122", "1221", "2112", "1112", "2111", "1211",
+        "11211", "22112", "12121", "21211", "111122", "221111", "121212", "212121", "112112", "211211" };
+
     [Fact]
-    public void J15_BeatTapsCountTheComboAndAPatternIsUnlocked()
+    public void J15_BeatTapsCountTheComboAndEveryPatternIsUnlocked()
     {
-        // after calibration: beat taps 1, 2 and 1 beats apart make pattern 2; a tap half a beat late breaks the combo
+        // after calibration: each pattern tapped after a rest of 3 beats (a pattern that starts or ends
+        // another must not cut it short); then a tap half a beat late breaks the combo
+        StringBuilder taps = new StringBuilder();
+        foreach (string notes in Patterns)
+        {
+            taps.Append(Taps(1.45));
+            foreach (char note in notes)
+                taps.Append(Taps((note - '0') * 0.5 - 0.05));
+        }
         string output = HostRun.Run(PlayAndCalibrate + "send TapWithBeat set_TapWithPatternMode True\n" + Calibration()
-            + Taps(0.45, 0.45, 0.95, 0.45, 0.7) + "prefs\nquit\n", ReturningPlayer());
+            + taps + Taps(0.7) + "prefs\nquit\n", ReturningPlayer());
         Assert.Contains("[TapWithBeat] Calibrated: beat 0.500 s", output);
-        Assert.Contains("[TapWithBeat] On the beat, combo 4", output);
-        Assert.Contains("[TapWithBeat] Pattern 2 tapped, bonus x2", output);
+        Assert.Contains("[TapWithBeat] Pattern 0 tapped, bonus x2", output);
         Assert.Contains("Tap effect: cash +2", output);
-        Assert.Contains("[TapWithBeat] Off the beat, combo 4 broken", output);
-        Assert.Contains("MAX_COMBO = 4", output);
-        Assert.Contains("TAP_PATTERN_2 = 1", output);
+        Assert.Contains("[TapWithBeat] Pattern 19 tapped, bonus x4", output);
+        Assert.Contains("[TapWithBeat] Off the beat, combo 113 broken", output);
+        Assert.Contains("MAX_COMBO = 113", output);
+        for (int i = 0; i < Patterns.Length; i++)
+            Assert.Contains("TAP_PATTERN_" + i + " = 1", output);
     }
 
     [Fact]

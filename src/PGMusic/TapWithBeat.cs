@@ -236,8 +236,10 @@ namespace PGMusic
         }
 
         /// <summary>
-        /// The pattern whose notes the last beat taps' intervals are; it sets the pattern tap bonus
-        /// (2, 3 or 4 by difficulty) and is unlocked. -1 and bonus 1 when none.
+        /// The longest pattern whose notes the last beat taps' intervals are; it sets the pattern tap
+        /// bonus (2, 3 or 4 by difficulty) and is unlocked. -1 and bonus 1 when none. The intervals
+        /// are kept while a longer pattern could still complete from them, so that a pattern that
+        /// starts another does not cut it short.
         /// </summary>
         int CheckPattern()
         {
@@ -247,39 +249,67 @@ namespace PGMusic
             {
                 return -1;
             }
+            Pattern tapped = null;
             for (int i = 0; i < patterns.Count; i++)
             {
-                List<int> notes = patterns[i].NoteList;
-                if (notes.Count == 0 || notes.Count > tapIntervals.Count)
+                int count = patterns[i].NoteList.Count;
+                if (count > 0 && count <= tapIntervals.Count && (tapped == null || count > tapped.NoteList.Count)
+                    && IsTapped(patterns[i].NoteList, count))
                 {
-                    continue;
+                    tapped = patterns[i];
                 }
-                bool match = true;
-                int start = tapIntervals.Count - notes.Count;
-                for (int j = 0; j < notes.Count; j++)
+            }
+            if (tapped == null)
+            {
+                return -1;
+            }
+            if (!CanGrow(patterns, tapped.NoteList.Count))
+            {
+                tapIntervals.Clear();
+            }
+            DataCenter.Instance.PatternTapBonus = 2 + tapped.Difficulty;
+            if (!GameSave.GetPatternState(tapped.Id))
+            {
+                GameSave.UnlockPattern(tapped.Id);
+                Debug.Log("[TapWithBeat] Pattern " + tapped.Id + " unlocked");
+            }
+            Debug.Log("[TapWithBeat] Pattern " + tapped.Id + " tapped, bonus x" + DataCenter.Instance.PatternTapBonus);
+            TapWithPatternMarqueeController.Instance.ShowPattern(tapped);
+            return tapped.Id;
+        }
+
+        /// <summary>
+        /// Whether the last intervals, length of them or more, are the start of a longer pattern.
+        /// </summary>
+        bool CanGrow(List<Pattern> patterns, int length)
+        {
+            for (int i = 0; i < patterns.Count; i++)
+            {
+                for (int count = length; count < patterns[i].NoteList.Count && count <= tapIntervals.Count; count++)
                 {
-                    if (tapIntervals[start + j] != notes[j])
+                    if (IsTapped(patterns[i].NoteList, count))
                     {
-                        match = false;
-                        break;
+                        return true;
                     }
                 }
-                if (!match)
-                {
-                    continue;
-                }
-                tapIntervals.Clear();
-                DataCenter.Instance.PatternTapBonus = 2 + patterns[i].Difficulty;
-                if (!GameSave.GetPatternState(patterns[i].Id))
-                {
-                    GameSave.UnlockPattern(patterns[i].Id);
-                    Debug.Log("[TapWithBeat] Pattern " + patterns[i].Id + " unlocked");
-                }
-                Debug.Log("[TapWithBeat] Pattern " + patterns[i].Id + " tapped, bonus x" + DataCenter.Instance.PatternTapBonus);
-                TapWithPatternMarqueeController.Instance.ShowPattern(patterns[i]);
-                return patterns[i].Id;
             }
-            return -1;
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the last count intervals are the first count notes.
+        /// </summary>
+        bool IsTapped(List<int> notes, int count)
+        {
+            int start = tapIntervals.Count - count;
+            for (int j = 0; j < count; j++)
+            {
+                if (tapIntervals[start + j] != notes[j])
+                {
+                    return false;
+                }
+            }
+            return true;
         }
         #endregion
     }
