@@ -61,6 +61,7 @@ public class UiTests
             + "wait 3\nclick " + pattern + "/PatternsTab\n" + tap + tap + "wait 1\nprefs\nquit\n";
         string output = HostRun.Run(script, SaveWith("\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"HIGHEST_INVESTMENT_LEVEL\":3"));
         Assert.Contains("Tutorial GameSetting/TutorialTapWithPatterns: 9 steps", output);
+        Assert.Contains("[MusicPlayer] Playing Space Duster", output);
         Assert.Contains("Pattern 2 unlocked", output);
         Assert.Contains("Tutorial finished", output);
         Assert.Contains("HAVE_DONE_PATTERN_TUTORIAL = 1", output);

@@ -49,6 +49,10 @@ namespace PGMusic
         private List<Song> songs = new List<Song>();
         private List<Song> builtInSongs = new List<Song>();
         private int songIndex = -1;
+        /// <summary>
+        /// A song asked for before the built-in songs were loaded; it plays once they are.
+        /// </summary>
+        private int playOnLoad = -1;
         private bool isPaused;
         private bool audioImportInProgress;
         private bool isAnalyzing;
@@ -155,6 +159,11 @@ namespace PGMusic
             songs.InsertRange(0, builtInSongs);
             songIndex = current != null ? songs.IndexOf(current) : -1;
             Debug.Log("[MusicPlayer] " + builtInSongs.Count + " built-in songs");
+            if (playOnLoad >= 0)
+            {
+                Play(playOnLoad);
+                playOnLoad = -1;
+            }
             if (OnSongAnalyzed != null)
             {
                 OnSongAnalyzed();
@@ -361,6 +370,10 @@ namespace PGMusic
             Song song = GetSongAtIndex(index);
             if (song == null)
             {
+                if (builtInSongs.Count == 0)
+                {
+                    playOnLoad = index;
+                }
                 return;
             }
             StopPlayThread();
