@@ -11,7 +11,6 @@ public class BossFightResultPopupParam : PopupParams {
 	public int reward;
 
 	public BossFightResultPopupParam(GameObject prefab) : base(prefab) {
-		title = "txt_reward";
 		confirmText = "txt_ok";
 		showDismissButton = false;
 		simpleConfirmAction = Claim;

@@ -261,7 +261,7 @@ public class BossFightUIController : SceneInstance<BossFightUIController>
     {
         if (playProgressUpdate != null)
             StopCoroutine(playProgressUpdate);
-        // The popup param is built once and reused, with only the reward overwritten per fight.
+        // The popup param is built once and reused, with the reward and texts overwritten per fight.
         if (resultPopupParam == null)
             resultPopupParam = new BossFightResultPopupParam(PopupManager.Instance.GetPopupPrefab(PopupManager.PopupPrefab.BossFightResultPopup));
         
@@ -290,6 +290,8 @@ public class BossFightUIController : SceneInstance<BossFightUIController>
         BossFightResultMessageAnimation.Close(()=>
         {
             resultPopupParam.reward = reward;
+            resultPopupParam.title = win ? "txt_congrat" : "txt_oops";
+            resultPopupParam.description = win ? string.Format(Localization.Get("txt_effect_desc_3"), reward) : BossFightResultMessageText.text;
             PopupManager.Instance.showPopup(resultPopupParam);
             GameStartController.Instance.ShowMainUI();
 			if(cameraAndBackgroundMovement != null)

@@ -10,7 +10,7 @@ public class BossTests
     const string Tutorial = "MainUIController/MainCanvas/BossFightTutorialEntry/";
     const string Entry = "PopupManager/BossFightEntryPopup/";
     const string BossButton = "click MenuController/MenuBar/BossfightMenuButtonImage\n";
-    const string Claim = "wait 5\nclick PopupManager/BossFightResultPopup/confirmButton\n";
+    const string Claim = "wait 5\ntext PopupManager/BossFightResultPopup\nclick PopupManager/BossFightResultPopup/confirmButton\n";
 
     /// <summary>A returning player's save (490 people: power 500) with the given ints added.</summary>
     /// <summary>Taps on the beat of 0.5 s (a click is a 0.05 s frame).</summary>
@@ -49,6 +49,7 @@ public class BossTests
         Assert.Contains("Tutorial finished", output);
         // power 500 at the screen's middle: 700 a hit, 1050 when the song's key is the boss's (random) weakness
         Assert.Matches("CurrentHPText: (4.30|3.95) K", output);
+        Assert.Contains("titleText: Congratulations!\nPopupManager/BossFightResultPopup/descriptionText: You got 5 gems!", output);
         Assert.Contains("ActionController: Gem 5 from Gift, now 5", output);
         Assert.Contains("Boss fight result claimed: reward 5, bosses defeated 1", output);
         Assert.Contains("Boss fight result claimed: reward -1, bosses defeated 1", output);
@@ -58,6 +59,7 @@ public class BossTests
         Assert.DoesNotMatch("Exception|Error:", output);
 
         string restart = HostRun.Run("wait 5\nsend BossFightController/DefeatObject SetActive False\n" + Claim + "prefs\nquit\n", dir);
+        Assert.Contains("titleText: Oops!", restart);
         Assert.Contains("Boss fight result claimed: reward -1, bosses defeated 1", restart);
         Assert.Contains("UNCLAIMED_BOSSFIGHT_REWARD = 0", restart);
     }
