@@ -115,6 +115,9 @@ public class ItunesPreviewPopup : SimplePopup
 
 		Debug.Log("base.init");
 		base.Init(parameters);
+		// The back key does what the back button does: back to the music player.
+		BackController.Remove(backControllerIndex);
+		backControllerIndex = BackController.AddWithHash(OnBackButtonPress);
 		Debug.Log("stream music");
 		streamMusic();
 		Debug.Log("rotate");

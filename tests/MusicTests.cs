@@ -115,7 +115,7 @@ public class MusicTests
     {
         string output = HostRun.Run(OpenPlayer + "click " + Library + "0\nclick " + Player + "Tabs/TopSongsButton\nwait 1\n"
             + "text " + Store + "0\n" + Search("juno")
-            + "click " + Store + "1\nwait 2\ntext PopupManager/ItunesPreviewPopup\nwait 3\nclick PopupManager/ItunesPreviewPopup/BackButton\nwait 1\nquit\n",
+            + "click " + Store + "1\nwait 2\ntext PopupManager/ItunesPreviewPopup\nwait 3\nback\nwait 1\nls PopupManager\nquit\n",
             ReturningPlayer());
         Assert.Contains("[MusicDataAPI] 8 songs from https://itunes.apple.com/us/rss/topsongs/limit=25/json", output);
         Assert.Contains("ItunesMusicViewCell_0/txtTitle: Neon Harbor", output);
@@ -123,8 +123,9 @@ public class MusicTests
         Assert.Contains("[MusicDataAPI] 2 songs from https://itunes.apple.com/search?term=juno", output);
         Assert.Contains("[MusicUtils] streaming https://audio.itunes.apple.com/previews/1003.wav (30 s)", output);
         Assert.Contains("ItunesPreviewPopup/SongName: Slow Comet", output);
-        // back: the preview stops and the song that played before plays again
+        // back: the preview stops, the player shows again and the song that played before plays again
         Assert.Contains("[MusicUtils] stopped https://audio.itunes.apple.com/previews/1003.wav", output);
+        Assert.Contains("  MusicPlayerPopup [MusicPlayerPopUp]", output);
         Assert.Equal(2, Count(output, "[MusicPlayer] Playing Space Duster"));
     }
 
