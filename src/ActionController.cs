@@ -257,6 +257,8 @@ public class ActionController : MonoBehaviour
         int duration = Timer.CurrentTime - GameSave.LastActiveTime;
         if (duration >= GameSetting.MinimumOfflineClaimDuration)
             DataCenter.Instance.OfflineClaimCalculation(duration);
+        // The free spin's hour runs while the player is away too.
+        GameSave.GameTimeCountDown -= duration;
         GameSave.LastActiveTime = Timer.CurrentTime;
 
         if (GameSave.IsOfflineClaim)

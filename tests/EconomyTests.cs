@@ -81,7 +81,7 @@ public class EconomyTests
     [Fact]
     public void J8_OfflineEarningsAfterAMinuteAway()
     {
-        string dir = HostRun.ReturningPlayer("\"INVESTMENT_1\":2,\"HIGHEST_INVESTMENT_LEVEL\":1,\"LAST_ACTIVE_TIME\":" + Now);
+        string dir = HostRun.ReturningPlayer("\"INVESTMENT_1\":2,\"HIGHEST_INVESTMENT_LEVEL\":1,\"GAME_TIME_COUNT_DOWN\":3600,\"LAST_ACTIVE_TIME\":" + Now);
         HostRun.Run("wait 1\nquit\n", dir);
         // away for 100 s: the last active time the quit saved, moved back
         string prefs = Path.Combine(dir, "prefs.json");
@@ -95,6 +95,8 @@ public class EconomyTests
         Assert.Matches("OfflineBonusValue: 2[0-9][0-9]", output);
         Assert.Matches("ActionController: Offline claim collected: 2[0-9][0-9]", output);
         Assert.Contains("IS_OFFLINE_CLAIM = 0", output);
+        // the free spin's hour ran on while away
+        Assert.Matches("GAME_TIME_COUNT_DOWN = 34[89][0-9]", output);
     }
 
     [Fact]
