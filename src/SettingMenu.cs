@@ -63,7 +63,7 @@ public class SettingMenu : SimplePopup
 	}
 
 	/// <summary>
-	/// The music player pauses while music is off and resumes when it is back on.
+	/// The music player and the looping music pause while music is off and resume when it is back on.
 	/// </summary>
 	public void SwitchMusic()
 	{
@@ -76,6 +76,7 @@ public class SettingMenu : SimplePopup
 		{
 			PGMusic.MusicPlayerNew.Instance.pauseAudio();
 		}
+		SoundManager.Instance.FollowMusicSetting();
 		RefreshSwitches();
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the game's sounds from Resources/Sounds: a looping sound is music (GameSave.Music), any
-/// other a sound effect (GameSave.Sfx); a switched-off kind is not played.
+/// other a sound effect (GameSave.Sfx); a switched-off kind is not heard.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
@@ -28,11 +28,10 @@ public class SoundManager : MonoBehaviour
         }
         if (loop)
         {
-            if (GameSave.Music != 1)
-                return;
             musicSource.clip = clip;
             musicSource.loop = true;
             musicSource.Play();
+            FollowMusicSetting();
         }
         else
         {
@@ -40,5 +39,17 @@ public class SoundManager : MonoBehaviour
                 return;
             sfxSource.PlayOneShot(clip);
         }
+    }
+
+    /// <summary>
+    /// The looping music waits, paused, while music is off and resumes when it is back on.
+    /// </summary>
+    public void FollowMusicSetting()
+    {
+        if (GameSave.Music == 1)
+            musicSource.UnPause();
+        else
+            musicSource.Pause();
+        Debug.Log("SoundManager: music " + (musicSource.isPlaying ? "playing " + musicSource.clip.name : "silent"));
     }
 }

@@ -53,10 +53,13 @@ public class ServicesTests
     [Fact]
     public void J22_MusicSwitchIsSavedAndFollowed()
     {
+        // a new save: the first-run tutorial's looping music plays
         string output = HostRun.Run("wait 2\nclick ServicesUI/SettingButton\nwait 1\nclick PopupManager/SettingPopup/SettingView/Music\n"
-            + "text PopupManager/SettingPopup/SettingView/Music\nprefs\nquit\n", HostRun.ReturningPlayer());
+            + "text PopupManager/SettingPopup/SettingView/Music\nprefs\nclick PopupManager/SettingPopup/SettingView/Music\nquit\n");
         Assert.Contains("SettingView/Music/Status: Off", output);
         Assert.Contains("Music = 0", output);
+        Assert.Contains("SoundManager: music silent", output);
+        Assert.Equal(3, output.Split("SoundManager: music playing loadingBGM").Length);
     }
 
     [Fact]
