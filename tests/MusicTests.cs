@@ -133,10 +133,12 @@ public class MusicTests
     public void J19_LibrarySongGetsItsKeyFromTheApiCachedForTheNextStart()
     {
         string save = ReturningPlayer("Juno Vale - Slow Comet");
-        string first = HostRun.Run(OpenPlayer + "text " + Library + "16\nclick " + Library + "16\nwait 1\nquit\n", save);
+        string first = HostRun.Run(OpenPlayer + "text " + Library + "16\nclick " + Library + "16\nwait 91\nquit\n", save);
         Assert.Contains("[MusicPlayer] Analyzed Slow Comet: E minor, 8 chords", first);
         Assert.Contains("LibraryMusicViewCell_16/keyField/major: E minor", first);
         Assert.Contains("Planet style: E minor", first);
+        // the 90 s file ends and the next song plays
+        Assert.Contains("[MusicPlayer] Playing Space Duster", first);
 
         string second = HostRun.Run("wait 2\nquit\n", save);
         Assert.DoesNotContain("Music request completed!", second);

@@ -129,7 +129,7 @@ public class MusicUtils
         return songs.ToJsonString();
     }
     /// <summary>The length of a WAV file's sound; 0 when the data is not a WAV file.</summary>
-    private static double WavSeconds(byte[] data)
+    internal static double WavSeconds(byte[] data)
     {
         if (data.Length < 44 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE")
             return 0;

@@ -99,11 +99,15 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A silent placeholder clip named after the URL (the sound is not decoded here).</summary>
+        /// <summary>A silent placeholder clip named after the URL, as long as a WAV file's sound (the sound is not decoded here; other files keep the placeholder's length).</summary>
         public AudioClip GetAudioClip(bool threeD, bool stream)
         {
             m_Task.Wait();
-            return AudioClip.Placeholder(m_Url);
+            AudioClip clip = AudioClip.Placeholder(m_Url);
+            double seconds = MusicUtils.WavSeconds(m_Bytes);
+            if (seconds > 0)
+                clip.m_Length = (float)seconds;
+            return clip;
         }
 
         /// <summary>As Unity's: spaces as '+', unsafe bytes as %xx.</summary>
