@@ -35,7 +35,7 @@ public static class Scenes
             typeof(ScrollInput), typeof(MainUIController), typeof(MenuController), typeof(CountDownController),
             typeof(GPGSController), typeof(PluginWrapper), typeof(GameAchievement), typeof(InformationBarController),
             typeof(BonusEffectController), typeof(BossFightController), typeof(BossFightEffectController),
-            typeof(BossFightUIController), typeof(RelativePoints), typeof(BaseUpgradeView),
+            typeof(BossFightUIController), typeof(RelativePoints),
             typeof(AssetBundleHandler), typeof(MusicIdentify), typeof(NotifyUser),
             typeof(SpriteDictionary), typeof(GameInfoController), typeof(EasterEggHandler),
         };

@@ -12,6 +12,9 @@ public class EconomyTests
     /// <summary>Opens the menu's investment page; its view's path.</summary>
     const string OpenInvestments = "click MenuController/MenuBar/InvestmentButton\n";
     const string Investments = "MenuController/Pages/Investment/InvestmentView/";
+    /// <summary>Opens the menu's base-upgrade page; its view's path.</summary>
+    public const string OpenBaseUpgrade = "click MenuController/MenuBar/BaseUpgradeButton\n";
+    public const string BaseUpgrade = "MenuController/Pages/BaseUpgrade/BaseUpgradeView";
 
     /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints and strings given.</summary>
     /// <summary>The GAME_CASH values that the prefs commands printed, in order.</summary>
@@ -72,9 +75,10 @@ public class EconomyTests
     [Fact]
     public void J7_BuyMinersAndAContainer()
     {
-        string output = HostRun.Run("wait 1\n" + "click BaseUpgradeView/Miner/buyButton\n" + "click BaseUpgradeView/Miner/buyButton\n"
-            + "click BaseUpgradeView/Miner/buyButton\n" + "click BaseUpgradeView/Miner/buyButton\n"
-            + "click BaseUpgradeView/OfflineContainer/buyButton\nwait 1\ntext BaseUpgradeView\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"300\""));
+        string output = HostRun.Run("wait 1\n" + OpenBaseUpgrade + "click " + BaseUpgrade + "/Miner/buyButton\n"
+            + "click " + BaseUpgrade + "/Miner/buyButton\n" + "click " + BaseUpgrade + "/Miner/buyButton\n"
+            + "click " + BaseUpgrade + "/Miner/buyButton\n" + "click " + BaseUpgrade + "/OfflineContainer/buyButton\n"
+            + "wait 1\ntext " + BaseUpgrade + "\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"300\""));
         Assert.Contains("ActionController: Miner 5 bought for 76, tap increase 8", output);
         Assert.Contains("Miner/descriptionText: Per tap: 8 > 11", output);
         Assert.Contains("OfflineContainer/descriptionText: Storage: 1.2 K > 2.18 K", output);
@@ -163,7 +167,7 @@ public class EconomyTests
     [Fact]
     public void NothingBoughtPastTheTopMiner()
     {
-        string output = HostRun.Run("wait 1\nsend BaseUpgradeView/Miner OnClickBuy\ntext BaseUpgradeView/Miner\nprefs\nquit\n", HostRun.ReturningPlayer("\"MINER_LEVEL\":90", "\"GAME_CASH\":\"1e30\""));
+        string output = HostRun.Run("wait 1\n" + OpenBaseUpgrade + "send " + BaseUpgrade + "/Miner OnClickBuy\ntext " + BaseUpgrade + "/Miner\nprefs\nquit\n", HostRun.ReturningPlayer("\"MINER_LEVEL\":90", "\"GAME_CASH\":\"1e30\""));
         Assert.Contains("Miner/priceText: MAX", output);
         Assert.Contains("MINER_LEVEL = 90", output);
         Assert.DoesNotContain("Exception", output);

@@ -37,7 +37,7 @@ public class PlanetTests
     [Fact]
     public void J7_MinerOfHigherLevelUpgradesTheBaseBuilding()
     {
-        string output = HostRun.Run("wait 5\nclick BaseUpgradeView/Miner/buyButton\nwait 1\nls PlanetController/Planet/BuildingGroup\nquit\n",
+        string output = HostRun.Run("wait 5\n" + EconomyTests.OpenBaseUpgrade + "click " + EconomyTests.BaseUpgrade + "/Miner/buyButton\nwait 1\nls PlanetController/Planet/BuildingGroup\nquit\n",
             HostRun.ReturningPlayer("\"MINER_LEVEL\":4", "\"GAME_CASH\":\"100000\""));
         Assert.Contains("Tier_0_2(Clone) [", output);
         Assert.DoesNotContain("Tier_0_1(Clone)", output);

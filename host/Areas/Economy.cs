@@ -6,8 +6,9 @@ using UnityEngine.UI;
 public static class EconomyArea
 {
     public const string OfflineBonusPrefab = "Popups/OfflineBonus";
-    // Inside the menu's Investment page, which MenuController.SwitchMenu opens.
+    // Inside the menu's Investment and BaseUpgrade pages, which MenuController.SwitchMenu opens.
     const string InvestmentPage = "MenuController/Pages/Investment/InvestmentView";
+    const string BaseUpgradePage = "MenuController/Pages/BaseUpgrade/BaseUpgradeView";
 
     public static void BuildInGame()
     {
@@ -53,10 +54,10 @@ public static class EconomyArea
             SceneBuilder.Find("CountDownController/Bar2/Text").GetComponent<Text>() });
 
         // Row 0 the miner, row 1 the offline container.
-        BaseUpgradeView upgradeView = SceneBuilder.Add("BaseUpgradeView", typeof(BaseUpgradeView)).GetComponent<BaseUpgradeView>();
+        BaseUpgradeView upgradeView = SceneBuilder.Add(BaseUpgradePage, typeof(BaseUpgradeView)).GetComponent<BaseUpgradeView>();
         SceneBuilder.Set(upgradeView, "cellList", new List<UpgradeCell> {
-            SceneBuilder.Add("BaseUpgradeView/Miner", typeof(UpgradeCell)).GetComponent<UpgradeCell>(),
-            SceneBuilder.Add("BaseUpgradeView/OfflineContainer", typeof(UpgradeCell)).GetComponent<UpgradeCell>() });
+            SceneBuilder.Add(BaseUpgradePage + "/Miner", typeof(UpgradeCell)).GetComponent<UpgradeCell>(),
+            SceneBuilder.Add(BaseUpgradePage + "/OfflineContainer", typeof(UpgradeCell)).GetComponent<UpgradeCell>() });
 
         InvestmentView investmentView = SceneBuilder.Add(InvestmentPage, typeof(InvestmentView)).GetComponent<InvestmentView>();
         List<InvestmentCell> cells = new List<InvestmentCell>();
