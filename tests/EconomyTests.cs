@@ -75,10 +75,10 @@ public class EconomyTests
     [Fact]
     public void J7_BuyMinersAndAContainer()
     {
-        string output = HostRun.Run("wait 1\n" + OpenBaseUpgrade + "click " + BaseUpgrade + "/Miner/buyButton\n"
-            + "click " + BaseUpgrade + "/Miner/buyButton\n" + "click " + BaseUpgrade + "/Miner/buyButton\n"
-            + "click " + BaseUpgrade + "/Miner/buyButton\n" + "click " + BaseUpgrade + "/OfflineContainer/buyButton\n"
-            + "wait 1\ntext " + BaseUpgrade + "\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"300\""));
+        string buyMiner = "click " + BaseUpgrade + "/Miner/buyButton\n";
+        string output = HostRun.Run("wait 1\n" + OpenBaseUpgrade + buyMiner + buyMiner + buyMiner + buyMiner
+            + "click " + BaseUpgrade + "/OfflineContainer/buyButton\nwait 1\ntext " + BaseUpgrade + "\nprefs\nquit\n",
+            HostRun.ReturningPlayer("", "\"GAME_CASH\":\"300\""));
         Assert.Contains("ActionController: Miner 5 bought for 76, tap increase 8", output);
         Assert.Contains("Miner/descriptionText: Per tap: 8 > 11", output);
         Assert.Contains("OfflineContainer/descriptionText: Storage: 1.2 K > 2.18 K", output);
