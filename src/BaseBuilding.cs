@@ -35,8 +35,7 @@ public class BaseBuilding : MonoBehaviour
     }
 
     /// <summary>
-    /// A building enabled while music plays shows its label, but SetMusicOn returns early when the
-    /// flag is already set, so nothing changes here.
+    /// A building enabled while music plays shows its label.
     /// </summary>
     void OnEnable()
     {
@@ -48,8 +47,8 @@ public class BaseBuilding : MonoBehaviour
 
     public void SetMusicOn()
     {
-        // Returns early without touching the UI when music is already marked as playing.
-        if (IsPlayingChord)
+        // Returns early when music is already marked as playing and this building's label shows.
+        if (IsPlayingChord && baseChord.activeSelf)
         {
             return;
         }

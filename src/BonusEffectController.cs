@@ -227,11 +227,12 @@ public class BonusEffectController : MonoBehaviour {
 
 	/// <summary>
 	/// Waits two seconds for the end animation before hiding the texts and restoring the bonus to
-	/// 1.
+	/// 1, unless a new tap boost has started meanwhile.
 	/// </summary>
 	IEnumerator SetTapEffectEnd(){
 		BonusStatTextsController.Instance.Parent.GetComponent<Animation>().Play("Animation_TapBonusEffect_End");
 		yield return new WaitForSeconds(2.0f);
+		if (isTapEffectCounting) yield break;
 		BonusStatTextsController.Instance.ToggleTextComponents(false);
 		
 		GeneralEffectWithParticle.Instance.Play();

@@ -555,17 +555,17 @@ public class BossFightController : SceneInstance<BossFightController>
         IsBattleStarted = false;
         MenuController.Instance.UpdateBossFightReadyGroup();
         boss = null;
-        StartCoroutine(DelayClear());
+        StartCoroutine(DelayClear(bossGameObject));
     }
 
     /// <summary>
     /// The boss object stays for 5 s so the die or escape animation can play before it is
     /// destroyed.
     /// </summary>
-    IEnumerator DelayClear()
+    IEnumerator DelayClear(GameObject endedBoss)
     {
         yield return new WaitForSeconds(5);
-        Destroy(bossGameObject);
+        Destroy(endedBoss);
     }
 
     /// <summary>

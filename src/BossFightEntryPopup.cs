@@ -130,6 +130,8 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
         nextButtonText.LocalizeByKey("txt_next");
         nextButton.GetComponent<Image>().sprite = buttonSprite[0];
         nextButton.interactable = true;
+        // Replaces the handler SwitchPage added, so only one is left behind when the popup closes.
+        BackController.Remove(backIndex);
         backIndex = BackController.AddWithHash(CloseThisPopup);
         base.Init(parameters);
     }
@@ -179,6 +181,9 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
         base.PopupDidHide();
         
         OnPreviousClicked();
+        // The hidden popup takes back no key.
+        BackController.Remove(backIndex);
+        backIndex = -1;
     }
     public void OnInviteFriendClicked()
     {
@@ -303,8 +308,8 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
 
         if (GPGSController.Instance.Authenticated)
         {
-            // The callback may run after this method returns. The rank is the number of scores
-            // returned.
+            // The callback may run after this method returns. The rank is the local player's place
+            // among the scores returned.
             Social.LoadScores("Musici.BossesDefeated",scores=> {
                 if (scores.Length > 0)
                 {
@@ -315,7 +320,8 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
 
                     foreach (IScore score in scores)
                     {
-                        rank++;
+                        if (score.userID == Social.localUser.id)
+                            rank = score.rank;
                         myScores += "\t" + score.userID + " " + score.formattedValue + " " + score.date + "\n";
                     }
 

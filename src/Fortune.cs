@@ -24,7 +24,7 @@ public class Fortune : BasicEncounter
 		
 	/// <summary>
 	/// Skipped during the tutorial or while a boss reward is unclaimed; without a video available
-	/// it stays pending and is not ended.
+	/// it stays pending and is not ended, but lets the queue go on.
 	/// </summary>
 	public override void Play()
 	{		
@@ -34,6 +34,7 @@ public class Fortune : BasicEncounter
 		}
 		if (!PluginWrapper.Instance.IsVideoAvailable)
 		{
+			QueueCompleted();
 			return;
 		}
 		PluginWrapper.Instance.LogFlurryEvent("fortune_appearing", null);	

@@ -222,8 +222,8 @@ public class FortunePopUp : SimplePopup
         
         MainIndex = index;
         onDrag = true;
-        // The x of the anchored position becomes the lower bound that Update compares with y.
-        startPosition = CD_Trans[MainIndex].anchoredPosition.x;
+        // The y of the anchored position becomes the lower bound that Update compares with y.
+        startPosition = CD_Trans[MainIndex].anchoredPosition.y;
 
         // get click start position (Local) x,y
         RectTransformUtility.ScreenPointToLocalPointInRectangle(myCanvas.transform as RectTransform,

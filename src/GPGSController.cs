@@ -347,6 +347,8 @@ public class GPGSController : MonoBehaviour
   /// </summary>
   public void CaptureScreenshot()
   {
+    if (savedImage != null)
+      Destroy(savedImage);
     savedImage = new Texture2D(Screen.width, Screen.height);
 
     savedImage.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);

@@ -17,7 +17,7 @@ public class GameAchievement : MonoBehaviour
   const string peopleCode = "YOUR_LEADERBOARD_ID_PEOPLE";
   const string tapCode = "YOUR_LEADERBOARD_ID_TAP";
   const string taskCode = "YOUR_LEADERBOARD_ID_TASK";
-  const string comboCode = "";
+  const string comboCode = "YOUR_LEADERBOARD_ID_COMBO";
   const string bossCode = "Musici.BossesDefeated";
 
   public static GameAchievement Instance;

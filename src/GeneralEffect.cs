@@ -67,6 +67,7 @@ public class GeneralEffect : MonoBehaviour
         {
             return;
         }
+        isPlay = true;
         Init();
         PrepareForShot();
         transform.position = position;

@@ -29,12 +29,14 @@ public class ImageDissolve : MonoBehaviour
 
     private void Start()
     {
-        // The image shows `from` on start and is forced to `to` when disabled.
+        // The image shows `from` on start and is forced to `to` when disabled, which also ends a
+        // fade that was playing.
         imageRenderer.color = from;
     }
     private void OnDisable()
     {
         imageRenderer.color = to;
+        isPlaying = false;
     }
     public void Play()
     {
@@ -43,6 +45,7 @@ public class ImageDissolve : MonoBehaviour
     public void Play(float delay)
     {
         if (isPlaying || gameObject.activeSelf == false) return;
+        isPlaying = true;
         // With the defaults this is 0.2 / 0.02, about 10 steps. If time is below updatePeriod,
         // step is 0: the loop is skipped and the colour jumps straight to `to`.
         int step = (int)(time / updatePeriod);

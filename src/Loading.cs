@@ -40,8 +40,8 @@ public class Loading : MonoBehaviour {
         // when InGame opens.
         Preload();
 
-        enterGame = SwitchToInGameScene();
-        StartCoroutine(enterGame);
+        // Starts the load with the entry buttons hidden, so a press cannot start a second one.
+        SwitchScene();
 
         // Statics are per closed generic type, so each BaseFileManager type argument gets its own
         // log tag.

@@ -101,6 +101,7 @@ public class Mail : BasicEncounter
 				};
 			}
 
+			offerPopupParams.Add("image", rewardIcons[effectIdDictionary[AssignedEffectId]]);
 			Debug.Log("effect id: " + AssignedEffectId);
 		}
 	}

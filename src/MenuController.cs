@@ -44,8 +44,13 @@ public class MenuController : MonoBehaviour
         }
         UpdateBossFightReadyGroup();
         // Rebuilds the label after a language change because it contains localized text. The
-        // handler is never unsubscribed.
-        Localization.localizeUpdate += delegate () { UpdateBossFightReadyGroup(); };
+        // handler is removed in OnDestroy.
+        Localization.localizeUpdate += UpdateBossFightReadyGroup;
+    }
+
+    void OnDestroy()
+    {
+        Localization.localizeUpdate -= UpdateBossFightReadyGroup;
     }
 
     public void ShowMainMenu()

@@ -296,6 +296,7 @@ public class PlanetController : MonoBehaviour
         tran.name = "UpgradeEffect" + (count);
         tran.localScale = Vector3.one;
         tran.localPosition = Vector3.zero;
+        tran.GetChild(0).localPosition = new Vector3(0, radius + effectPosOffset);
         upgradeEffects.Add(tran);
         upgradeEffectAnimator.Add(eff.GetComponentInChildren<Animator>());
         isUpgradeEffectAvailable.Add(false);
@@ -558,7 +559,7 @@ public class PlanetController : MonoBehaviour
         if (isRotating)
         {
             StopCoroutine(rotateThread);
-            EndRotate(cacheBuilding, cacheTarget, isUpgradeEffect, otherId);
+            EndRotate(cacheBuilding, cacheTarget, cacheIsUpgradeEffect, cacheOtherId);
         }
 
         // The number of slots grows with purchases, so the map is rebuilt before indexMap is read.
@@ -597,12 +598,16 @@ public class PlanetController : MonoBehaviour
         rotateThread = RotateToBuilding(angle, id, isUpgradeEffect, otherId, step);
         StartCoroutine(rotateThread);
         cacheBuilding = id;
+        cacheIsUpgradeEffect = isUpgradeEffect;
+        cacheOtherId = otherId;
     }
 
     IEnumerator rotateThread;
     bool isRotating;
     int cacheBuilding;
     float cacheTarget;
+    bool cacheIsUpgradeEffect;
+    int cacheOtherId;
     /// <summary>
     /// Dragging is disabled while the rotation animation runs.
     /// </summary>

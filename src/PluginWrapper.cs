@@ -237,10 +237,12 @@ public class PluginWrapper : MonoBehaviour {
 		// "incentivized_result_complete", since invoking it while null throws.
 		HZIncentivizedAd.AdDisplayListener videoDisplayListener = delegate(string adState, string adTag) {
 
-			// On "failed" music is not resumed here; the other states below resume it.
 			if(adState.Equals("failed"))
 			{
 				rewardVideoCallback(false);
+				if(GameSave.Music == 1) {
+					PGMusic.MusicPlayerNew.Instance.resumeAudio();
+				}
 			}
 
 			if (adState.Equals ("incentivized_result_complete")) {

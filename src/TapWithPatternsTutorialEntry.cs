@@ -247,7 +247,7 @@ public class TapWithPatternsTutorialEntry : SimpleTutorialEntry
             {
                 tapCountAnimation[i].Flash();
             }
-            else if (pattern[i])
+            else if (i < pattern.Length && pattern[i])
             {
                 tapCountAnimation[i].Flash();
             }

@@ -389,6 +389,7 @@ public class UFO : BasicEncounter
 			return;
 		}
 		if (assignedEffectId != -1) {
+			innerType = 0;
 			base.SetEncounter (assignedEffectId);
 		} else {
 			int randomPercent = UnityEngine.Random.Range (0, 100);
@@ -435,6 +436,8 @@ public class UFO : BasicEncounter
 				offerPopupParam.simpleConfirmAction = triggerRewardVideo;
 				offerPopupParam.simpleDismissAction = End;
 				_offerPopup = CalviNor.PopupManager.Instance.AddPopupToQueueAndShow (offerPopupParam);
+			} else {
+				End ();
 			}
 		}
 	}
@@ -445,7 +448,7 @@ public class UFO : BasicEncounter
 			Dictionary<string, string> param = new Dictionary<string, string> ();
 			param.Add ("Current cash digit", Mathf.RoundToInt ((float)Math.Log10 (DataCenter.Instance.RealTimeCash)).ToString ());
 			param.Add ("Current gems", GameSave.Gem.ToString ());
-			PluginWrapper.Instance.LogFlurryEvent ("UFO_video, " + ((EffectType)DataCenter.Instance.EffectDictionary [AssignedEffectId].EffectType).ToString (), null);
+			PluginWrapper.Instance.LogFlurryEvent ("UFO_video, " + ((EffectType)DataCenter.Instance.EffectDictionary [AssignedEffectId].EffectType).ToString (), param);
 			PluginWrapper.Instance.ShowVideoAd ();
             // Callback is registered after the ad is requested; it replaces any earlier handler.
             PluginWrapper.rewardVideoCallback = rewardVideoResultCallback;
@@ -519,9 +522,9 @@ public class UFO : BasicEncounter
 		param.Add ("Current cash digit", Mathf.RoundToInt ((float)Math.Log10 (DataCenter.Instance.RealTimeCash)).ToString ());
 		param.Add ("Current gems", GameSave.Gem.ToString ());
 		PluginWrapper.Instance.LogFlurryEvent ("ufo_skip", param);
-		// Skip has no effect while catching, because the catch animation ends the encounter
-		// itself.
-		if (ufoStatus != UFOStatus.Idle && ufoStatus != UFOStatus.Catching) {
+		// Skip has no effect while catching or broken, because the catch animation or the explosion
+		// ends the encounter itself.
+		if (ufoStatus != UFOStatus.Idle && ufoStatus != UFOStatus.Catching && ufoStatus != UFOStatus.Broken) {
 			GoAway ();
 		}
 	}

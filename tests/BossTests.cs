@@ -65,6 +65,21 @@ public class BossTests
     }
 
     [Fact]
+    public void ClosedEntryPopupTakesNoBackKeyAndAQuickNextFightKeepsItsBoss()
+    {
+        const string ready = "send TapWithBeat set_Combo 10\n" + BossButton;
+        string output = HostRun.Run("wait 3\n" + ready + "wait 1\nback\nwait 1\nback\n"
+            // a fight fled, then the next one started within the 5 s the fled boss is kept
+            + ready + PickAndStart(0) + "wait 7\nclick BossFightUIController/InfoBar/PauseButton\nclick PopupManager/BossFightPausePopup/MainPage/FleeButton\n"
+            + "click PopupManager/BossFightPausePopup/FleePage/YesButton\nwait 3\nclick BossFightController/DefeatObject/Button\n"
+            + ready + PickAndStart(1) + "wait 7\nls BossFightController/planetCenter\nquit\n", HostRun.ReturningPlayer("\"PEOPLE_COUNT\":490,\"BOSS_MODE_UNLOCKED\":1"));
+        Assert.Contains("> back\nBackController: nothing to go back to", output);
+        string boss = output.Substring(output.LastIndexOf("> ls"));
+        Assert.Equal(2, boss.Split("ufo_1(Clone)").Length);
+        Assert.Contains("VortexTornado_loop(Clone) [ParticleSystem]", boss);
+    }
+
+    [Fact]
     public void BossButtonOpensNothingUntilTheComboReadiesTheFight()
     {
         string output = HostRun.Run("wait 3\ntext MenuController/MenuBar/BossfightMenuButtonImage\n" + BossButton + "ls PopupManager\nquit\n", HostRun.ReturningPlayer("\"PEOPLE_COUNT\":490,\"BOSS_MODE_UNLOCKED\":1"));

@@ -146,6 +146,8 @@ public class MusicTests
     public void J19_LibrarySongGetsItsKeyFromTheApiCachedForTheNextStart()
     {
         string save = ReturningPlayer("Juno Vale - Slow Comet");
+        // a damaged cache of the song is read, fails and is written anew
+        File.WriteAllText(Path.Combine(save, "Key_Juno Vale_Slow Comet"), "not a saved key");
         string first = HostRun.Run(OpenPlayer + "text " + Library + "16\nclick " + Library + "16\nwait 91\nquit\n", save);
         Assert.Contains("[MusicPlayer] Analyzed Slow Comet: E minor, 8 chords", first);
         Assert.Contains("LibraryMusicViewCell_16/keyField/major: E minor", first);

@@ -54,6 +54,23 @@ public class PlanetTests
     }
 
     [Fact]
+    public void J11_EveryUfoEndsWhateverCameBeforeOrMeanwhile()
+    {
+        // Each saucer is sent at once and shot: given an effect after a saucer that drew the video kind,
+        // skipped while it explodes, and with a popup open as it explodes (no video offer then).
+        const string shoot = "send UFO Play\nclick UFO/UfoTransform\n";
+        string output = HostRun.Run("wait 2\n" + HostRun.Repeat("send UFO SetEncounter 1\n" + shoot + "wait 2\n", 40)
+            + "send UFO SetEncounter 1\n" + shoot + "send EncounterController EndUFO\nwait 2\n"
+            + HostRun.Repeat(shoot + "send PopupManager ShowLikeFacebookPage\nwait 2\nclick PopupManager/SimplePopup/dismissButton\n", 80)
+            + "quit\n", HostRun.ReturningPlayer());
+        Assert.DoesNotContain("KeyNotFoundException", output);
+        Assert.Equal(41, output.Split("Gain 30 cash from EventCard").Length - 1);
+        Assert.DoesNotContain("Start Go Away", output);
+        // about one in seven is the video kind, which pays nothing here; the rest pay
+        Assert.InRange(output.Split("Source: UFO Reward").Length - 1, 40, 80);
+    }
+
+    [Fact]
     public void J11_UfoLeftAloneKidnapsAPersonAndFliesOff()
     {
         string output = HostRun.Run("wait 70\nprefs\nquit\n", HostRun.ReturningPlayer("\"PEOPLE_1\":20,\"PEOPLE_COUNT\":20,\"HIGHEST_PEOPLE_LEVEL\":1"));

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -83,6 +84,22 @@ public class UiTests
         Assert.DoesNotContain("PopupManager/SimplePopup/descriptionText", output.Substring(back));
         Assert.Contains("IS_XMAS_GIFT_1 = 0", output);
         Assert.Contains("GAME_GEM = 100", output);
+    }
+
+    [Fact]
+    public void QueueGoesOnAfterAnEmptyRunAndAFortuneWithoutVideo()
+    {
+        Environment.SetEnvironmentVariable("GAME_NETWORK", "off");
+        try
+        {
+            string output = HostRun.Run("wait 2\nsend QueueSystem ExecuteQueues\nsend Fortune PlayInQueue\nwait 1\n"
+                + "send PopupManager ShowLikeFacebookPage\nwait 1\ntext PopupManager\nquit\n", SaveWith("\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1"));
+            Assert.Contains("descriptionText: Enjoying the game? Like our Facebook page!", output);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_NETWORK", null);
+        }
     }
 
     [Fact]

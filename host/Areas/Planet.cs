@@ -228,7 +228,7 @@ public static class PlanetArea
             listener.nowButton = NowButton.FortunePopUp;
             popup.LuckyCookie[i] = disk.GetComponent<CanvasGroup>();
             popup.CD_Trans[i] = disk.GetComponent<RectTransform>();
-            // Disks rest at the popup's starting point (its x is the lower bound of the drag).
+            // Disks rest at the popup's starting point (the lower bound of the drag).
             popup.CD_Trans[i].anchoredPosition = new Vector2(50, 50);
             popup.DiskIconImage[i] = SceneBuilder.Add("FortunePopUp/Disk" + i + "/Icon", typeof(Image)).GetComponent<Image>();
             popup.LuckyCookie_Symbol[i] = SceneBuilder.Add("FortunePopUp/Disk" + i + "/Symbol");

@@ -58,9 +58,10 @@ namespace CalviNor
                     Directory.CreateDirectory(APP_DIRECTORY);
 
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream stream = File.Create(APP_DIRECTORY + filename);
-                bf.Serialize(stream, content);
-                stream.Close();
+                using (FileStream stream = File.Create(APP_DIRECTORY + filename))
+                {
+                    bf.Serialize(stream, content);
+                }
             }
             catch (System.Exception e)
             {
@@ -93,9 +94,10 @@ namespace CalviNor
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream stream = File.Open(APP_DIRECTORY + filename, FileMode.Open);
-                content = (T)bf.Deserialize(stream);
-                stream.Close();
+                using (FileStream stream = File.Open(APP_DIRECTORY + filename, FileMode.Open))
+                {
+                    content = (T)bf.Deserialize(stream);
+                }
             }
             catch (System.Exception e)
             {

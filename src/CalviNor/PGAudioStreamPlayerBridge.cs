@@ -113,12 +113,15 @@ namespace CalviNor {
             }
         }
 
+        bool resumeOnUnpause;
+
         private void OnApplicationPause(bool paused)
         {
             if (paused)
             {
+                resumeOnUnpause = IsPlaying();
                 PauseCurrentAudio();
-            }else
+            }else if (resumeOnUnpause)
             {
                 ResumeCurrentAudio(); 
             }

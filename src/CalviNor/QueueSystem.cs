@@ -113,6 +113,8 @@ namespace CalviNor
                 else
                     OnQueueCompleted();
             }
+            else
+                queueSystemStatus = QueueStatus.Waiting;
         }
 
         IEnumerator QueueListener()

@@ -67,8 +67,8 @@ namespace CalviNor
 
         public bool RemoveResourceByName(string name)
         {
-
-            return RemoveResource(resourcesDict[name]);
+            UnityEngine.Object obj;
+            return resourcesDict.TryGetValue(name, out obj) && RemoveResource(obj);
         }
 
         public bool RemoveResourcesByTag(string tag)

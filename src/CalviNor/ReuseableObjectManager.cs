@@ -21,8 +21,8 @@ namespace CalviNor
                     }
                     else if (!_pool[i].activeSelf)
                     {
-                        _pool[i].transform.localPosition = position;
-                        _pool[i].transform.localRotation = rotation;
+                        _pool[i].transform.position = position;
+                        _pool[i].transform.rotation = rotation;
 
                         _pool[i].gameObject.SetActive(true);
                         return _pool[i];
@@ -60,7 +60,7 @@ namespace CalviNor
             {
                 try
                 {
-                    return Instantiate(_objectPool[prefabName][0], position, rotation);
+                    return Instantiate(Resources.Load(prefabName) as GameObject, position, rotation);
                 }
                 catch (UnityException ue)
                 {
@@ -81,7 +81,7 @@ namespace CalviNor
             List<GameObject> _pool = _objectPool[prefabName];
             for (int i = _pool.Count - 1; i >= 0; i--)
             {
-                if (remainingObjectsNumber == 0 || !_pool[i].activeSelf)
+                if (remainingObjectsNumber == 0 || (!_pool[i].activeSelf && _pool.Count > remainingObjectsNumber))
                 {
                     Object.Destroy(_pool[i]);
                     _pool.RemoveAt(i);

@@ -98,10 +98,13 @@ namespace UnityEngine.UI
                     o3 += pos;
                     o4 += pos;
 
-                    mesh.vertices[index_bl] = o1;
-                    mesh.vertices[index_tl] = o2;
-                    mesh.vertices[index_tr] = o3;
-                    mesh.vertices[index_br] = o4;
+                    // mesh.vertices hands out a copy, so the moved quad is written back whole.
+                    Vector3[] vertices = mesh.vertices;
+                    vertices[index_bl] = o1;
+                    vertices[index_tl] = o2;
+                    vertices[index_tr] = o3;
+                    vertices[index_br] = o4;
+                    mesh.vertices = vertices;
 
                     glyphIdx++;
                 }

@@ -59,6 +59,7 @@ namespace UnityEngine.SocialPlatforms
         string userID { get; }
         DateTime date { get; }
         string formattedValue { get; }
+        int rank { get; }
     }
 
     /// <summary>Unity's platform where there is no game service: it signs in a local user.</summary>
@@ -117,6 +118,8 @@ namespace UnityEngine.SocialPlatforms
         {
             List<Score> board = m_Scores.FindAll(s => s.leaderboardID == leaderboardID);
             board.Sort((a, b) => b.value.CompareTo(a.value));
+            for (int i = 0; i < board.Count; i++)
+                board[i].rank = i + 1;
             callback(board.ToArray());
         }
 
@@ -141,6 +144,7 @@ namespace UnityEngine.SocialPlatforms
             public string userID { get; set; }
             public DateTime date { get; set; }
             public string formattedValue { get { return value.ToString(); } }
+            public int rank { get; set; }
         }
     }
 }

@@ -276,6 +276,7 @@ namespace GooglePlayGames
             public string userID { get { return "local-player"; } }
             public DateTime date { get; private set; }
             public string formattedValue { get { return value.ToString(); } }
+            public int rank { get { return 1; } }
         }
         #endregion
     }
