@@ -27,7 +27,7 @@ public static class Scenes
 
     static void BuildInGame()
     {
-        // The first commit's scene controllers, each on its own root object named after it.
+        // The scene controllers, each on its own root object named after it.
         Type[] controllers =
         {
             typeof(CalviNor.QueueSystem), typeof(GameController), typeof(DataCenter), typeof(TaskController),

@@ -12,7 +12,6 @@ public class BossTests
     const string BossButton = "click MenuController/MenuBar/BossfightMenuButtonImage\n";
     const string Claim = "wait 5\ntext PopupManager/BossFightResultPopup\nclick PopupManager/BossFightResultPopup/confirmButton\n";
 
-    /// <summary>A returning player's save (490 people: power 500) with the given ints added.</summary>
     /// <summary>Taps on the beat of 0.5 s (a click is a 0.05 s frame).</summary>
     static string Beats(string path, int count)
     {
@@ -26,7 +25,7 @@ public class BossTests
     }
 
     [Fact]
-    public void J16_TutorialFightWonAndClaimedThenTimeOutThenFleeResumedAfterRestart()
+    public void TutorialFightWonAndClaimedThenTimeOutThenFleeResumedAfterRestart()
     {
         string dir = HostRun.ReturningPlayer("\"PEOPLE_COUNT\":490,\"HIGHEST_INVESTMENT_LEVEL\":6");
         string continueButton = "click " + Tutorial + "continueButton\n";

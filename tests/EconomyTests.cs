@@ -16,7 +16,6 @@ public class EconomyTests
     public const string OpenBaseUpgrade = "click MenuController/MenuBar/BaseUpgradeButton\n";
     public const string BaseUpgrade = "MenuController/Pages/BaseUpgrade/BaseUpgradeView";
 
-    /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints and strings given.</summary>
     /// <summary>The GAME_CASH values that the prefs commands printed, in order.</summary>
     static List<double> Cash(string output)
     {
@@ -33,7 +32,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J1_ConfigurationLoadsWithoutFailure()
+    public void ConfigurationLoadsWithoutFailure()
     {
         string output = HostRun.Run("wait 2\nquit\n");
         Assert.Contains("MaxMinerLevel: 90", output);
@@ -45,7 +44,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J3_TapEarnsTheTapIncreaseAndIsSaved()
+    public void TapEarnsTheTapIncreaseAndIsSaved()
     {
         // the first tap after turning the planet pays too
         string output = HostRun.Run("wait 2\ndrag ScrollInput -150\nclick ScrollInput\nclick ScrollInput\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("\"MINER_LEVEL\":5"));
@@ -53,14 +52,14 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J5_InvestmentIncomeEachSecond()
+    public void InvestmentIncomeEachSecond()
     {
         List<double> cash = Cash(HostRun.Run("wait 2\nprefs\nwait 10\nprefs\nquit\n", HostRun.ReturningPlayer("\"INVESTMENT_2\":1,\"HIGHEST_INVESTMENT_LEVEL\":2,\"LAST_ACTIVE_TIME\":" + Now)));
         Assert.Equal(60, cash[1] - cash[0]);
     }
 
     [Fact]
-    public void J6_BuyABuildingAndNotWithTooLittleCash()
+    public void BuyABuildingAndNotWithTooLittleCash()
     {
         string output = HostRun.Run("wait 1\n" + OpenInvestments + "click " + Investments + "Investment1/buyButton\nwait 1\ntext " + Investments + "Investment1\n"
             + "click " + Investments + "Investment2/buyButton\nsend " + Investments + "Investment2 OnClickBuy\nwait 1\nprefs\nquit\n", HostRun.ReturningPlayer("", "\"GAME_CASH\":\"50\""));
@@ -73,7 +72,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J7_BuyMinersAndAContainer()
+    public void BuyMinersAndAContainer()
     {
         string buyMiner = "click " + BaseUpgrade + "/Miner/buyButton\n";
         string output = HostRun.Run("wait 1\n" + OpenBaseUpgrade + buyMiner + buyMiner + buyMiner + buyMiner
@@ -88,7 +87,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J8_OfflineEarningsAfterAMinuteAway()
+    public void OfflineEarningsAfterAMinuteAway()
     {
         string dir = HostRun.ReturningPlayer("\"INVESTMENT_1\":2,\"HIGHEST_INVESTMENT_LEVEL\":1,\"GAME_TIME_COUNT_DOWN\":3600,\"LAST_ACTIVE_TIME\":" + Now);
         HostRun.Run("wait 1\nquit\n", dir);
@@ -109,7 +108,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J9_TimedBoostFromAUfoResumesAfterARestartAndEnds()
+    public void TimedBoostFromAUfoResumesAfterARestartAndEnds()
     {
         // a UFO carrying the tap boost (x3 for 30 s) is shot down; the game quits during the boost
         string dir = HostRun.ReturningPlayer("\"LAST_ACTIVE_TIME\":" + Now);
@@ -129,7 +128,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void J26_ResetThePlanet()
+    public void ResetThePlanet()
     {
         string output = HostRun.Run("wait 1\n" + OpenInvestments + "click " + Investments + "ResetPlanet\nclick PopupManager/SimplePopup/confirmButton\nwait 2\nprefs\nquit\n",
             HostRun.ReturningPlayer("\"LAST_ACTIVE_TIME\":" + Now + ",\"HIGHEST_INVESTMENT_LEVEL\":10,\"INVESTMENT_10\":1,\"HIGHEST_PEOPLE_LEVEL\":1,\"PEOPLE_1\":2,\"PEOPLE_COUNT\":2", "\"GAME_CASH\":\"5000\""));

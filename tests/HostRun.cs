@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-// Each job test starts the game as its own process; one at a time, so that they do not slow each other.
+// Each test starts the game as its own process; one at a time, so that they do not slow each other.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>

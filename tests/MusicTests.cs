@@ -70,7 +70,7 @@ public class MusicTests
         "11211", "22112", "12121", "21211", "111122", "221111", "121212", "212121", "112112", "211211" };
 
     [Fact]
-    public void J15_BeatTapsCountTheComboAndEveryPatternIsUnlocked()
+    public void BeatTapsCountTheComboAndEveryPatternIsUnlocked()
     {
         // after calibration: each pattern tapped after a rest of 3 beats (a pattern that starts or ends
         // another must not cut it short); then a tap half a beat late breaks the combo
@@ -94,7 +94,7 @@ public class MusicTests
     }
 
     [Fact]
-    public void J17_MusicPlayerPlaysSearchesAndStops()
+    public void MusicPlayerPlaysSearchesAndStops()
     {
         string output = HostRun.Run(OpenPlayer + "click " + Library + "14\nwait 1\n"
             + Search("rover")
@@ -108,7 +108,7 @@ public class MusicTests
     }
 
     [Fact]
-    public void J18_WithoutNetworkTheStoreListsShowTheNoInternetPopup()
+    public void WithoutNetworkTheStoreListsShowTheNoInternetPopup()
     {
         Environment.SetEnvironmentVariable("GAME_NETWORK", "off");
         try
@@ -124,7 +124,7 @@ public class MusicTests
     }
 
     [Fact]
-    public void J18_StoreListsFillFromTheWebApiAndThePreviewStreams()
+    public void StoreListsFillFromTheWebApiAndThePreviewStreams()
     {
         string output = HostRun.Run(OpenPlayer + "click " + Library + "0\nclick " + Player + "Tabs/TopSongsButton\nwait 1\n"
             + "text " + Store + "0\n" + Search("juno")
@@ -143,7 +143,7 @@ public class MusicTests
     }
 
     [Fact]
-    public void J19_LibrarySongGetsItsKeyFromTheApiCachedForTheNextStart()
+    public void LibrarySongGetsItsKeyFromTheApiCachedForTheNextStart()
     {
         string save = ReturningPlayer("Juno Vale - Slow Comet");
         // a damaged cache of the song is read, fails and is written anew
@@ -160,7 +160,7 @@ public class MusicTests
     }
 
     [Fact]
-    public void J27_TipEveryThirtySecondsHiddenWhileThePatternMarqueeShows()
+    public void TipEveryThirtySecondsHiddenWhileThePatternMarqueeShows()
     {
         string output = HostRun.Run(PlayAndCalibrate + "wait 31\ntext InformationBarController\n"
             + "send TapWithBeat set_TapWithPatternMode True\n" + Calibration() + Taps(0.45) + "text InformationBarController\nquit\n",

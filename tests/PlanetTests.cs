@@ -3,15 +3,15 @@ using System.Text;
 using Xunit;
 
 /// <summary>
-/// The planet (J4, the visible half of J6/J7), the UFO (J11), the fortune card (J10) and the jukebox
-/// (J12), run through the host on a save past the tutorial.
+/// The planet (turning it, the buildings and miners bought), the UFO, the fortune card and the jukebox,
+/// run through the host on a save past the tutorial.
 /// </summary>
 public class PlanetTests
 {
     const string Casino = "MenuController/Pages/Casino/CasinoView/";
 
     [Fact]
-    public void J4_DraggingThePlanetTurnsItsBuildings()
+    public void DraggingThePlanetTurnsItsBuildings()
     {
         string output = HostRun.Run("wait 5\ndrag ScrollInput -150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\n"
             + "drag ScrollInput 150\nwait 1\nls PlanetController/Planet/BuildingGroup\nprefs\nquit\n",
@@ -24,7 +24,7 @@ public class PlanetTests
     }
 
     [Fact]
-    public void J6_BoughtBuildingSpawnsWithItsPeople()
+    public void BoughtBuildingSpawnsWithItsPeople()
     {
         string output = HostRun.Run("wait 5\nclick MenuController/MenuBar/InvestmentButton\nclick MenuController/Pages/Investment/InvestmentView/Investment2/buyButton\nwait 2\nls PlanetController/Planet\nprefs\nquit\n",
             HostRun.ReturningPlayer("\"INVESTMENT_1\":1,\"HIGHEST_INVESTMENT_LEVEL\":1", "\"GAME_CASH\":\"100000\""));
@@ -35,7 +35,7 @@ public class PlanetTests
     }
 
     [Fact]
-    public void J7_MinerOfHigherLevelUpgradesTheBaseBuilding()
+    public void MinerOfHigherLevelUpgradesTheBaseBuilding()
     {
         string output = HostRun.Run("wait 5\n" + EconomyTests.OpenBaseUpgrade + "click " + EconomyTests.BaseUpgrade + "/Miner/buyButton\nwait 1\nls PlanetController/Planet/BuildingGroup\nquit\n",
             HostRun.ReturningPlayer("\"MINER_LEVEL\":4", "\"GAME_CASH\":\"100000\""));
@@ -44,7 +44,7 @@ public class PlanetTests
     }
 
     [Fact]
-    public void J11_ClickedUfoPaysItsRewardOrOffersAVideo()
+    public void ClickedUfoPaysItsRewardOrOffersAVideo()
     {
         // Clicked as soon as it shows; the video kind (one UFO in seven) is taken and watched.
         string output = HostRun.Run(HostRun.Repeat("click UFO/UfoTransform\nclick PopupManager/VideoOfferPopup/confirmButton\n"
@@ -54,7 +54,7 @@ public class PlanetTests
     }
 
     [Fact]
-    public void J11_EveryUfoEndsWhateverCameBeforeOrMeanwhile()
+    public void EveryUfoEndsWhateverCameBeforeOrMeanwhile()
     {
         // Each saucer is sent at once and shot: given an effect after a saucer that drew the video kind,
         // skipped while it explodes, and with a popup open as it explodes (no video offer then).
@@ -71,7 +71,7 @@ public class PlanetTests
     }
 
     [Fact]
-    public void J11_UfoLeftAloneKidnapsAPersonAndFliesOff()
+    public void UfoLeftAloneKidnapsAPersonAndFliesOff()
     {
         string output = HostRun.Run("wait 70\nprefs\nquit\n", HostRun.ReturningPlayer("\"PEOPLE_1\":20,\"PEOPLE_COUNT\":20,\"HIGHEST_PEOPLE_LEVEL\":1"));
         // The first one taken is the base's person (not saved) or one of the 20.
@@ -80,7 +80,7 @@ public class PlanetTests
     }
 
     [Fact]
-    public void J10_FortuneCardTakenThenDoubled()
+    public void FortuneCardTakenThenDoubled()
     {
         // The next card waits out a tap boost the first one may give (30 s).
         string output = HostRun.Run("wait 11\nclick FortuneButton\nwait 1\ndrag FortunePopUp/Disk1 0 100\nclick FortunePopUp/OkayButton\n"
@@ -93,7 +93,7 @@ public class PlanetTests
     }
 
     [Fact]
-    public void J12_FreeSpinThenStandardWithAndWithoutGemsThenUnpaidPremium()
+    public void FreeSpinThenStandardWithAndWithoutGemsThenUnpaidPremium()
     {
         // Spin rewards are applied when the jukebox closes, so the second standard spin meets 5 gems.
         string output = HostRun.Run("wait 3\nclick MenuController/MenuBar/CasinoButton\nclick " + Casino + "JukeBoxButton\nclick PopupManager/JukeBox/DetectArea0\nwait 4\n"

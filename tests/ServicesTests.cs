@@ -9,12 +9,11 @@ using Xunit;
 /// </summary>
 public class ServicesTests
 {
-    /// <summary>A save folder whose prefs.json holds a returning player (no tutorial) plus the ints given.</summary>
     const string StoreTabs = "MenuController/Pages/Purchase/StoreTabs";
     const string GameServices = "click MenuController/MenuBar/GameServiceButton\nclick ServicesUI/GameServiceMenu/";
 
     [Fact]
-    public void J13_TapTaskCompletesAndCollectingDrawsTheNext()
+    public void TapTaskCompletesAndCollectingDrawsTheNext()
     {
         // the first preset task is tapping MinerLevel * 25 times
         string output = HostRun.Run("wait 2\n" + HostRun.Repeat("click ScrollInput\n", 25) + "click ServicesUI/TaskButton\nwait 1\nprefs\nquit\n",
@@ -25,7 +24,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void J14_ReachedAchievementIsUnlockedSavedAndPosted()
+    public void ReachedAchievementIsUnlockedSavedAndPosted()
     {
         // one tap short of the tap achievement (27, a live one), signed in to game services; then the page opened
         string output = HostRun.Run("wait 2\n" + GameServices + "SignIn\nwait 1\nclick ScrollInput\nwait 6\nprefs\n"
@@ -38,7 +37,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void J21_CloudSaveAndLoadRestoresTheSave()
+    public void CloudSaveAndLoadRestoresTheSave()
     {
         string cloud = "PopupManager/SettingPopup/CloudView/";
         string output = HostRun.Run("wait 2\n" + GameServices + "SignIn\nwait 1\nwait 61\n"
@@ -55,7 +54,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void J22_MusicSwitchIsSavedAndFollowed()
+    public void MusicSwitchIsSavedAndFollowed()
     {
         // a new save: the first-run tutorial's looping music plays
         string output = HostRun.Run("wait 2\nclick ServicesUI/SettingButton\nwait 1\nclick PopupManager/SettingPopup/SettingView/Music\n"
@@ -67,7 +66,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void J25_DailyRewardOnceADay()
+    public void DailyRewardOnceADay()
     {
         string output = HostRun.Run("wait 2\nclick ServicesUI/LeaderBoard/InviteFriendButton\nwait 2\n"
             + "click ServicesUI/LeaderBoard/RewardButton\nwait 2\nclick ServicesUI/LeaderBoard/RewardButton\nwait 2\nprefs\nquit\n",
@@ -78,7 +77,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void J20_UnpaidPurchaseRestoreAndExchange()
+    public void UnpaidPurchaseRestoreAndExchange()
     {
         string output = HostRun.Run("wait 2\nclick MenuController/MenuBar/PurchaseButton\nwait 1\n"
             + "click " + StoreTabs + "/GemsView/Table/StoreCell_0/buyButton\nwait 1\n"
@@ -100,7 +99,7 @@ public class ServicesTests
     /// script file: a gem package, then a supercharge, bought from their store cells.
     /// </summary>
     [Fact]
-    public void J20_PaidPurchaseGrantsTheGemsAndTheSupercharge()
+    public void PaidPurchaseGrantsTheGemsAndTheSupercharge()
     {
         string dir = HostRun.ReturningPlayer("\"GAME_GEM\":15");
         string script = Path.Combine(dir, "script.txt");
@@ -136,7 +135,7 @@ public class ServicesTests
     /// of a time zone chosen from the clock.
     /// </summary>
     [Fact]
-    public void J23_PauseSchedulesTheReminderAndResumeCancelsIt()
+    public void PauseSchedulesTheReminderAndResumeCancelsIt()
     {
         int offset = 12 - DateTime.UtcNow.Hour;
         string old = Environment.GetEnvironmentVariable("TZ");
@@ -155,7 +154,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void J24_ShareSelfieHandsThePictureOverAndBringsTheUiBack()
+    public void ShareSelfieHandsThePictureOverAndBringsTheUiBack()
     {
         string output = HostRun.Run("wait 2\nclick ServicesUI/ShareButton\nwait 1\ntext ServicesUI/ShareSelfieContainer\nls ServicesUI/ShareSelfieContainer\nwait 3\nls ServicesUI/ShareSelfieContainer\nquit\n",
             HostRun.ReturningPlayer());

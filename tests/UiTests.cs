@@ -25,7 +25,7 @@ public class UiTests
     }
 
     [Fact]
-    public void J2_NewSaveRunsTheTutorialThenTheGameAndTheNextStartSkipsIt()
+    public void NewSaveRunsTheTutorialThenTheGameAndTheNextStartSkipsIt()
     {
         string dir = HostRun.NewDataDir();
         string output = HostRun.Run("wait 2\ntext " + Entry + "\nls GameStartController\n" + Presses(5) + "wait 1\nprefs\nquit\n", dir);
@@ -41,7 +41,7 @@ public class UiTests
     }
 
     [Fact]
-    public void J2_ResetGameRunsTheResetTutorial()
+    public void ResetGameRunsTheResetTutorial()
     {
         string output = HostRun.Run("wait 2\ntext " + Entry + "\n" + Presses(2) + "wait 1\nprefs\nquit\n",
             SaveWith("\"GAME_TUTORIAL\":0,\"GAME_TUTORIAL_STARTED\":1,\"GAME_RESET\":1"));
@@ -51,7 +51,7 @@ public class UiTests
     }
 
     [Fact]
-    public void J15_PatternTutorialCalibratesUnlocksAPatternAndHandsBackToTheGame()
+    public void PatternTutorialCalibratesUnlocksAPatternAndHandsBackToTheGame()
     {
         const string pattern = "MainUIController/MainCanvas/TapWithPatternsTutorialEntry";
         string tap = "click " + pattern + "/continueButton\n";
