@@ -293,12 +293,12 @@ public class BossFightController : SceneInstance<BossFightController>
 
                 // Worked example: force 100, bonus 2, tap at 60% height on a 1000 px screen gives
                 // posY 400, so 200 * 0.6 = 120; hitting the weakness pattern gives 1200.
-                int dependingResult = (int)System.Math.Round(
+                int damage = (int)System.Math.Round(
                     ((totalForce * comboTapBonus) *
                     (1 - ((float)posY / (float)Screen.height)) * (tappedPatternID == boss.PatternWeakness.Id ? 10 : 1))
                     , 0);
 
-                boss.Health = Mathf.Max(0, (float)(boss.Health - dependingResult));
+                boss.Health = Mathf.Max(0, (float)(boss.Health - damage));
 
                 if (boss.Health > 0)
                 {
@@ -366,8 +366,8 @@ public class BossFightController : SceneInstance<BossFightController>
     {
         // Bosses cycle through the list by stage, wrapping at its count. The list entry itself is
         // changed here.
-        int id = (stage - 1) % DataCenter.Instance.BossList.Count;
-        boss = DataCenter.Instance.BossList[id];
+        int index = (stage - 1) % DataCenter.Instance.BossList.Count;
+        boss = DataCenter.Instance.BossList[index];
         boss.Health = CalculateHP(stage);
         boss.Weakness = PickWeakness();
         boss.PatternWeakness = PickPatternWeakness();

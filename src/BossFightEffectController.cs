@@ -120,19 +120,19 @@ public class BossFightEffectController : SceneInstance<BossFightEffectController
         });
     }
 
-    public void SetParticleColor(ParticleSystem[] array, Color color, bool keepAlpha)
+    public void SetParticleColor(ParticleSystem[] particleSystems, Color color, bool keepAlpha)
     {
-        if (array != null && array.Length > 0)
+        if (particleSystems != null && particleSystems.Length > 0)
         {
             if (keepAlpha)
             {
                 // Alpha is taken from the first system only and applied to all of them.
-                color.a = array[0].startColor.a;
+                color.a = particleSystems[0].startColor.a;
             }
 
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < particleSystems.Length; i++)
             {
-                array[i].startColor = color;
+                particleSystems[i].startColor = color;
             }
         }
     }

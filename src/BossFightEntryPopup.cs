@@ -248,23 +248,23 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
     /// </summary>
     string ChordInfo(Song song)
     {
-        Dictionary<string, int> dictionary = new Dictionary<string, int>();
+        Dictionary<string, int> chordCounts = new Dictionary<string, int>();
 
         foreach (Chord chord in song.chords)
         {
-            if(dictionary.ContainsKey(chord.name))
+            if(chordCounts.ContainsKey(chord.name))
             {
-                dictionary[chord.name] = dictionary[chord.name] + 1;
+                chordCounts[chord.name] = chordCounts[chord.name] + 1;
             }
             else
             {
-                dictionary.Add(chord.name, 1);
+                chordCounts.Add(chord.name, 1);
             }
         }
 
         string chordInfoString = string.Empty;
 
-        foreach(KeyValuePair<string, int> entry in dictionary.OrderByDescending(x=>x.Value).Take(DISPLAY_CHORD_NO))
+        foreach(KeyValuePair<string, int> entry in chordCounts.OrderByDescending(x=>x.Value).Take(DISPLAY_CHORD_NO))
         {
             chordInfoString += entry.Key + " " + entry.Value + "\n";
         }

@@ -57,16 +57,16 @@ public class EncounterController : QueueObject, TimerCallback {
 		}
 
 		// Both countdowns run every tick, even while showing an encounter is blocked.
-		bool cond1 = ufo.CountDown();		
-		bool cond2 = fortune.CountDown();
+		bool isUfoReady = ufo.CountDown();		
+		bool isFortuneReady = fortune.CountDown();
 		
 		// Nothing appears during a tap boost, sleeping mode, the tutorial or a boss battle.
 		if (!BonusEffectController.IsTapEffectCounting && !Timer.Instance.IsSleepingMode && !GameSave.IsTutorial && !SceneInstance<BossFightController>.Instance.IsBattleStarted){
-			if (cond1){
+			if (isUfoReady){
 				ufo.Play();
 			}
 			
-			if(cond2){
+			if(isFortuneReady){
 				fortune.Play();
 			}
 		}		

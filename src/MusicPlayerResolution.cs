@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MusicPlayerResolution : MonoBehaviour
 {
-	public RectTransform[] ResolutionPopUpObjectObject;
+	public RectTransform[] ResolutionPopUpObjects;
 
 	/// <summary>
 	/// Height added per unit of screen aspect above 4:3.
@@ -18,12 +18,12 @@ public class MusicPlayerResolution : MonoBehaviour
 
 	private void Start()
 	{
-		for (int i = 0; i < ResolutionPopUpObjectObject.Length; i++)
+		for (int i = 0; i < ResolutionPopUpObjects.Length; i++)
 		{
 			// Grows each object's height by 718.2189 × (height/width − 4/3). At 16:9 portrait
 			// (1080×1920), this is about 718.2 × 0.444 ≈ 319. At 4:3 it adds nothing, and wider
 			// screens shrink the height.
-			ResolutionPopUpObjectObject[i].sizeDelta = new Vector2(ResolutionPopUpObjectObject[i].sizeDelta.x, ResolutionPopUpObjectObject[i].sizeDelta.y + 718.2189f * ((float)Screen.height / (float)Screen.width - 1.33333337f));
+			ResolutionPopUpObjects[i].sizeDelta = new Vector2(ResolutionPopUpObjects[i].sizeDelta.x, ResolutionPopUpObjects[i].sizeDelta.y + RangeIncrease * ((float)Screen.height / Screen.width - 1.33333337f));
 		}
 		// Places the bottom line 45% of the background height below its centre; the background
 		// size is read as it is at Start.

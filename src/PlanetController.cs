@@ -615,12 +615,12 @@ public class PlanetController : MonoBehaviour
     {
         enableDrag = false;
         isRotating = true;
-        float tem = scrollAngle;
+        float startAngle = scrollAngle;
         for (int i = 1; i <= step; i++)
         {
             yield return new WaitForSeconds(0.04f);
 
-            scrollAngle = tem + target * animationCurve.Evaluate((float)i / step);
+            scrollAngle = startAngle + target * animationCurve.Evaluate((float)i / step);
             Debug.Log("RotateToBuilding: " + scrollAngle);
             RotatePlanet(scrollAngle);
         }

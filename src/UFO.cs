@@ -203,16 +203,16 @@ public class UFO : BasicEncounter
 			// angle turns one way, anything else the other. When that half wraps past 360, the
 			// test is done on the wrapped range instead. For example, current 300 gives 480, an
 			// offset of 120, so targets between 120 and 300 fly direction -1.
-			float dif = currentAngle + 180;
-			if (dif > 360) {
-				float offset = dif - 360;
+			float oppositeAngle = currentAngle + 180;
+			if (oppositeAngle > 360) {
+				float offset = oppositeAngle - 360;
 				if (targetAngle > offset && targetAngle < currentAngle) {
 					SetUFODirection (-1);
 				} else {
 					SetUFODirection (1);
 				}
 			} else {
-				if (targetAngle > currentAngle && targetAngle < dif) {
+				if (targetAngle > currentAngle && targetAngle < oppositeAngle) {
 					SetUFODirection (1);
 				} else {
 					SetUFODirection (-1);
@@ -365,12 +365,12 @@ public class UFO : BasicEncounter
 	{
 		float fleeCount = 0f;
 		Vector3 difVector = new Vector3 (0, fleeHeight - ufoTransform.localPosition.y, 0);
-		Vector3 tem = ufoTransform.localPosition;
+		Vector3 startPosition = ufoTransform.localPosition;
 		while (fleeCount <= 1) {
 			yield return new WaitForSeconds (updatePeroid);
 			// A 0.08 step covers the flee curve in 13 ticks, about half a second.
 			fleeCount += 0.08f;
-			ufoTransform.localPosition = tem + difVector * fleeCurve.Evaluate (fleeCount);
+			ufoTransform.localPosition = startPosition + difVector * fleeCurve.Evaluate (fleeCount);
 		}
 		isGoingAway = false;
 		End ();

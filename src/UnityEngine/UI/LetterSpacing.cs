@@ -67,13 +67,13 @@ namespace UnityEngine.UI
 
             for (int lineIndex = 0; lineIndex < lines.Length; lineIndex++)
             {
-                string line_s = lines[lineIndex];
+                string line = lines[lineIndex];
                 // Shifts each line back by a share of the spacing it gains, so centred or
                 // right-aligned text keeps its anchor. For example, 5 letters with a 4-unit
                 // offset, centred, shift by (5−1)×4×0.5 = 8.
-                float lineOffset = ((float)line_s.Length - 1f) * letterOffset * alignmentFactor;
+                float lineOffset = (line.Length - 1f) * letterOffset * alignmentFactor;
 
-                for (int i = 0; i < line_s.Length; i++)
+                for (int i = 0; i < line.Length; i++)
                 {
                     // Each glyph is a quad of four vertices in the order bottom-left, top-left,
                     // top-right, bottom-right.
@@ -87,23 +87,23 @@ namespace UnityEngine.UI
                     if (index_br > mesh.vertices.Length - 1)
                         return;
 
-                    Vector3 o1 = mesh.vertices[index_bl];
-                    Vector3 o2 = mesh.vertices[index_tl];
-                    Vector3 o3 = mesh.vertices[index_tr];
-                    Vector3 o4 = mesh.vertices[index_br];
+                    Vector3 bottomLeft = mesh.vertices[index_bl];
+                    Vector3 topLeft = mesh.vertices[index_tl];
+                    Vector3 topRight = mesh.vertices[index_tr];
+                    Vector3 bottomRight = mesh.vertices[index_br];
 
-                    pos = (Vector3.right * (letterOffset * (float)i) - Vector3.right * lineOffset);
-                    o1 += pos;
-                    o2 += pos;
-                    o3 += pos;
-                    o4 += pos;
+                    pos = (Vector3.right * (letterOffset * i) - Vector3.right * lineOffset);
+                    bottomLeft += pos;
+                    topLeft += pos;
+                    topRight += pos;
+                    bottomRight += pos;
 
                     // mesh.vertices hands out a copy, so the moved quad is written back whole.
                     Vector3[] vertices = mesh.vertices;
-                    vertices[index_bl] = o1;
-                    vertices[index_tl] = o2;
-                    vertices[index_tr] = o3;
-                    vertices[index_br] = o4;
+                    vertices[index_bl] = bottomLeft;
+                    vertices[index_tl] = topLeft;
+                    vertices[index_tr] = topRight;
+                    vertices[index_br] = bottomRight;
                     mesh.vertices = vertices;
 
                     glyphIdx++;
@@ -156,17 +156,17 @@ namespace UnityEngine.UI
                     break;
             }
 
-            UIVertex vertex = new UIVertex();
-            UIVertex vertex2 = new UIVertex();
-            UIVertex vertex3 = new UIVertex();
-            UIVertex vertex4 = new UIVertex();
+            UIVertex bottomLeft = new UIVertex();
+            UIVertex topLeft = new UIVertex();
+            UIVertex topRight = new UIVertex();
+            UIVertex bottomRight = new UIVertex();
 
             for (int lineIndex = 0; lineIndex < lines.Length; lineIndex++)
             {
-                string line_s = lines[lineIndex];
-                float lineOffset = ((float)line_s.Length - 1f) * letterOffset * alignmentFactor;
+                string line = lines[lineIndex];
+                float lineOffset = (line.Length - 1f) * letterOffset * alignmentFactor;
 
-                for (int i = 0; i < line_s.Length; i++)
+                for (int i = 0; i < line.Length; i++)
                 {
                     int index_bl = glyphIdx * 4;
                     int index_tl = glyphIdx * 4 + 1;
@@ -178,21 +178,21 @@ namespace UnityEngine.UI
                     if (index_br > vh.currentVertCount - 1)
                         return;
 
-                    vh.PopulateUIVertex(ref vertex, index_bl);
-                    vh.PopulateUIVertex(ref vertex2, index_tl);
-                    vh.PopulateUIVertex(ref vertex3, index_tr);
-                    vh.PopulateUIVertex(ref vertex4, index_br);
+                    vh.PopulateUIVertex(ref bottomLeft, index_bl);
+                    vh.PopulateUIVertex(ref topLeft, index_tl);
+                    vh.PopulateUIVertex(ref topRight, index_tr);
+                    vh.PopulateUIVertex(ref bottomRight, index_br);
 
-                    pos = (Vector3.right * (letterOffset * (float)i) - Vector3.right * lineOffset);
-                    vertex.position += pos;
-                    vertex2.position += pos;
-                    vertex3.position += pos;
-                    vertex4.position += pos;
+                    pos = (Vector3.right * (letterOffset * i) - Vector3.right * lineOffset);
+                    bottomLeft.position += pos;
+                    topLeft.position += pos;
+                    topRight.position += pos;
+                    bottomRight.position += pos;
 
-                    vh.SetUIVertex(vertex, index_bl);
-                    vh.SetUIVertex(vertex2, index_tl);
-                    vh.SetUIVertex(vertex3, index_tr);
-                    vh.SetUIVertex(vertex4, index_br);
+                    vh.SetUIVertex(bottomLeft, index_bl);
+                    vh.SetUIVertex(topLeft, index_tl);
+                    vh.SetUIVertex(topRight, index_tr);
+                    vh.SetUIVertex(bottomRight, index_br);
 
                     glyphIdx++;
                 }
