@@ -51,7 +51,7 @@ public class AchievementView : MonoBehaviour, ITableViewDataSource
 		AchievementCell cell = tableView.GetReusableCell(achievementCell.reuseIdentifier) as AchievementCell;
 		if (cell == null)
 		{
-			cell = (AchievementCell)Instantiate(achievementCell);
+			cell = Instantiate(achievementCell);
 		}
 		cell.gameObject.name = "AchievementCell_" + row;
 		if (content == AchievementContent.Achievements)

@@ -286,10 +286,9 @@ public class BossFightController : SceneInstance<BossFightController>
         {
             if (boss != null && !isTeleport)
             {
-                int maxHeight = Screen.height;
                 // Taps in the lowest 20% of the screen count as height 0, which gives full damage;
                 // damage then falls linearly toward the top.
-                posY = (int)Mathf.Max(0, posY - maxHeight * 0.2f);
+                posY = (int)Mathf.Max(0, posY - Screen.height * 0.2f);
 
                 // Worked example: force 100, bonus 2, tap at 60% height on a 1000 px screen gives
                 // posY 400, so 200 * 0.6 = 120; hitting the weakness pattern gives 1200.

@@ -272,8 +272,7 @@ public class BossFightEffectController : SceneInstance<BossFightEffectController
 
 
         Warning();
-        int sec = 5;
-        yield return new WaitForSeconds(sec);
+        yield return new WaitForSeconds(5);
 
         cautionTitle.gameObject.SetActive(false);
         temWarning.SetActive(false);

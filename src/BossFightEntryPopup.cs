@@ -234,7 +234,7 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
         Tacticsoft.TableViewCell cell = tableView.GetReusableCell(songCell.reuseIdentifier);
         if (cell == null)
         {
-            cell = (Tacticsoft.TableViewCell)Instantiate(songCell);
+            cell = Instantiate(songCell);
         }
         cell.gameObject.name = "BossFightSongCell_" + row;
         cell.SetRowNumber(row);

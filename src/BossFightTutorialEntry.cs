@@ -44,7 +44,7 @@ public class BossFightTutorialEntry : CalviNor.SimpleTutorialEntry
 
     private void Awake()
     {
-        Instance = (BossFightTutorialEntry)this;
+        Instance = this;
 
         // These flags are set as soon as the tutorial object wakes. OnDisable clears only
         // IsTutorial.
@@ -119,7 +119,7 @@ public class BossFightTutorialEntry : CalviNor.SimpleTutorialEntry
             case 18:
                 // On these steps only the localized text is swapped in. An empty or missing key
                 // leaves the previous text showing.
-                string strMessage = (string)TutorialData[SimpleTutorialEntry.KEY_DIALOG_TXT];
+                string strMessage = TutorialData[SimpleTutorialEntry.KEY_DIALOG_TXT];
                 if (!string.IsNullOrEmpty(strMessage))
                 {
                     messageText.text = CalviNor.Localization.Get(strMessage);

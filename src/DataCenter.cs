@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SimpleJSON;
 using System;
 
-public class DataCenter : global::CalviNor.QueueObject
+public class DataCenter : CalviNor.QueueObject
 {
 
 	public static DataCenter Instance;
@@ -152,7 +152,7 @@ public class DataCenter : global::CalviNor.QueueObject
     /// </summary>
     public override void QueueStart()
     {
-        Status = global::CalviNor.QueueStatus.Executing;
+        Status = CalviNor.QueueStatus.Executing;
 		Debug.Log("Read Data");
         
         SetGameConfiguration();
@@ -173,7 +173,7 @@ public class DataCenter : global::CalviNor.QueueObject
 
     public override void QueueCompleted()
     {
-        Status = global::CalviNor.QueueStatus.Completed;
+        Status = CalviNor.QueueStatus.Completed;
     }
     #endregion
     void Awake()

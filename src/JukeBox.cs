@@ -82,10 +82,9 @@ public class JukeBox : SimplePopup
         spinResultPopupParam.title = ("txt_spin");
 
         //set the jukebox as active state
-        MethodVoid simpleDismissAction = SetJukeBoxAsActivePopup;
         // Dismissing the result popup hands active-popup status back to the jukebox and refreshes
         // the gem count, since the gems may have changed during the spin.
-        spinResultPopupParam.simpleDismissAction = simpleDismissAction;
+        spinResultPopupParam.simpleDismissAction = SetJukeBoxAsActivePopup;
         //initial the popup of the rewards list
         RewardListPopupParam = new PopupParams(PopupManager.Instance.GetPopupPrefab(PopupManager.PopupPrefab.RewardListPopup));
         RewardListPopupParam.title = ("txt_reward");
@@ -295,8 +294,7 @@ public class JukeBox : SimplePopup
         }
         else if(MainIndex==2)//premium
         {
-            MethodBool callback = PremiumSpinCallback;
-            triggerPremiumSpin(callback);
+            triggerPremiumSpin(PremiumSpinCallback);
             // A premium spin starts asynchronously in PremiumSpinCallback once the purchase
             // resolves, so CallSpin is skipped here.
             return;

@@ -242,7 +242,7 @@ public class LeaderBoard : MonoBehaviour
 
 		for (int i = 0; i < players.Count; i++)
 		{
-			PlayerRankingCell cell = Instantiate(rankingCell) as PlayerRankingCell;
+			PlayerRankingCell cell = Instantiate(rankingCell);
 			cell.transform.SetParent(rankingContent, false);
 			cell.gameObject.SetActive(true);
 			Sprite picture = pictures.ContainsKey(players[i].Id) ? pictures[players[i].Id] : null;

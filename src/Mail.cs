@@ -48,8 +48,7 @@ public class Mail : BasicEncounter
 			
 			rewardPopupParams.Add("description", Localization.Get("txt_video_reward"));
 			
-			MethodVoid getReward = new MethodVoid(GetReward);
-			rewardPopupParams.Add("simpleDismissAction", getReward);
+			rewardPopupParams.Add("simpleDismissAction", new MethodVoid(GetReward));
 			
 			rewardPopupParams.Add("image", offerPopupParams["image"]);
 		}
@@ -57,8 +56,7 @@ public class Mail : BasicEncounter
 		{		
 			rewardPopupParams.Add("description", Localization.Get("txt_no_video"));
 			
-			MethodVoid end = new MethodVoid(End);
-			rewardPopupParams.Add("simpleDismissAction", end);
+			rewardPopupParams.Add("simpleDismissAction", new MethodVoid(End));
 		}
 		
 		rewardPopupParams.Add("dismissText", Localization.Get("txt_ok"));

@@ -59,8 +59,8 @@ public class MoveAnimation : MonoBehaviour {
 	}
 
 	IEnumerator Playing(int downStep, int upStep) {
-		float downIncrease = 1f / (float)downStep;
-		float upIncrease = 1f / (float)upStep;
+		float downIncrease = 1f / downStep;
+		float upIncrease = 1f / upStep;
 		while(true) {
 			//down
 			float progress = 0;

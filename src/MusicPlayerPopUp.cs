@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using System.Collections.Generic;
 using CalviNor;
@@ -130,8 +129,7 @@ public class MusicPlayerPopUp : SimplePopup, ITableViewDataSource
         _recommendedSongTable.dataSource = this;
 
 		ItunesPreviewPopupParam = new ItunesPreviewPopupParams(PopupManager.Instance.GetPopupPrefab(PopupManager.PopupPrefab.ItunesPreviewPopup));
-        MethodVoid method = new MethodVoid(Singleton<PGAudioStreamPlayerBridge>.Instance.StopCurrentAudio);
-		ItunesPreviewPopupParam.simpleDismissAction = method;
+		ItunesPreviewPopupParam.simpleDismissAction = Singleton<PGAudioStreamPlayerBridge>.Instance.StopCurrentAudio;
 	}
 
 	public void ShowTopButtons(bool show)
@@ -201,9 +199,9 @@ public class MusicPlayerPopUp : SimplePopup, ITableViewDataSource
 
 	private void OnEnable()
 	{
-		MusicPlayerNew.OnSongPlay = (MusicPlayerNew.MusicPlayerEvent)Delegate.Combine(MusicPlayerNew.OnSongPlay, new MusicPlayerNew.MusicPlayerEvent(OnSongPlay));
-		MusicPlayerNew.OnSongStop = (MusicPlayerNew.MusicPlayerEvent)Delegate.Combine(MusicPlayerNew.OnSongStop, new MusicPlayerNew.MusicPlayerEvent(OnSongStop));
-		MusicPlayerNew.OnSongAnalyzed = (MusicPlayerNew.MusicPlayerEvent)Delegate.Combine(MusicPlayerNew.OnSongAnalyzed, new MusicPlayerNew.MusicPlayerEvent(OnSongAnalyzed));
+		MusicPlayerNew.OnSongPlay += OnSongPlay;
+		MusicPlayerNew.OnSongStop += OnSongStop;
+		MusicPlayerNew.OnSongAnalyzed += OnSongAnalyzed;
         scrollRectSongLibrary.onValueChanged.AddListener(onValueChanged);
         // The anonymous listener cannot be removed on its own, so OnDisable clears every onEndEdit
         // listener.
@@ -228,9 +226,9 @@ public class MusicPlayerPopUp : SimplePopup, ITableViewDataSource
 
 	private void OnDisable()
 	{
-		MusicPlayerNew.OnSongPlay = (MusicPlayerNew.MusicPlayerEvent)Delegate.Remove(MusicPlayerNew.OnSongPlay, new MusicPlayerNew.MusicPlayerEvent(OnSongPlay));
-		MusicPlayerNew.OnSongStop = (MusicPlayerNew.MusicPlayerEvent)Delegate.Remove(MusicPlayerNew.OnSongStop, new MusicPlayerNew.MusicPlayerEvent(OnSongStop));
-		MusicPlayerNew.OnSongAnalyzed = (MusicPlayerNew.MusicPlayerEvent)Delegate.Remove(MusicPlayerNew.OnSongAnalyzed, new MusicPlayerNew.MusicPlayerEvent(OnSongAnalyzed));
+		MusicPlayerNew.OnSongPlay -= OnSongPlay;
+		MusicPlayerNew.OnSongStop -= OnSongStop;
+		MusicPlayerNew.OnSongAnalyzed -= OnSongAnalyzed;
         SearchBar.onEndEdit.RemoveAllListeners();
         scrollRectSongLibrary.GetComponent<ScrollRect>().onValueChanged.RemoveListener(onValueChanged);
         // Stops coroutines still running when the popup is hidden.
@@ -299,7 +297,7 @@ public class MusicPlayerPopUp : SimplePopup, ITableViewDataSource
 			tableViewCell = tableView.GetReusableCell(_libSongTableCell.reuseIdentifier);
 			if (tableViewCell == null)
 			{
-				tableViewCell = (TableViewCell)UnityEngine.Object.Instantiate(_libSongTableCell);
+				tableViewCell = UnityEngine.Object.Instantiate(_libSongTableCell);
 			}
 		}
 		else if (activeSongList == SongListCategory.itunes)
@@ -307,7 +305,7 @@ public class MusicPlayerPopUp : SimplePopup, ITableViewDataSource
 			tableViewCell = tableView.GetReusableCell(_strSongTableCell.reuseIdentifier);
 			if (tableViewCell == null)
 			{
-				tableViewCell = (TableViewCell)UnityEngine.Object.Instantiate(_strSongTableCell);
+				tableViewCell = UnityEngine.Object.Instantiate(_strSongTableCell);
 			}
 		}
 		else
@@ -315,7 +313,7 @@ public class MusicPlayerPopUp : SimplePopup, ITableViewDataSource
 			tableViewCell = tableView.GetReusableCell(_recommendedSongTableCell.reuseIdentifier);
 			if (tableViewCell == null)
 			{
-				tableViewCell = (TableViewCell)UnityEngine.Object.Instantiate(_recommendedSongTableCell);
+				tableViewCell = UnityEngine.Object.Instantiate(_recommendedSongTableCell);
 			}
 		}
 		// Maps the table row to a song index through the search results. This depends on

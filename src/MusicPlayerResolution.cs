@@ -27,6 +27,6 @@ public class MusicPlayerResolution : MonoBehaviour
 		}
 		// Places the bottom line 45% of the background height below its centre; the background
 		// size is read as it is at Start.
-		bottomLine.localPosition = new Vector3(bottomLine.localPosition.x, (0f - background.sizeDelta.y) * 45f / 100f, bottomLine.localPosition.z);
+		bottomLine.localPosition = new Vector3(bottomLine.localPosition.x, -background.sizeDelta.y * 45f / 100f, bottomLine.localPosition.z);
 	}
 }

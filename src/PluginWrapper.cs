@@ -367,9 +367,8 @@ public class PluginWrapper : MonoBehaviour {
 
 	public bool IsVideoAvailable {
 		get {
-			bool isAvailable = HZIncentivizedAd.IsAvailable();
 			// The ad must be loaded and the network reachable.
-			return isAvailable && CalviNor.AppDataManager.IsNetworkReachable;
+			return HZIncentivizedAd.IsAvailable() && CalviNor.AppDataManager.IsNetworkReachable;
 		}
 	}
 

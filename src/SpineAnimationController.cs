@@ -89,7 +89,7 @@ public class SpineAnimationController : QueueObject
 
     void SpawnPeople(int id, float angle)
     {
-        GameObject obj = Instantiate(peoplePrefab) as GameObject;
+        GameObject obj = Instantiate(peoplePrefab);
         obj.name = "People_" + id;
         People people = new People();
         people.id = id;

@@ -57,7 +57,7 @@ public class StoreView : MonoBehaviour, ITableViewDataSource
 		StoreCell cell = tableView.GetReusableCell(storeCell.reuseIdentifier) as StoreCell;
 		if (cell == null)
 		{
-			cell = (StoreCell)Instantiate(storeCell);
+			cell = Instantiate(storeCell);
 		}
 		cell.gameObject.name = "StoreCell_" + row;
 		cell.SetData(content, row);

@@ -55,8 +55,7 @@ public static class SystemExtensions
 
     public static T GetRandomValue<T>(this IList<T> list)
     {
-        int rdm = random.Next(list.Count);
-        return list[rdm];
+        return list[random.Next(list.Count)];
     }
 
     /// <summary>
@@ -69,8 +68,7 @@ public static class SystemExtensions
     {
         if (list == null || list.Count == 0)
             throw new Exception("List is null or Count is equal to zero");
-        int count = list.Count;
-        if (count == 1)
+        if (list.Count == 1)
         {
             T v0 = list[0];
             list.Clear();
@@ -105,8 +103,7 @@ public static class SystemExtensions
 
     public static GameObject ToInstantiate(this GameObject prefab)
     {
-        GameObject instance = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
-        return instance;
+        return UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
     }
 
     public static GameObject ToInstantiate(this GameObject prefab, Transform parent)

@@ -169,7 +169,7 @@ public class TapWithPatternsTutorialEntry : SimpleTutorialEntry
         {
             case 2:
             case 5:
-				string txtKey = (string)TutorialData[KEY_DIALOG_TXT];
+				string txtKey = TutorialData[KEY_DIALOG_TXT];
 				if (!string.IsNullOrEmpty(txtKey))
 				{
 					practiceGuideText.text = string.Format(Localization.Get(txtKey), TapWithBeat.NumberOfTapsForCalibration);
@@ -178,14 +178,14 @@ public class TapWithPatternsTutorialEntry : SimpleTutorialEntry
             case 4:			
             case 7:
             case 8:
-				txtKey = (string)TutorialData[KEY_DIALOG_TXT];
+				txtKey = TutorialData[KEY_DIALOG_TXT];
 				if (!string.IsNullOrEmpty(txtKey))
 				{
 					practiceFeedbackText.text = Localization.Get(txtKey);
 				}
 				break;
             case 3:
-				txtKey = (string)TutorialData[KEY_DIALOG_TXT];
+				txtKey = TutorialData[KEY_DIALOG_TXT];
 				if (!string.IsNullOrEmpty(txtKey))
 				{
 					practiceFeedbackText.text = string.Format(Localization.Get(txtKey), TapWithBeat.NumberOfTapsForCalibration);

@@ -101,8 +101,7 @@ public class UFO : BasicEncounter
 		// the ring where it would spawn in view.
 		transform.eulerAngles = new Vector3 (0, 0, UnityEngine.Random.Range (60, 300));
 		// Even or odd picks the turn direction, giving roughly equal odds for each side.
-		int randomNum = UnityEngine.Random.Range (0, 100) % 2 == 1 ? 1 : -1;
-		SetUFODirection (randomNum);
+		SetUFODirection (UnityEngine.Random.Range (0, 100) % 2 == 1 ? 1 : -1);
 		ufoStatus = UFOStatus.Flying;
 		getTargetThread = TargetFindingListener ();
 		StartCoroutine (getTargetThread);
@@ -332,7 +331,7 @@ public class UFO : BasicEncounter
 		if (cacheType == 0) {
 			BasicEffect bonus = DataCenter.Instance.EffectDictionary [AssignedEffectId];
 			if (bonus.EffectValue > 1) {
-				double amount = bonus.EffectValue * Math.Max ((double)1, DataCenter.Instance.BasicInvestmentIncrease);
+				double amount = bonus.EffectValue * Math.Max (1, DataCenter.Instance.BasicInvestmentIncrease);
 				TapEffectController.Instance.PlayEffect (Calculation.GetSignificantDisplay(amount, 3), ufoTransform.position, ExecuteEffect, false);
 				BurstEffect.Instance.Emit (ufoTransform.position);
 			} else {

@@ -40,7 +40,7 @@ namespace UnityEngine.UI
             Vector3 pos;
             // Spacing is a percentage of font size. For example, a spacing of 10 at font size 40
             // adds 4 units per letter.
-            float letterOffset = (spacing * (float)text.fontSize) / 100f;
+            float letterOffset = (spacing * text.fontSize) / 100f;
             float alignmentFactor = 0;
             int glyphIdx = 0;
 
@@ -131,7 +131,7 @@ namespace UnityEngine.UI
             string[] lines = text.text.Split('\n');
 
             Vector3 pos;
-            float letterOffset = (spacing * (float)text.fontSize) / 100f;
+            float letterOffset = (spacing * text.fontSize) / 100f;
             float alignmentFactor = 0;
             int glyphIdx = 0;
 

@@ -7,8 +7,7 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName)
         {
-            int layer = System.Array.IndexOf(s_Names, layerName);
-            return string.IsNullOrEmpty(layerName) ? -1 : layer;
+            return string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(s_Names, layerName);
         }
     }
 }

@@ -70,7 +70,7 @@ namespace Tacticsoft
                 ReleaseCell(old);
             m_rowCells.Clear();
             m_contentHeight = 0f;
-            Transform content = Content != null ? (Transform)Content : transform;
+            Transform content = Content != null ? Content : transform;
             int rows = m_dataSource == null ? 0 : m_dataSource.GetNumberOfRowsForTableView(this);
             for (int row = 0; row < rows; row++)
             {
