@@ -225,7 +225,7 @@ public class BossFightController : SceneInstance<BossFightController>
         MusicPlayerNew.Instance.Stop();
         // Puts the chosen song on cooldown; SongsCoolDown.Add is a dictionary-style add, so a song
         // already listed would make it throw.
-        MusicPlayerNew.Instance.SongsCoolDown.Add(MusicPlayerNew.Instance.Songs[songIndex].name, 900);
+        MusicPlayerNew.Instance.SongsCoolDown.Add(MusicPlayerNew.Instance.Songs[songIndex].name, GameSetting.BossFightSongCooldown);
 
         BossFightEffectController.Instance.IsExplosionEnded = false;
         BossFightEffectController.Instance.PlayAlertEffect();
@@ -234,7 +234,7 @@ public class BossFightController : SceneInstance<BossFightController>
         // Clears any old reward; the victory path sets it to the boss reward.
         GameSave.UnclaimedBossFightReward = -1;
         // Fight length in seconds.
-        timer = 300;
+        timer = GameSetting.BossFightTime;
         this.totalForce = totalForce;
         BossAppear();
         BossFightUIController.Instance.InitiateNewFight(totalForce, enableRecording);
@@ -294,7 +294,7 @@ public class BossFightController : SceneInstance<BossFightController>
                 // posY 400, so 200 * 0.6 = 120; hitting the weakness pattern gives 1200.
                 int damage = (int)System.Math.Round(
                     ((totalForce * comboTapBonus) *
-                    (1 - ((float)posY / (float)Screen.height)) * (tappedPatternID == boss.PatternWeakness.Id ? 10 : 1))
+                    (1 - ((float)posY / Screen.height)) * (tappedPatternID == boss.PatternWeakness.Id ? GameSetting.BossFightWeaknessPatternModifier : 1))
                     , 0);
 
                 boss.Health = Mathf.Max(0, (float)(boss.Health - damage));
@@ -303,7 +303,7 @@ public class BossFightController : SceneInstance<BossFightController>
                 {
                     // Teleporting is possible only after stage 5, and only while the boss still
                     // has health left.
-                    if (boss.Stage > 5 && UnityEngine.Random.Range(0, 100) < GetBossTeleportChance())
+                    if (boss.Stage > GameSetting.BossTeleportStageRequirement && UnityEngine.Random.Range(0, 100) < GetBossTeleportChance())
                     {
                         StartCoroutine(Teleport());
                     }
@@ -330,7 +330,7 @@ public class BossFightController : SceneInstance<BossFightController>
     {
         // Percent chance on a 0-99 roll: 0.25% per stage, capped at 10% from stage 40. Stage 8
         // gives 2%.
-        return Mathf.Min(10f,boss.Stage*0.25f);
+        return Mathf.Min(GameSetting.BossMaxTeleportChance, boss.Stage * GameSetting.BossTeleportChanceModifier);
     }
 
     public void OnBossVisble(bool isVisible)
@@ -380,13 +380,13 @@ public class BossFightController : SceneInstance<BossFightController>
     {
         // 5000 * stage * 1.05^(stage-1). Stage 1 gives 5000; stage 3 gives 15000 * 1.1025 =
         // 16537.5.
-        return 5000 * stage * System.Math.Pow(1.05f, stage - 1);
+        return GameSetting.BossBaseHP * stage * System.Math.Pow(GameSetting.BossHPModifier, stage - 1);
     }
 
     public int CalculateReward(int stage)
     {
         // 5 plus one per 5 stages, capped at 100. Stage 12 gives 5 + 2 = 7.
-        return System.Math.Min(100, 5 + (int)(stage * 0.2f));
+        return System.Math.Min(GameSetting.BossMaxGemReward, GameSetting.BossBaseGemReward + (int)(stage * GameSetting.BossGemRewardModifier));
     }
 
     string PickWeakness()

@@ -276,10 +276,10 @@ public class BossFightEntryPopup : SimplePopup, Tacticsoft.ITableViewDataSource
     {
         // Base of 10 plus population. A key match multiplies by 1.5 and truncates: population 41
         // gives 51, then 76.
-        totalForce = (int)(10f + population);
+        totalForce = (int)(GameSetting.BossFightBaseForce + population);
 
         if(keyMatch)
-            totalForce = (int)((float)totalForce * 1.5f);
+            totalForce = (int)(totalForce * GameSetting.BossFightWeaknessModifier);
 
         totalForceText.text = Localization.Get("txt_power") +": " + totalForce;
     }

@@ -83,7 +83,7 @@ public class BossFightUIController : SceneInstance<BossFightUIController>
             // Lerp with t = 1 returns the target, so the bar jumps straight to Timer / 300 each
             // frame; e.g. 150 s left fills half the bar, and any timer above 300 s exceeds 1,
             // which Image.fillAmount clamps to a full bar.
-            SongPlayProgress.fillAmount = Mathf.Lerp(SongPlayProgress.fillAmount, SceneInstance<BossFightController>.Instance.Timer / 300, 1);
+            SongPlayProgress.fillAmount = Mathf.Lerp(SongPlayProgress.fillAmount, SceneInstance<BossFightController>.Instance.Timer / GameSetting.BossFightTime, 1);
             yield return 1;
         }
     }

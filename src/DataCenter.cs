@@ -1026,7 +1026,7 @@ public class DataCenter : CalviNor.QueueObject
         basicTapIncrease = 0;
         // This counts at most the first 90 miners, whatever MinerLevel is, and MinerList must hold
         // at least that many entries.
-        int level = Mathf.Min(GameSave.MinerLevel, 90);
+        int level = Mathf.Min(GameSave.MinerLevel, GameSetting.MaxBaseBuildingLevel);
         for (int i = 0; i < level; i++)
         {
             this.basicTapIncrease += MinerList[i].Modifier;
@@ -1043,7 +1043,7 @@ public class DataCenter : CalviNor.QueueObject
     {
         offlineContainerVolume = 0;
         // This counts at most the first 40 containers, whatever the saved level is.
-        int level = Mathf.Min(GameSave.OfflineContainerLevel, 40);
+        int level = Mathf.Min(GameSave.OfflineContainerLevel, GameSetting.MaxOfflineContainerLevel);
         for (int i = 0; i < level; i++)
         {
             this.offlineContainerVolume += OfflineContainerList[i].Modifier;

@@ -510,7 +510,7 @@ public static class GameSave
 		// Ten buildings, plus one per counted reset, plus the offset, capped at 18. Example: 3
 		// resets and offset 2 give 15; 9 resets give 18. The INVESTMENT_ and PEOPLE_ entries in
 		// IntKey also stop at 18.
-		get{ return Mathf.Min(18, 10 + GameResetNumber + GameVersionBuildingOffset); }
+		get{ return Mathf.Min(GameSetting.MaxBuildingCount, 10 + GameResetNumber + GameVersionBuildingOffset); }
 	}
 
 	//算上spillover的总人数

@@ -272,11 +272,11 @@ public class JukeBox : SimplePopup
         }
         else if(MainIndex==1)//standard
         {
-            if(GameSave.Gem>=10)
+            if(GameSave.Gem>=GameSetting.StandardSpinCost)
             {
                 // Charges 10 gems before the spin starts. If the player has fewer than 10, they
                 // are sent to the store instead and no spin happens.
-                ActionController.Instance.GainPremiumCurrency(-10, ActionSource.Spin);
+                ActionController.Instance.GainPremiumCurrency(-GameSetting.StandardSpinCost, ActionSource.Spin);
                 UpdatePremiumCurrency();
                 SoundManager.Instance.Play("genericClickNegative");
                 Dictionary<string, string> FlurryParams = new Dictionary<string, string>();

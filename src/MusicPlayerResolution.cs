@@ -20,7 +20,7 @@ public class MusicPlayerResolution : MonoBehaviour
 	{
 		for (int i = 0; i < ResolutionPopUpObjects.Length; i++)
 		{
-			// Grows each object's height by 718.2189 × (height/width − 4/3). At 16:9 portrait
+			// Grows each object's height by RangeIncrease × (height/width − 4/3). At 16:9 portrait
 			// (1080×1920), this is about 718.2 × 0.444 ≈ 319. At 4:3 it adds nothing, and wider
 			// screens shrink the height.
 			ResolutionPopUpObjects[i].sizeDelta = new Vector2(ResolutionPopUpObjects[i].sizeDelta.x, ResolutionPopUpObjects[i].sizeDelta.y + RangeIncrease * ((float)Screen.height / Screen.width - 1.33333337f));

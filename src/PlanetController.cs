@@ -574,8 +574,8 @@ public class PlanetController : MonoBehaviour
         float effectScrollAngle = scrollAngle % totalAngle;
 
         // The offset is measured from the focus at startup (cacheFocus), minus the scroll within
-        // one circuit. The literal 30 matches FixedAngle.
-        float angle = (accumulatedId - cacheFocus) * 30 - effectScrollAngle;
+        // one circuit.
+        float angle = (accumulatedId - cacheFocus) * FixedAngle - effectScrollAngle;
         // Beyond half a circuit, going the other way is shorter. With a 120-degree circuit, +80
         // becomes -40.
         if (Mathf.Abs(angle) > 0.5f * totalAngle)

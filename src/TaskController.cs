@@ -295,7 +295,7 @@ public class TaskController : QueueObject
 			for (int i = 0; i < totalTasks; i++)
 			{
 				// These filters test list positions, not task ids.
-				if (i == 0 && GameSave.HighestInvestmentLevel >= 18)
+				if (i == 0 && GameSave.HighestInvestmentLevel >= GameSetting.MaxBuildingCount)
 				{
 					continue;
 				}

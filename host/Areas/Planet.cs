@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static class PlanetArea
 {
     public const int BaseBuildingPrefabs = 5;
-    public const int BuildingPrefabs = 18;
+    public const int BuildingPrefabs = GameSetting.MaxBuildingCount;
 
     public static void BuildInGame()
     {
